@@ -1,0 +1,10 @@
+using TordeRel;
+using UnityEngine;
+
+/// <summary>
+/// Runs in edit mode but has no behaviour.
+/// </summary>
+[ExecuteInEditMode]
+public class ChildSpriteScaler : MonoBehaviour {
+
+}

@@ -1,0 +1,28 @@
+using System.Collections;
+using TordeRel;
+
+public class SelectedRewardBinding : Binding<Reward>
+{
+    private RewardManager manager;
+
+    protected override IEnumerable AwakeEx()
+    {
+        yield return (object) base.AwakeEx();
+        yield return (object) this.GetService<RewardManager>(ref this.manager, (string) null, false, true);
+    }
+
+    protected override Reward GetData()
+    {
+        // Data is read straight from the manager's selected reward.
+        return this.manager.SelectedReward;
+    }
+
+    protected override void OnServiceChanged()
+    {
+        base.OnServiceChanged();
+        // Notifies listeners only when the manager changed, not for other services.
+        if (!this.HasChanged((IDependencyObject) this.manager))
+            return;
+        this.SetChanged();
+    }
+}

@@ -1,0 +1,18 @@
+using System;
+using UnityEngine;
+
+[AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)]
+public class SerializeFieldWithLevelAttribute : PropertyAttribute {
+
+	/// <summary>
+	/// Identifies the field in the level file, so ids must stay unique and stable within a class.
+	/// </summary>
+	public readonly int internalID;
+	public readonly bool editorData;
+	
+	public SerializeFieldWithLevelAttribute(int internalID, bool editorData = false) {
+		this.internalID = internalID;
+		this.editorData = editorData;
+	}
+
+}

@@ -1,0 +1,10 @@
+using TordeRel;
+using UnityEngine;
+
+/// <summary>
+/// Root binding for <see cref="Treasure"/>.
+/// </summary>
+public class TreasureRootBinding : RootBinding<Treasure>
+{
+
+}
