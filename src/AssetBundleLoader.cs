@@ -4,7 +4,6 @@ using System.Linq;
 using System.Collections.Generic;
 using System;
 using TordeRel;
-using Laputa;
 
 public class AssetBundleLoader : SyncInitializationBehaviour {
 	public bool loadAsync = false;

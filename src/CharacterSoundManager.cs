@@ -20,7 +20,7 @@ public class CharacterSoundManager : InitializationBehaviour {
 
 	protected override IEnumerable AwakeEx () {
 		yield return WaitAll(
-			AwakeEx(),
+			base.AwakeEx(),
 			GetService(out lethalHandler),
 			GetService(out barrelHandler),
 			GetService(out instantBarrelHandler, "InstantBarrelCollisionHandler"),

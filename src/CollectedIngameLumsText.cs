@@ -20,7 +20,7 @@ public class CollectedIngameLumsText : InitializationBehaviour
 
 	protected override IEnumerable AwakeEx()
 	{
-		yield return WaitAll(AwakeEx(), GetService(out lumAnalytic));
+		yield return WaitAll(base.AwakeEx(), GetService(out lumAnalytic));
 		text = GetComponent<TextMeshProUGUI>();
 	}
 

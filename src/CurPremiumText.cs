@@ -1,5 +1,4 @@
 using TordeRel;
-using JetBrains.Annotations;
 using System.Collections;
 using TMPro;
 using UnityEngine;

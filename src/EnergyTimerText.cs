@@ -10,7 +10,7 @@ public class EnergyTimerText : InitializationBehaviour
     private string template = "{time}";
     
     protected override IEnumerable AwakeEx() {
-        yield return WaitAll(AwakeEx(), GetService(ref this.energyManager));
+        yield return WaitAll(base.AwakeEx(), GetService(ref this.energyManager));
         text = GetComponent<TMPro.TextMeshProUGUI>();
     }
 

@@ -17,7 +17,7 @@ public class IsEnoughTrophiesAvailableVisibility : Visibility
 
     protected override IEnumerable AwakeEx ()
 	{
-        return Initialization.WaitAll(base.AwakeEx(),
+        return InitializationBehaviour.WaitAll(base.AwakeEx(),
             GetService(out trophyManager),
             TryGetService(out binding)
             );

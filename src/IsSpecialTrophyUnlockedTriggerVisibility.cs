@@ -11,7 +11,7 @@ public class IsSpecialTrophyUnlockedTriggerVisibility : Visibility
 
     protected override IEnumerable AwakeEx ()
 	{
-        return Initialization.WaitAll(base.AwakeEx(),
+        return InitializationBehaviour.WaitAll(base.AwakeEx(),
             GetService(out levelInfoBinding)
             );
     }

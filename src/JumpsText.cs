@@ -20,7 +20,7 @@ public class JumpsText : InitializationBehaviour
 
 	protected override IEnumerable AwakeEx()
 	{		
-		yield return WaitAll(AwakeEx(), GetService(out jumpAnalytic));
+		yield return WaitAll(base.AwakeEx(), GetService(out jumpAnalytic));
 		text = GetComponent<TextMeshProUGUI>();
 	}
 

@@ -8,7 +8,7 @@ public class LevelSecretCounterText : InitializationBehaviour {
     private TextMeshProUGUI text;
     
     protected override IEnumerable AwakeEx() {
-        yield return WaitAll(AwakeEx(), GetService(ref this.selectedLevelBinding));
+        yield return WaitAll(base.AwakeEx(), GetService(ref this.selectedLevelBinding));
         this.text = GetComponent<TextMeshProUGUI>();
     }
 

@@ -7,7 +7,7 @@ public class LevelStartEnergyText : InitializationBehaviour {
     private TextMeshProUGUI text;
     
     protected override IEnumerable AwakeEx() {
-        yield return WaitAll(AwakeEx(), GetService(ref this.binding));
+        yield return WaitAll(base.AwakeEx(), GetService(ref this.binding));
         this.text = GetComponent<TextMeshProUGUI>();
     }
 

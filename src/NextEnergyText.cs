@@ -9,7 +9,7 @@ public class NextEnergyText : InitializationBehaviour {
     private string template;
     
     protected override IEnumerable AwakeEx() {
-        yield return WaitAll(AwakeEx(), GetService(ref this.energyManager), GetService(ref this.localizer));
+        yield return WaitAll(base.AwakeEx(), GetService(ref this.energyManager), GetService(ref this.localizer));
         text = GetComponent<TMPro.TextMeshProUGUI>();
     }
 

@@ -1,7 +1,6 @@
 using System;
 using TordeRel;
 using System.Collections;
-using Shop;
 using UnityEngine;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using System.Collections;
 using TordeRel;
 using TordeRel.AdProvider;
-using LM;
 using TMPro;
 using UnityEngine;
 

@@ -19,7 +19,7 @@ public class SetTrophySprite : InitializationBehaviour
 
     protected override IEnumerable AwakeEx ()
 	{
-        return Initialization.WaitAll(base.AwakeEx(), 
+        return InitializationBehaviour.WaitAll(base.AwakeEx(), 
             GetService(out binding)
             );
     }

@@ -13,7 +13,7 @@ public class SetUpVectorWhenOnWall : InitializationBehaviour {
 
 	protected override IEnumerable AwakeEx() {
 		yield return WaitAll(
-			AwakeEx()
+			base.AwakeEx()
 			,GetService(out state)
 		);
 	}

@@ -8,7 +8,7 @@ public class SpecialAttackRectangleColliderCreator : InitializationBehaviour {
 
 	protected override IEnumerable AwakeEx () {
 		yield return WaitAll(
-			AwakeEx()
+			base.AwakeEx()
 			,GetService(out path)
 		);
 

@@ -16,7 +16,7 @@ public class SpecialAttackRectangleOverlapRequirementNotMetTutorial : Initializa
 
 	protected override IEnumerable AwakeEx() {
 		yield return WaitAll(
-			AwakeEx(),
+			base.AwakeEx(),
 			GetService(out charPhysics),
 			GetService(out tutorialManager),
 			GetService(out levelStateManager)

@@ -9,7 +9,7 @@ public class SpriteFlipByAngularVelocity : InitializationBehaviour {
 	protected override IEnumerable AwakeEx()
 	{
 		yield return WaitAll(
-			AwakeEx(),
+			base.AwakeEx(),
 			GetService(out charPhysics)
 		);
 

@@ -11,7 +11,7 @@ public class SpriteFlipByVelocity : InitializationBehaviour {
 	protected override IEnumerable AwakeEx()
 	{
 		yield return WaitAll(
-			AwakeEx(),
+			base.AwakeEx(),
 			GetService(out charPhysics)
 		);
 

@@ -11,7 +11,7 @@ public class TreasureNotificationVisibility : Visibility
 
 	protected override IEnumerable AwakeEx ()
 	{
-        return Initialization.WaitAll(
+        return InitializationBehaviour.WaitAll(
             base.AwakeEx(),
             GetService(out treasureManager)
             );

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Spine;
 
 namespace TordeRel
 {
@@ -40,7 +39,7 @@ namespace TordeRel
 		protected override void OnDisableEx ()
 		{
 
-			base.OnDestroyEx ();
+			base.OnDisableEx ();
 		}
 
 		protected override void OnEnableEx ()

@@ -2,7 +2,7 @@ using System.Collections;
 using TordeRel;
 using TordeRel.Coroutines;
 
-public abstract class APelvevioLoadingManagerSyncIniBehaviour : SyncInitializationBehaviour {
+public abstract class AGundalfLoadingManagerSyncIniBehaviour : SyncInitializationBehaviour {
     protected LoadingManager loadingManager;
 
     protected override IEnumerable AwakeEx() {

@@ -1,0 +1,83 @@
+// The start: registers the game's scenes, loads scene 0, runs the frame loop and answers the
+// commands read from standard input, one a line (see README).
+using System;
+using System.Globalization;
+using System.Linq;
+using TMPro;
+using TordeRel;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+static class Program
+{
+    const float FrameTime = 1f / 60f;
+
+    static void Main()
+    {
+        Scenes.Register();
+        Engine.LoadFirstScene(0);
+        Frames(30);
+        string line;
+        while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
+        {
+            var words = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0) continue;
+            var arg = words.Length > 1 ? words[1] : string.Empty;
+            switch (words[0])
+            {
+                case "frames": Frames(int.Parse(arg, CultureInfo.InvariantCulture)); break;
+                case "wait": Frames((int)Math.Ceiling(float.Parse(arg, CultureInfo.InvariantCulture) / FrameTime)); break;
+                case "click": Click(arg); break;
+                case "set": Set(arg); break;
+                case "show": Show(); break;
+                case "quit": Application.Quit(); break;
+                default: Console.WriteLine("Unknown command: " + words[0]); break;
+            }
+        }
+        Engine.Quit();
+    }
+
+    static void Frames(int count)
+    {
+        for (var i = 0; i < count && !Engine.QuitRequested; i++) Engine.Frame(FrameTime);
+    }
+
+    static T Active<T>(string name) where T : Component
+    {
+        return UnityEngine.Object.FindObjectsOfType<T>().FirstOrDefault(c => c.name == name);
+    }
+
+    static void Click(string name)
+    {
+        var button = Active<Button>(name);
+        if (button == null) Console.WriteLine("No active button " + name);
+        else if (button.IsInteractable()) button.onClick.Invoke();
+        Frames(1);
+    }
+
+    static void Set(string arg)
+    {
+        var parts = arg.Split(' ');
+        var slider = Active<Slider>(parts[0]);
+        var toggle = Active<Toggle>(parts[0]);
+        if (slider != null) slider.value = float.Parse(parts[1], CultureInfo.InvariantCulture);
+        else if (toggle != null) toggle.isOn = bool.Parse(parts[1]);
+        else Console.WriteLine("No active slider or toggle " + parts[0]);
+        Frames(1);
+    }
+
+    static void Show()
+    {
+        Console.WriteLine("scene: " + SceneManager.GetActiveScene().name);
+        var layers = LayerManager.instance;
+        if (layers != null)
+            foreach (var layer in Scenes.Layers)
+                Console.WriteLine("layer " + layer + ": " + layers.GetLayerState(layer));
+        foreach (var text in UnityEngine.Object.FindObjectsOfType<TMP_Text>())
+            Console.WriteLine(text.name + ": " + text.text);
+        var isVisible = typeof(Visibility).GetProperty("IsVisible", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+        var visible = UnityEngine.Object.FindObjectsOfType<Visibility>().Where(v => (bool?)isVisible.GetValue(v) == true).Select(v => v.name);
+        Console.WriteLine("visible: " + string.Join(", ", visible));
+    }
+}

@@ -1,0 +1,173 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+
+namespace TordeRel
+{
+	public static class StringHelper
+	{
+		public static string Quoted(string text)
+		{
+			return "\"" + text + "\"";
+		}
+	}
+
+	/// <summary>
+	/// Values kept in the player preferences under a key.
+	/// </summary>
+	public static class PlayerPreferences
+	{
+		public class Bool
+		{
+			readonly string key;
+			readonly bool defaultValue;
+
+			public Bool(string key, bool defaultValue)
+			{
+				this.key = key;
+				this.defaultValue = defaultValue;
+			}
+
+			public bool value
+			{
+				get { return PlayerPrefs.GetInt(key, defaultValue ? 1 : 0) != 0; }
+				set
+				{
+					PlayerPrefs.SetInt(key, value ? 1 : 0);
+					PlayerPrefs.Save();
+				}
+			}
+		}
+
+		public class String
+		{
+			readonly string key;
+			readonly string defaultValue;
+
+			public String(string key, string defaultValue)
+			{
+				this.key = key;
+				this.defaultValue = defaultValue;
+			}
+
+			public string value
+			{
+				get { return PlayerPrefs.GetString(key, defaultValue); }
+				set
+				{
+					PlayerPrefs.SetString(key, value);
+					PlayerPrefs.Save();
+				}
+			}
+		}
+	}
+
+	/// <summary>
+	/// Picks elements at random, each by its share of the summed probabilities.
+	/// </summary>
+	public class ProbabilityList<T> : List<ProbabilityList<T>.Entry>
+	{
+		public class Entry
+		{
+			public T data;
+			public double probability;
+			public double normalizedProbability;
+		}
+
+		public void Add(T data, double probability)
+		{
+			Add(new Entry { data = data, probability = probability });
+			var sum = this.Sum(e => e.probability);
+			foreach (var e in this) e.normalizedProbability = sum > 0 ? e.probability / sum : 0;
+		}
+
+		public T GetRandomElement()
+		{
+			var roll = (double)UnityEngine.Random.value;
+			foreach (var e in this)
+			{
+				if (roll < e.normalizedProbability) return e.data;
+				roll -= e.normalizedProbability;
+			}
+			return Count == 0 ? default(T) : this[Count - 1].data;
+		}
+	}
+
+	/// <summary>
+	/// Marks a field that the framework fills as a service.
+	/// </summary>
+	[AttributeUsage(AttributeTargets.Field)]
+	public class InjectedAttribute : Attribute
+	{
+	}
+}
+
+namespace TordeRel.Math
+{
+	public static class NumberHelper
+	{
+		/// <summary>
+		/// Wraps an index past either end into 0 .. count - 1.
+		/// </summary>
+		public static int WrapIndex(int index, int count)
+		{
+			return (index % count + count) % count;
+		}
+	}
+}
+
+namespace TordeRel.WrappedSystemIO
+{
+	public static class File
+	{
+		public static bool Exists(string path) { return System.IO.File.Exists(path); }
+
+		public static byte[] ReadAllBytes(string path) { return System.IO.File.ReadAllBytes(path); }
+
+		public static void WriteAllBytes(string path, byte[] bytes) { System.IO.File.WriteAllBytes(path, bytes); }
+	}
+}
+
+/// <summary>
+/// A reusable text buffer for texts that change every frame.
+/// </summary>
+public class GarbageFreeStringBuilder
+{
+	readonly StringBuilder builder;
+
+	public GarbageFreeStringBuilder(int capacity)
+	{
+		builder = new StringBuilder(capacity);
+	}
+
+	public int Length
+	{
+		get { return builder.Length; }
+		set { builder.Length = value; }
+	}
+
+	public GarbageFreeStringBuilder Append(string text)
+	{
+		builder.Append(text);
+		return this;
+	}
+
+	public GarbageFreeStringBuilder Append(int number)
+	{
+		builder.Append(number);
+		return this;
+	}
+
+	public GarbageFreeStringBuilder Remove(int start, int length)
+	{
+		builder.Remove(start, length);
+		return this;
+	}
+
+	public override string ToString()
+	{
+		return builder.ToString();
+	}
+}

@@ -1,0 +1,37 @@
+using System.Collections;
+using TMPro;
+using TordeRel;
+
+/// <summary>
+/// Writes the text of a service into the TextMeshPro text on the same object, once initialized and
+/// whenever the service changes.
+/// </summary>
+public abstract class UIText<T> : InitializationBehaviour where T : class
+{
+	protected T service;
+	TMP_Text label;
+
+	protected override IEnumerable AwakeEx()
+	{
+		label = GetComponent<TMP_Text>();
+		yield return WaitAll(base.AwakeEx(), GetService(ref service));
+	}
+
+	internal override void OnInitialized()
+	{
+		UpdateText();
+	}
+
+	protected override void OnServiceChanged()
+	{
+		base.OnServiceChanged();
+		if (HasChanged(service as IDependencyObject)) UpdateText();
+	}
+
+	void UpdateText()
+	{
+		if (service != null) label.text = GetText(service);
+	}
+
+	protected abstract string GetText(T service);
+}

@@ -1,0 +1,292 @@
+// Stand-in for the Unity engine (see README): the object model. Objects, GameObjects, components,
+// behaviours and the transform hierarchy, with Unity's "a destroyed object equals null".
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine.SceneManagement;
+
+namespace UnityEngine
+{
+    public class Object
+    {
+        static int nextId;
+        readonly int id = ++nextId;
+        string objectName = string.Empty;
+        internal bool isDestroyed;
+
+        public virtual string name { get { return objectName; } set { objectName = value; } }
+
+        public int GetInstanceID() { return id; }
+
+        public override string ToString() { return name + " (" + GetType().Name + ")"; }
+
+        static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.isDestroyed; }
+
+        public static bool operator ==(Object a, Object b) { return IsNull(a) ? IsNull(b) : !IsNull(b) && ReferenceEquals(a, b); }
+
+        public static bool operator !=(Object a, Object b) { return !(a == b); }
+
+        public static implicit operator bool(Object o) { return !IsNull(o); }
+
+        public override bool Equals(object other) { return other is Object o ? this == o : other == null && isDestroyed; }
+
+        public override int GetHashCode() { return id; }
+
+        public static void Destroy(Object o) { Destroy(o, 0f); }
+
+        public static void Destroy(Object o, float t)
+        {
+            if (!IsNull(o)) Engine.ScheduleDestroy(o, t);
+        }
+
+        public static void DestroyImmediate(Object o)
+        {
+            if (!IsNull(o)) o.DestroyNow();
+        }
+
+        internal virtual void DestroyNow() { isDestroyed = true; }
+
+        public static void DontDestroyOnLoad(Object o)
+        {
+            var go = o as GameObject ?? (o as Component)?.gameObject;
+            if (go) go.transform.root.gameObject.SetScene(Engine.dontDestroyOnLoadScene);
+        }
+
+        public static T FindObjectOfType<T>() where T : Object { return FindObjectsOfType<T>().FirstOrDefault(); }
+
+        public static T[] FindObjectsOfType<T>() where T : Object
+        {
+            return Engine.AllComponents(false).OfType<T>().ToArray();
+        }
+    }
+
+    public sealed class GameObject : Object
+    {
+        internal readonly List<Component> components = new List<Component>();
+        internal Scene sceneValue;
+        bool active = true;
+
+        public int layer;
+        public string tag = "Untagged";
+
+        public GameObject() : this("New Game Object") { }
+
+        public GameObject(string name)
+        {
+            this.name = name;
+            sceneValue = Engine.loadingScene.IsValid() ? Engine.loadingScene : SceneManager.GetActiveScene();
+            Engine.gameObjects.Add(this);
+            AddComponent<Transform>();
+        }
+
+        public GameObject(string name, params Type[] components) : this(name)
+        {
+            foreach (var t in components) AddComponent(t);
+        }
+
+        public GameObject gameObject { get { return this; } }
+
+        public Transform transform { get { return (Transform)components[0]; } }
+
+        public Scene scene { get { return sceneValue; } }
+
+        public bool activeSelf { get { return active; } }
+
+        public bool activeInHierarchy
+        {
+            get { return active && !isDestroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
+        }
+
+        public void SetActive(bool value)
+        {
+            if (active == value) return;
+            var was = activeInHierarchy;
+            active = value;
+            if (was != activeInHierarchy) Engine.ActivationChanged(this);
+        }
+
+        internal void SetScene(Scene s)
+        {
+            sceneValue = s;
+            foreach (Transform child in transform) child.gameObject.SetScene(s);
+        }
+
+        public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
+
+        public Component AddComponent(Type type)
+        {
+            foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
+                foreach (var t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
+                    if (t != null && GetComponent(t) == null) AddComponent(t);
+            var c = (Component)Activator.CreateInstance(type, true);
+            c.gameObject = this;
+            components.Add(c);
+            Engine.ComponentAdded(c);
+            return c;
+        }
+
+        public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
+
+        public Component GetComponent(Type type)
+        {
+            return components.FirstOrDefault(c => !c.isDestroyed && type.IsInstanceOfType(c));
+        }
+
+        public T[] GetComponents<T>() { return components.Where(c => !c.isDestroyed).OfType<T>().ToArray(); }
+
+        public T GetComponentInChildren<T>(bool includeInactive = false) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
+
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
+        {
+            return Descendants(this).Where(g => includeInactive || g.activeInHierarchy).SelectMany(g => g.GetComponents<T>()).ToArray();
+        }
+
+        public T GetComponentInParent<T>() { return GetComponentsInParent<T>().FirstOrDefault(); }
+
+        public T[] GetComponentsInParent<T>(bool includeInactive = false)
+        {
+            var list = new List<T>();
+            for (var t = transform; t != null; t = t.parent)
+                if (includeInactive || t.gameObject.activeInHierarchy) list.AddRange(t.gameObject.GetComponents<T>());
+            return list.ToArray();
+        }
+
+        internal static IEnumerable<GameObject> Descendants(GameObject root)
+        {
+            yield return root;
+            foreach (Transform child in root.transform.children.ToList())
+                foreach (var g in Descendants(child.gameObject)) yield return g;
+        }
+
+        public static GameObject Find(string name)
+        {
+            return Engine.gameObjects.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
+        }
+
+        internal override void DestroyNow()
+        {
+            foreach (Transform child in transform.children.ToList()) child.gameObject.DestroyNow();
+            foreach (var c in components.ToList()) c.DestroyNow();
+            transform.SetParent(null);
+            base.DestroyNow();
+            Engine.gameObjects.Remove(this);
+        }
+    }
+
+    public class Component : Object
+    {
+        public GameObject gameObject { get; internal set; }
+
+        public Transform transform { get { return gameObject.transform; } }
+
+        public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
+
+        public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
+
+        public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
+
+        public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
+
+        public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
+
+        public T GetComponentInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentInChildren<T>(includeInactive); }
+
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
+
+        public T GetComponentInParent<T>() { return gameObject.GetComponentInParent<T>(); }
+
+        public T[] GetComponentsInParent<T>(bool includeInactive = false) { return gameObject.GetComponentsInParent<T>(includeInactive); }
+
+        internal override void DestroyNow()
+        {
+            if (isDestroyed) return;
+            Engine.ComponentDestroyed(this);
+            base.DestroyNow();
+            gameObject.components.Remove(this);
+        }
+    }
+
+    public class Behaviour : Component
+    {
+        bool isEnabled = true;
+        internal bool awoken, enableSent, started;
+
+        public bool enabled
+        {
+            get { return isEnabled; }
+            set
+            {
+                if (isEnabled == value) return;
+                isEnabled = value;
+                Engine.RefreshEnabled(this);
+            }
+        }
+
+        public bool isActiveAndEnabled { get { return awoken && isEnabled && gameObject.activeInHierarchy; } }
+    }
+
+    public class MonoBehaviour : Behaviour
+    {
+        public Coroutine StartCoroutine(IEnumerator routine)
+        {
+            if (!gameObject.activeInHierarchy)
+            {
+                Debug.LogError("Coroutine couldn't be started because the game object '" + name + "' is inactive!");
+                return null;
+            }
+            return Engine.StartCoroutine(this, routine);
+        }
+
+        public void StopCoroutine(Coroutine routine)
+        {
+            if (routine != null) routine.Stop();
+        }
+
+        public void StopAllCoroutines() { Engine.StopCoroutines(this); }
+
+        public static void print(object message) { Debug.Log(message); }
+    }
+
+    public class Transform : Component, IEnumerable
+    {
+        internal readonly List<Transform> children = new List<Transform>();
+        Transform parentTransform;
+
+        public Transform parent { get { return parentTransform; } set { SetParent(value); } }
+
+        public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
+
+        public int childCount { get { return children.Count; } }
+
+        public Transform GetChild(int index) { return children[index]; }
+
+        public void SetParent(Transform p) { SetParent(p, true); }
+
+        public void SetParent(Transform p, bool worldPositionStays)
+        {
+            var was = gameObject.activeInHierarchy;
+            if (parentTransform != null) parentTransform.children.Remove(this);
+            parentTransform = p;
+            if (p != null)
+            {
+                p.children.Add(this);
+                gameObject.SetScene(p.gameObject.scene);
+            }
+            if (!gameObject.isDestroyed && was != gameObject.activeInHierarchy) Engine.ActivationChanged(gameObject);
+        }
+
+        public Transform Find(string n)
+        {
+            var t = this;
+            foreach (var part in n.Split('/'))
+            {
+                t = t.children.FirstOrDefault(c => c.name == part);
+                if (t == null) return null;
+            }
+            return t;
+        }
+
+        public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
+    }
+}

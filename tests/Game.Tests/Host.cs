@@ -1,0 +1,52 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// Runs the host as the player starts it, on a fresh persistent data path unless one is given,
+    /// feeds it commands and returns what it printed.
+    /// </summary>
+    public static class Host
+    {
+        public static string NewDataPath()
+        {
+            var path = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(path);
+            return path;
+        }
+
+        public static string Run(params string[] commands)
+        {
+            return RunIn(NewDataPath(), commands);
+        }
+
+        public static string RunIn(string dataPath, params string[] commands)
+        {
+            var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "host.dll"))
+            {
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                UseShellExecute = false,
+                WorkingDirectory = dataPath,
+            };
+            start.Environment["GAME_DATA"] = dataPath;
+            using (var process = Process.Start(start))
+            {
+                var output = process.StandardOutput.ReadToEndAsync();
+                foreach (var command in commands) process.StandardInput.WriteLine(command);
+                process.StandardInput.Close();
+                if (!process.WaitForExit(60000)) process.Kill();
+                return output.Result;
+            }
+        }
+
+        /// <summary>The lines that the n-th `show` printed, from its scene line to its visible line.</summary>
+        public static string Show(string output, int n)
+        {
+            var part = output.Split("scene: ")[n + 1];
+            return "scene: " + part.Substring(0, part.IndexOf('\n', part.IndexOf("visible:", StringComparison.Ordinal)) + 1);
+        }
+    }
+}
