@@ -13,7 +13,7 @@ using UnityEngine;
 /// awake and holds the tunable values exposed to the cheat GUI.
 /// </summary>
 public class Configuration : SingletonInitializationBehaviour<Configuration> {
-    [CheatGui.CheatGuiDisplayable]
+    [TordeRel.CheatGui.CheatGuiDisplayable]
     [Tooltip("The initial amount of premium that a new user gets.")]
     public int initialPremium = 10;
 
@@ -100,23 +100,23 @@ public class Configuration : SingletonInitializationBehaviour<Configuration> {
     /// creator here is logged and its row dropped.
     /// </summary>
     static Dictionary<TargetInfo.TargetType, Func<CsvReader, TargetConfigEntry>> levelConfigEntryCreators = new Dictionary<TargetInfo.TargetType, Func<CsvReader, TargetConfigEntry>> {
-        {TargetInfo.TargetType.Normal, csvReader => new LevelTargetConfigEntry(csvReader)},
-        {TargetInfo.TargetType.Story, csvReader => new StoryTargetConfigEntry(csvReader)},
-        {TargetInfo.TargetType.Barrier, csvReader => new BarrierTargetConfigEntry(csvReader)},
-        {TargetInfo.TargetType.Reward, csvReader => new RewardTargetConfigEntry(csvReader)}
+        {TargetInfo.TargetType.LEVEL, csvReader => new LevelTargetConfigEntry(csvReader)},
+        {TargetInfo.TargetType.STORY, csvReader => new StoryTargetConfigEntry(csvReader)},
+        {TargetInfo.TargetType.BARRIER, csvReader => new BarrierTargetConfigEntry(csvReader)},
+        {TargetInfo.TargetType.REWARD, csvReader => new RewardTargetConfigEntry(csvReader)}
     };
 
-    [CheatGui.CheatGuiInvokable]
+    [TordeRel.CheatGui.CheatGuiInvokable]
     void setEnergyRegenerationSeconds(int standardEnergyRegenerationSeconds) {
         this.standardEnergyRegenerationSeconds = standardEnergyRegenerationSeconds;
     }
 
-    [CheatGui.CheatGuiInvokable]
+    [TordeRel.CheatGui.CheatGuiInvokable]
     void SetMaximumEnergy(int energy) {
         maximumBaseEnergy = energy;
     }
 
-    [CheatGui.CheatGuiInvokable]
+    [TordeRel.CheatGui.CheatGuiInvokable]
     void setLevelRetries(int levelRetries) {
         this.levelRetries = levelRetries;
     }
@@ -221,8 +221,8 @@ public class Configuration : SingletonInitializationBehaviour<Configuration> {
     }
 
     /// <summary>
-    /// Calls readLine once per data row; CsvHelper consumes the header row itself, so field lookups
-    /// by name work inside the callback.
+    /// Calls readLine once per data row; the header row is read first, so field lookups by name
+    /// work inside the callback.
     /// </summary>
     public static void ReadLines(byte[] bytes, Action<CsvReader> readLine) {
         // Any exception, from a bad row or from a callback, is logged and stops that file; rows
@@ -231,6 +231,8 @@ public class Configuration : SingletonInitializationBehaviour<Configuration> {
             using (MemoryStream memoryStream = new MemoryStream(bytes)) {
                 using (StreamReader streamReader = new StreamReader(memoryStream, Encoding.UTF8)) {
                     using (var csvReader = new CsvReader(streamReader)) {
+                        csvReader.Read();
+                        csvReader.ReadHeader();
                         while (csvReader.Read()) {
                             readLine(csvReader);
                         }

@@ -1,9 +1,10 @@
 using TordeRel;
+using InAppStore = TordeRel.InAppStore;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Text;
-using ATrophy;
+using static ATrophy;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -522,7 +523,7 @@ public class GameTracker : InitializationBehaviour
 		Tracker.Tracker.TrackEvent(eventName, eventProperties);
 	}
 
-	public void TrackTrophyUnlocked(ATrophy.ATrophy trophy) {
+	public void TrackTrophyUnlocked(ATrophy trophy) {
 		string eventName = "Trophy" + trophy.Id + "Unlocked";
 		Dictionary<string, string> eventProperties = new Dictionary<string, string>();
 		eventProperties.Add(currentLevelParameterName, this.currentLevelParameterValue);

@@ -27,12 +27,12 @@ public class IsPuzzleTilePartOfRewardVisibility : Visibility
 
         // Rewards of any other type hide the element, because only puzzle-tile rewards carry a
         // tileId.
-        if(rewardBinding.Data.GetRewardType()!=RewardType.PUZZLE_TILE)
+        if(rewardBinding.Data.GetRewardType()!=Reward.RewardType.PuzzleTile)
         {
             SetVisible(false);
             return;
         }
-        // The cast relies on a PUZZLE_TILE reward always holding a PuzzleTileRewardConfigEntry.
+        // The cast relies on a PuzzleTile reward always holding a PuzzleTileRewardConfigEntry.
         var puzzleRewardConfig = ((PuzzleTileRewardConfigEntry)rewardBinding.Data.config);
         SetVisible(puzzleTileBinding.Data.tileId==puzzleRewardConfig.tileId);
     }

@@ -77,7 +77,7 @@ public class PuzzleManager : SingletonInitializationBehaviour< PuzzleManager >
 				{
 					foreach (var rewardPair in tmpLevel.rewards)
 					{
-						if (rewardPair.Value.GetRewardType() == RewardType.PuzzleTile)
+						if (rewardPair.Value.GetRewardType() == Reward.RewardType.PuzzleTile)
 						{
 							PuzzleTileRewardConfigEntry config = rewardPair.Value.config as PuzzleTileRewardConfigEntry;
 							// Locations are tagged strings such as "{Level} 12", with the level
@@ -89,7 +89,7 @@ public class PuzzleManager : SingletonInitializationBehaviour< PuzzleManager >
 				else
 				{
 					RewardTargetInfo mapChest = target as RewardTargetInfo;
-					if (mapChest != null && mapChest.reward.GetRewardType() == RewardType.PuzzleTile)
+					if (mapChest != null && mapChest.reward.GetRewardType() == Reward.RewardType.PuzzleTile)
 					{
 						PuzzleTileRewardConfigEntry config = mapChest.reward.config as PuzzleTileRewardConfigEntry;
 						AddPuzzleTileRewardConfig(config, "{MapChest}");

@@ -300,7 +300,7 @@ public class RewardManager : SingletonInitializationBehaviour<RewardManager> {
             }
 
             cursor.Indent(10f);
-            if(tgtInfo.GetTargetType() == TargetInfo.TargetType.Level) {
+            if(tgtInfo.GetTargetType() == TargetInfo.TargetType.LEVEL) {
                 LevelTargetInfo levelTargetInfo = (LevelTargetInfo)tgtInfo;
 
                 foreach(var rewardNameValuePair in levelTargetInfo.rewards) {

@@ -343,7 +343,7 @@ public class StatisticsProfile : SingletonInitializationBehaviour<StatisticsProf
 	{
 		// Only Premium packages count, and restored purchases are skipped so a reinstall does not
 		// add coins a second time.
-		if (coinPackageConfiguration.iapPackageType == IAPPackageType.Premium && !restorePurchase)
+		if (coinPackageConfiguration.iapPackageType == IAPPackageConfiguration.IAPPackageType.COINS && !restorePurchase)
 		{
 			coinsPurchased += coinPackageConfiguration.amount;
 			coinPackagesPurchased += 1;

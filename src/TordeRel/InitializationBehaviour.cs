@@ -48,7 +48,8 @@ namespace TordeRel
 
 	/// <summary>
 	/// A behaviour that initializes in the coroutine AwakeEx, gets its services from the hierarchy
-	/// above it or else from the loaded scenes, and hears of their changes in OnServiceChanged.
+	/// above it or else from the loaded scenes, and hears of their changes in OnServiceChanged:
+	/// once for all of them when its initialization has finished, then for each change.
 	/// It stays disabled until AwakeEx has finished, so Update, Start and OnEnableEx only run on an
 	/// initialized behaviour.
 	/// </summary>
@@ -60,7 +61,6 @@ namespace TordeRel
 		bool enabledBeforeInitialization;
 		Coroutine initialization;
 		readonly HashSet<IDependencyObject> services = new HashSet<IDependencyObject>();
-		readonly HashSet<IDependencyObject> pendingChanges = new HashSet<IDependencyObject>();
 		readonly HashSet<IDependencyObject> changed = new HashSet<IDependencyObject>();
 
 		public event Action<IDependencyObject> Changed;
@@ -89,12 +89,8 @@ namespace TordeRel
 			OnInitialized();
 			initState = InitState.Done;
 			enabled = enabledBeforeInitialization;
-			if (pendingChanges.Count > 0)
-			{
-				var list = pendingChanges.ToList();
-				pendingChanges.Clear();
-				DeliverChanges(list);
-			}
+			// One first change of every service it got, so it can show their state.
+			if (services.Count > 0) DeliverChanges(services.ToList());
 		}
 
 		internal virtual void OnInitialized() { }
@@ -162,9 +158,8 @@ namespace TordeRel
 
 		void OnDependencyChanged(IDependencyObject service)
 		{
-			if (this == null) return;
-			if (!IsInitialized) pendingChanges.Add(service);
-			else DeliverChanges(new[] { service });
+			// Changes before the end of initialization are covered by the first delivery.
+			if (this != null && IsInitialized) DeliverChanges(new[] { service });
 		}
 
 		void DeliverChanges(IEnumerable<IDependencyObject> list)

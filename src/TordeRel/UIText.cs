@@ -3,8 +3,8 @@ using TMPro;
 using TordeRel;
 
 /// <summary>
-/// Writes the text of a service into the TextMeshPro text on the same object, once initialized and
-/// whenever the service changes.
+/// Writes the text of a service into the TextMeshPro text on the same object whenever the service
+/// changes.
 /// </summary>
 public abstract class UIText<T> : InitializationBehaviour where T : class
 {
@@ -17,20 +17,10 @@ public abstract class UIText<T> : InitializationBehaviour where T : class
 		yield return WaitAll(base.AwakeEx(), GetService(ref service));
 	}
 
-	internal override void OnInitialized()
-	{
-		UpdateText();
-	}
-
 	protected override void OnServiceChanged()
 	{
 		base.OnServiceChanged();
-		if (HasChanged(service as IDependencyObject)) UpdateText();
-	}
-
-	void UpdateText()
-	{
-		if (service != null) label.text = GetText(service);
+		if (HasChanged(service as IDependencyObject)) label.text = GetText(service);
 	}
 
 	protected abstract string GetText(T service);

@@ -266,6 +266,7 @@ namespace UnityEngine
         public void SetParent(Transform p, bool worldPositionStays)
         {
             var was = gameObject.activeInHierarchy;
+            var oldParent = parentTransform;
             if (parentTransform != null) parentTransform.children.Remove(this);
             parentTransform = p;
             if (p != null)
@@ -273,6 +274,7 @@ namespace UnityEngine
                 p.children.Add(this);
                 gameObject.SetScene(p.gameObject.scene);
             }
+            if (worldPositionStays) KeepWorldPose(oldParent);
             if (!gameObject.isDestroyed && was != gameObject.activeInHierarchy) Engine.ActivationChanged(gameObject);
         }
 

@@ -62,6 +62,11 @@ namespace UnityEngine
 
         public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
 
+        /// <summary>The game's Assets folder, shipped beside the program.</summary>
+        public static string dataPath { get { return Path.Combine(AppContext.BaseDirectory, "Assets"); } }
+
+        public static string streamingAssetsPath { get { return Path.Combine(dataPath, "StreamingAssets"); } }
+
         /// <summary>The folder named by GAME_DATA, else save/ in the working folder.</summary>
         public static string persistentDataPath
         {

@@ -104,3 +104,8 @@ namespace TMPro
 
     public class TextMeshProUGUI : TMP_Text { }
 }
+
+namespace UnityEngine.EventSystems
+{
+    public struct RaycastResult { }
+}

@@ -1,0 +1,24 @@
+using System;
+using System.IO;
+using ProtoBuf;
+using ProtoBuf.Meta;
+
+/// <summary>
+/// Reads and writes the [ProtoContract] save-game and level data types through protobuf-net's
+/// default runtime model.
+/// </summary>
+public class GundalfProtoBufSerializer
+{
+	public void SerializeWithLengthPrefix( Stream dest, object value, Type type, PrefixStyle style, int fieldNumber )
+	{
+		RuntimeTypeModel.Default.SerializeWithLengthPrefix( dest, value, type, style, fieldNumber );
+	}
+
+	/// <summary>
+	/// Returns null when the stream holds no further message.
+	/// </summary>
+	public object DeserializeWithLengthPrefix( Stream source, object value, Type type, PrefixStyle style, int fieldNumber )
+	{
+		return RuntimeTypeModel.Default.DeserializeWithLengthPrefix( source, value, type, style, fieldNumber );
+	}
+}
