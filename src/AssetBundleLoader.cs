@@ -126,6 +126,25 @@ public class AssetBundleLoader : SyncInitializationBehaviour {
 		return bundleContainer;
 	}
 
+	/// <summary>
+	/// Bundles kept by CreateAssetBundle for later cached loads, by name.
+	/// </summary>
+	static Dictionary<string, AssetBundle> cachedBundles = new Dictionary<string, AssetBundle> ();
+
+	public static string GetURL (string bundleName) {
+		return "file://" + Application.streamingAssetsPath + assetBundlesPath + bundleName;
+	}
+
+	public static AssetBundle LoadBundleAsset (string bundleName) {
+		AssetBundle bundle;
+		cachedBundles.TryGetValue (bundleName, out bundle);
+		return bundle;
+	}
+
+	public static void CreateAssetBundle (string bundleName, byte[] bytes, AssetBundleContainer container) {
+		cachedBundles [bundleName] = container.bundle;
+	}
+
 	protected override IEnumerable Sync (SyncMode mode) {
 		for (int i = 0; i < persistentBundles.Count; i++) {
 			if (this.showDebugLog) {

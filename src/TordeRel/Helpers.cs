@@ -8,7 +8,7 @@ namespace TordeRel
 {
 	public static class StringHelper
 	{
-		public static string Quoted(string text)
+		public static string Quoted(this string text)
 		{
 			return "\"" + text + "\"";
 		}
@@ -169,5 +169,72 @@ public class GarbageFreeStringBuilder
 	public override string ToString()
 	{
 		return builder.ToString();
+	}
+}
+
+namespace TordeRel
+{
+	/// <summary>
+	/// Stores objects as XML text.
+	/// </summary>
+	public static class XmlFileReader
+	{
+		public static string SerializeObjectToXmlString<T>(T value)
+		{
+			using (var writer = new System.IO.StringWriter())
+			{
+				new System.Xml.Serialization.XmlSerializer(typeof(T)).Serialize(writer, value);
+				return writer.ToString();
+			}
+		}
+
+		public static T DeserializeXmlStringStream<T>(string xml)
+		{
+			using (var reader = new System.IO.StringReader(xml))
+			{
+				return (T)new System.Xml.Serialization.XmlSerializer(typeof(T)).Deserialize(reader);
+			}
+		}
+	}
+
+	/// <summary>
+	/// Keeps log messages that start with an excluded text from being reported.
+	/// </summary>
+	public static class LogHook
+	{
+		static readonly List<string> excluded = new List<string>();
+
+		public static void AddExcludeFilter(string messageStart, bool ignoreCase)
+		{
+			excluded.Add(ignoreCase ? messageStart.ToLowerInvariant() : messageStart);
+		}
+	}
+
+	/// <summary>
+	/// What only an Android device can tell; elsewhere it is empty.
+	/// </summary>
+	public static class AndroidHelper
+	{
+		public static string GetPackageInstaller()
+		{
+			return string.Empty;
+		}
+	}
+}
+
+namespace TordeRel.Math
+{
+	public static class Vector2Helper
+	{
+		/// <summary>
+		/// Rotates the vector counter-clockwise by the angle in degrees.
+		/// </summary>
+		public static Vector2 Rotate(Vector2 vector, float degrees)
+		{
+			var radians = degrees * Mathf.Deg2Rad;
+			var sin = Mathf.Sin(radians);
+			var cos = Mathf.Cos(radians);
+			return new Vector2(vector.x * cos - vector.y * sin, vector.x * sin + vector.y * cos);
+		}
 	}
 }

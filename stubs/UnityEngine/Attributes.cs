@@ -5,7 +5,7 @@ namespace UnityEngine
 {
     public class PropertyAttribute : Attribute { }
 
-    [AttributeUsage(AttributeTargets.Field)]
+    /// <summary>As in Unity, allowed on any declaration.</summary>
     public sealed class SerializeField : Attribute { }
 
     [AttributeUsage(AttributeTargets.Field)]
@@ -19,6 +19,12 @@ namespace UnityEngine
     public class HeaderAttribute : PropertyAttribute
     {
         public HeaderAttribute(string header) { }
+    }
+
+    [AttributeUsage(AttributeTargets.Field)]
+    public sealed class RangeAttribute : PropertyAttribute
+    {
+        public RangeAttribute(float min, float max) { }
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
@@ -36,6 +42,12 @@ namespace UnityEngine
 {
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class ExecuteInEditMode : Attribute { }
+
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class AddComponentMenu : Attribute
+    {
+        public AddComponentMenu(string menuName) { }
+    }
 }
 
 namespace UnityEngine.Serialization

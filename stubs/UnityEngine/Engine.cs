@@ -33,6 +33,27 @@ namespace UnityEngine
         /// <summary>Loads a registered scene at once, as the player does with scene 0.</summary>
         public static void LoadFirstScene(int buildIndex) { LoadNow(buildIndex); }
 
+        /// <summary>Presses a key for the next frame: GetKeyDown and GetKey are true in it.</summary>
+        public static void Press(KeyCode key)
+        {
+            Input.keysDown.Add(key);
+            Input.keysHeld.Add(key);
+        }
+
+        /// <summary>Taps with mouse button 0: GetMouseButtonDown(0) is true in the next frame and
+        /// GetMouseButtonUp(0) in the frame after.</summary>
+        public static void Tap() { Input.buttonsDown.Add(0); }
+
+        /// <summary>Taps as Tap() with the mouse at the given screen position.</summary>
+        public static void Tap(Vector3 position)
+        {
+            Input.mousePosition = position;
+            Tap();
+        }
+
+        /// <summary>Sets the touches of the next frame.</summary>
+        public static void SetTouches(params Touch[] touches) { Input.currentTouches = (Touch[])touches.Clone(); }
+
         /// <summary>Runs one frame of the given length in seconds.</summary>
         public static void Frame(float dt)
         {
@@ -47,6 +68,7 @@ namespace UnityEngine
             {
                 Time.fixedTime += Time.fixedDeltaTime;
                 Broadcast("FixedUpdate");
+                Rigidbody2D.StepAll(Time.fixedDeltaTime);
                 Resume(c => c.wait is WaitForFixedUpdate, false);
             }
             Broadcast("Update");
@@ -59,6 +81,7 @@ namespace UnityEngine
                 destroyQueue.Remove(d);
                 if (d.target) d.target.DestroyNow();
             }
+            Input.EndFrame();
             if (pendingScene >= 0)
             {
                 var index = pendingScene;

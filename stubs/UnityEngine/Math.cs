@@ -49,6 +49,8 @@ namespace UnityEngine
 
         public static Vector2 Scale(Vector2 a, Vector2 b) { return new Vector2(a.x * b.x, a.y * b.y); }
 
+        public static Vector2 LerpUnclamped(Vector2 a, Vector2 b, float t) { return new Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t); }
+
         /// <summary>Unity's critically damped spring over Time.deltaTime, with no speed limit.</summary>
         public static Vector2 SmoothDamp(Vector2 current, Vector2 target, ref Vector2 currentVelocity, float smoothTime)
         {
@@ -342,7 +344,7 @@ namespace UnityEngine
         public const float Infinity = float.PositiveInfinity;
         public const float Deg2Rad = PI * 2f / 360f;
         public const float Rad2Deg = 1f / Deg2Rad;
-        internal const float Epsilon = float.Epsilon;
+        public const float Epsilon = float.Epsilon;
 
         public static float Abs(float f) { return Math.Abs(f); }
 
@@ -365,6 +367,9 @@ namespace UnityEngine
         public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
 
         public static float InverseLerp(float a, float b, float value) { return a != b ? Clamp01((value - a) / (b - a)) : 0f; }
+
+        /// <summary>t wrapped into 0..length.</summary>
+        public static float Repeat(float t, float length) { return Clamp(t - (float)Math.Floor(t / length) * length, 0f, length); }
 
         public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
 
@@ -511,6 +516,7 @@ namespace UnityEngine
         }
     }
 
+    [Serializable]
     public class AnimationCurve
     {
         Keyframe[] keyframes;

@@ -11,7 +11,7 @@ namespace UnityEngine
     public class Object
     {
         static int nextId;
-        readonly int id = ++nextId;
+        int id = ++nextId;
         string objectName = string.Empty;
         internal bool isDestroyed;
 
@@ -51,6 +51,22 @@ namespace UnityEngine
         {
             var go = o as GameObject ?? (o as Component)?.gameObject;
             if (go) go.transform.root.gameObject.SetScene(Engine.dontDestroyOnLoadScene);
+        }
+
+        /// <summary>A clone: a GameObject with its children and components (see Cloning), a
+        /// component's whole GameObject (the clone's matching component is returned), else a copy.</summary>
+        public static T Instantiate<T>(T original) where T : Object
+        {
+            if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
+            return (T)Cloning.Instantiate(original);
+        }
+
+        /// <summary>A member-wise copy with its own identity.</summary>
+        internal Object Copy()
+        {
+            var copy = (Object)MemberwiseClone();
+            copy.id = ++nextId;
+            return copy;
         }
 
         public static T FindObjectOfType<T>() where T : Object { return FindObjectsOfType<T>().FirstOrDefault(); }
@@ -119,10 +135,17 @@ namespace UnityEngine
             foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
                 foreach (var t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
                     if (t != null && GetComponent(t) == null) AddComponent(t);
+            var c = CreateComponent(type);
+            Engine.ComponentAdded(c);
+            return c;
+        }
+
+        /// <summary>Adds a component without Awake; the caller tells the engine.</summary>
+        internal Component CreateComponent(Type type)
+        {
             var c = (Component)Activator.CreateInstance(type, true);
             c.gameObject = this;
             components.Add(c);
-            Engine.ComponentAdded(c);
             return c;
         }
 
@@ -162,6 +185,11 @@ namespace UnityEngine
         public static GameObject Find(string name)
         {
             return Engine.gameObjects.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
+        }
+
+        public static GameObject FindGameObjectWithTag(string tag)
+        {
+            return Engine.gameObjects.FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
         }
 
         internal override void DestroyNow()
@@ -287,6 +315,18 @@ namespace UnityEngine
                 if (t == null) return null;
             }
             return t;
+        }
+
+        /// <summary>Unity's old name of Find.</summary>
+        public Transform FindChild(string n) { return Find(n); }
+
+        /// <summary>Moves it to the index among its parent's children.</summary>
+        public void SetSiblingIndex(int index)
+        {
+            if (parentTransform == null) return;
+            var list = parentTransform.children;
+            list.Remove(this);
+            list.Insert(Mathf.Clamp(index, 0, list.Count), this);
         }
 
         public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }

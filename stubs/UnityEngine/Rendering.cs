@@ -1,16 +1,233 @@
-// Stand-in for the Unity engine (see README): rendering, meshes, particles and assets only hold
-// their values; nothing is drawn.
+// Stand-in for the Unity engine (see README): rendering, cameras, meshes, particles and assets only
+// hold their values; nothing is drawn or loaded.
+using System.Collections.Generic;
+using System.Linq;
+
 namespace UnityEngine
 {
-    public class Renderer : Component { }
+    public class Renderer : Component
+    {
+        Material[] materialArray = new Material[0];
+
+        public bool enabled { get; set; } = true;
+
+        public Material sharedMaterial
+        {
+            get { return materialArray.Length > 0 ? materialArray[0] : null; }
+            set { materialArray = value == null ? new Material[0] : new[] { value }; }
+        }
+
+        public Material material { get { return sharedMaterial; } set { sharedMaterial = value; } }
+
+        public Material[] materials
+        {
+            get { return (Material[])materialArray.Clone(); }
+            set { materialArray = (Material[])value.Clone(); }
+        }
+    }
 
     public class MeshRenderer : Renderer { }
 
-    public class MeshFilter : Component { }
+    public class SpriteRenderer : Renderer
+    {
+        public Sprite sprite { get; set; }
 
-    public class ParticleSystem : Component { }
+        public bool flipX { get; set; }
+    }
 
-    public class Sprite : Object { }
+    public class LineRenderer : Renderer
+    {
+        Vector3[] positions = new Vector3[0];
+
+        public void SetVertexCount(int count) { System.Array.Resize(ref positions, count); }
+
+        public void SetPosition(int index, Vector3 position) { positions[index] = position; }
+
+        public void SetPositions(Vector3[] positions) { this.positions = (Vector3[])positions.Clone(); }
+    }
+
+    public class TrailRenderer : Renderer
+    {
+        public float time { get; set; } = 5f;
+
+        public float startWidth { get; set; } = 1f;
+
+        public float endWidth { get; set; } = 1f;
+
+        public void Clear() { }
+    }
+
+    public class Material : Object
+    {
+        public Color color { get; set; } = Color.white;
+
+        /// <summary>Nothing is drawn: does nothing.</summary>
+        public void SetFloat(string name, float value) { }
+    }
+
+    public class Sprite : Object
+    {
+        public Bounds bounds { get; set; }
+    }
+
+    public class Texture : Object { }
+
+    public class Texture2D : Texture
+    {
+        readonly Color[] pixels;
+        readonly int width;
+
+        public Texture2D(int width, int height)
+        {
+            this.width = width;
+            pixels = new Color[width * height];
+        }
+
+        public void SetPixel(int x, int y, Color color) { pixels[y * width + x] = color; }
+    }
+
+    public enum RenderTextureFormat { ARGB32 = 0 }
+
+    public class RenderTexture : Texture
+    {
+        public RenderTexture(int width, int height, int depth, RenderTextureFormat format) { }
+    }
+
+    public static class Graphics
+    {
+        public static void Blit(Texture source, RenderTexture dest) { }
+    }
+
+    public enum MeshTopology { Quads = 2 }
+
+    public class Mesh : Object
+    {
+        public void SetVertices(List<Vector3> inVertices) { }
+
+        public void SetUVs(int channel, List<Vector2> uvs) { }
+
+        public void SetIndices(int[] indices, MeshTopology topology, int submesh) { }
+    }
+
+    public class MeshFilter : Component
+    {
+        public Mesh sharedMesh { get; set; }
+    }
+
+    /// <summary>Looks along its forward axis; the screen is Screen.width by Screen.height pixels.</summary>
+    public class Camera : Behaviour
+    {
+        float? aspectValue;
+
+        public static Camera main
+        {
+            get { return Engine.AllComponents(false).OfType<Camera>().FirstOrDefault(c => c.enabled && c.tag == "MainCamera"); }
+        }
+
+        public bool orthographic { get; set; }
+
+        public float orthographicSize { get; set; } = 5f;
+
+        public float fieldOfView { get; set; } = 60f;
+
+        public float nearClipPlane { get; set; } = 0.3f;
+
+        public float farClipPlane { get; set; } = 1000f;
+
+        public RenderTexture targetTexture { get; set; }
+
+        public int pixelWidth { get { return Screen.width; } }
+
+        public int pixelHeight { get { return Screen.height; } }
+
+        /// <summary>Width over height of the screen unless set.</summary>
+        public float aspect
+        {
+            get { return aspectValue ?? (float)pixelWidth / pixelHeight; }
+            set { aspectValue = value; }
+        }
+
+        /// <summary>Pixels from the bottom left; z is the distance in front of the camera.</summary>
+        public Vector3 WorldToScreenPoint(Vector3 position)
+        {
+            var local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
+            var halfHeight = orthographic ? orthographicSize : local.z * Mathf.Tan(fieldOfView * Mathf.Deg2Rad / 2f);
+            var halfWidth = halfHeight * aspect;
+            return new Vector3(
+                (local.x / halfWidth + 1f) / 2f * pixelWidth,
+                (local.y / halfHeight + 1f) / 2f * pixelHeight,
+                local.z);
+        }
+    }
+
+    public static class Screen
+    {
+        public static int width { get { return 1920; } }
+
+        public static int height { get { return 1080; } }
+    }
+
+    public static class Gizmos
+    {
+        public static Color color { get; set; } = Color.white;
+
+        public static void DrawLine(Vector3 from, Vector3 to) { }
+
+        public static void DrawSphere(Vector3 center, float radius) { }
+
+        public static void DrawWireSphere(Vector3 center, float radius) { }
+    }
+
+    public enum ParticleSystemSimulationSpace { Local = 0 }
+
+    public class ParticleSystem : Component
+    {
+        bool playing = true;
+
+        public struct EmissionModule
+        {
+            public bool enabled { get; set; }
+        }
+
+        public struct MinMaxCurve
+        {
+            readonly float multiplier;
+            readonly AnimationCurve curve;
+
+            public MinMaxCurve(float multiplier, AnimationCurve curve)
+            {
+                this.multiplier = multiplier;
+                this.curve = curve;
+            }
+        }
+
+        public struct VelocityOverLifetimeModule
+        {
+            public bool enabled { get; set; }
+
+            public ParticleSystemSimulationSpace space { get; set; }
+
+            public MinMaxCurve x { get; set; }
+
+            public MinMaxCurve y { get; set; }
+        }
+
+        public float startSpeed { get; set; } = 5f;
+
+        public float startLifetime { get; set; } = 5f;
+
+        public EmissionModule emission { get { return new EmissionModule { enabled = true }; } }
+
+        public VelocityOverLifetimeModule velocityOverLifetime { get { return new VelocityOverLifetimeModule(); } }
+
+        public bool isPlaying { get { return playing; } }
+
+        public void Play() { playing = true; }
+
+        public void Stop() { playing = false; }
+
+        public void Simulate(float t, bool withChildren, bool restart) { }
+    }
 
     public class TextAsset : Object
     {
@@ -21,5 +238,44 @@ namespace UnityEngine
         public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(text); } }
     }
 
-    public class AssetBundle : Object { }
+    /// <summary>Holds no assets yet: LoadAsset finds nothing.</summary>
+    public class AssetBundle : Object
+    {
+        public T LoadAsset<T>(string name) where T : Object { return null; }
+
+        public AssetBundleRequest LoadAssetAsync<T>(string name) where T : Object
+        {
+            return new AssetBundleRequest { asset = LoadAsset<T>(name), isDone = true };
+        }
+
+        public void Unload(bool unloadAllLoadedObjects) { }
+    }
+
+    public class AssetBundleRequest : AsyncOperation
+    {
+        public Object asset { get; internal set; }
+    }
+
+    /// <summary>Nothing can be downloaded here: a request is done at once with an error.</summary>
+    public class WWW : YieldInstruction
+    {
+        public WWW(string url) { error = "WWW is not available here: " + url; }
+
+        public string error { get; private set; }
+
+        public byte[] bytes { get { return new byte[0]; } }
+
+        public AssetBundle assetBundle { get { return null; } }
+    }
+
+    public static class Resources
+    {
+        /// <summary>The loaded objects of the type, active or not.</summary>
+        public static T[] FindObjectsOfTypeAll<T>() where T : Object
+        {
+            return Engine.AllComponents(true).OfType<T>().ToArray();
+        }
+
+        public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true }; }
+    }
 }

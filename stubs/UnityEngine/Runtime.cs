@@ -12,6 +12,8 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
         public static float unscaledTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
+        /// <summary>Not smoothed here: deltaTime.</summary>
+        public static float smoothDeltaTime { get { return deltaTime; } }
         public static float realtimeSinceStartup { get { return unscaledTime; } }
         public static float timeScale { get; set; } = 1f;
         public static float fixedDeltaTime { get; set; } = 0.02f;
@@ -50,6 +52,9 @@ namespace UnityEngine
 
     public enum RuntimePlatform { WindowsEditor, OSXPlayer, WindowsPlayer, LinuxPlayer, IPhonePlayer, Android }
 
+    /// <summary>Unity's system languages, with Unity's values.</summary>
+    public enum SystemLanguage { English = 10 }
+
     public static class Application
     {
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
@@ -61,6 +66,11 @@ namespace UnityEngine
         public static bool isPlaying { get { return true; } }
 
         public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
+
+        public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
+
+        /// <summary>Held only; -1 is the platform's default rate.</summary>
+        public static int targetFrameRate { get; set; } = -1;
 
         /// <summary>The game's Assets folder, shipped beside the program.</summary>
         public static string dataPath { get { return Path.Combine(AppContext.BaseDirectory, "Assets"); } }

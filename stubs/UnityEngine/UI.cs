@@ -1,5 +1,7 @@
 // Stand-in for the Unity engine (see README): the UI controls hold their values and raise their
 // events as a player's input would; nothing is drawn.
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
@@ -12,13 +14,52 @@ namespace UnityEngine
 {
     public class RuntimeAnimatorController : Object { }
 
+    /// <summary>Holds its values; no state machine runs, so the current state is the one last
+    /// played and has no name.</summary>
     public class Animator : Behaviour
     {
+        int stateHash;
+
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
+
+        public float speed { get; set; } = 1f;
+
+        /// <summary>True once it has a controller and is active and enabled.</summary>
+        public bool isInitialized { get { return runtimeAnimatorController != null && isActiveAndEnabled; } }
 
         public void SetTrigger(string name) { }
 
         public void ResetTrigger(string name) { }
+
+        public void SetBool(string name, bool value) { }
+
+        public void SetFloat(string name, float value) { }
+
+        public void Play(int stateNameHash, int layer, float normalizedTime) { stateHash = stateNameHash; }
+
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(stateHash); }
+    }
+
+    public struct AnimatorStateInfo
+    {
+        readonly int hash;
+
+        internal AnimatorStateInfo(int fullPathHash) { hash = fullPathHash; }
+
+        public int fullPathHash { get { return hash; } }
+
+        /// <summary>No state has a name here: false.</summary>
+        public bool IsName(string name) { return false; }
+    }
+
+    public class Canvas : Behaviour
+    {
+        public float planeDistance { get; set; } = 100f;
+    }
+
+    public class CanvasGroup : Behaviour
+    {
+        public float alpha { get; set; } = 1f;
     }
 }
 
@@ -85,9 +126,35 @@ namespace UnityEngine.UI
     public class Graphic : UIBehaviour
     {
         public Color color = Color.white;
+
+        protected virtual void OnPopulateMesh(VertexHelper vh) { }
+    }
+
+    public class VertexHelper
+    {
+        public void Clear() { }
     }
 
     public class MaskableGraphic : Graphic { }
+
+    public class Image : MaskableGraphic
+    {
+        public Sprite sprite { get; set; }
+
+        public float fillAmount { get; set; } = 1f;
+    }
+
+    public class RawImage : MaskableGraphic
+    {
+        public Texture texture { get; set; }
+    }
+
+    public class ScrollRect : UIBehaviour
+    {
+        public Vector2 velocity { get; set; }
+    }
+
+    public class CanvasScaler : UIBehaviour { }
 
     public class Text : MaskableGraphic
     {
@@ -97,15 +164,61 @@ namespace UnityEngine.UI
 
 namespace TMPro
 {
+    public enum TextRenderFlags { Render = 255 }
+
     public class TMP_Text : UnityEngine.UI.MaskableGraphic
     {
         public virtual string text { get; set; } = string.Empty;
+
+        public TextRenderFlags renderMode { get; set; } = TextRenderFlags.Render;
+
+        /// <summary>Nothing is drawn: does nothing.</summary>
+        public void ForceMeshUpdate() { }
     }
 
     public class TextMeshProUGUI : TMP_Text { }
+
+    public class FastAction<A>
+    {
+        readonly List<System.Action<A>> actions = new List<System.Action<A>>();
+
+        public void Add(System.Action<A> rhs) { actions.Add(rhs); }
+
+        public void Remove(System.Action<A> rhs) { actions.Remove(rhs); }
+    }
+
+    /// <summary>Nothing is drawn here, so no text-changed event is raised.</summary>
+    public static class TMPro_EventManager
+    {
+        public static readonly FastAction<UnityEngine.Object> TEXT_CHANGED_EVENT = new FastAction<UnityEngine.Object>();
+    }
 }
 
 namespace UnityEngine.EventSystems
 {
     public struct RaycastResult { }
+
+    public class BaseEventData
+    {
+        public BaseEventData(EventSystem eventSystem) { }
+    }
+
+    public class PointerEventData : BaseEventData
+    {
+        public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
+
+        public Vector2 position { get; set; }
+    }
+
+    public class EventSystem : UIBehaviour
+    {
+        /// <summary>The first active and enabled event system, else null.</summary>
+        public static EventSystem current
+        {
+            get { return Engine.AllComponents(false).OfType<EventSystem>().FirstOrDefault(e => e.isActiveAndEnabled); }
+        }
+
+        /// <summary>Nothing is drawn, so nothing is hit: the list is left empty.</summary>
+        public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults) { raycastResults.Clear(); }
+    }
 }

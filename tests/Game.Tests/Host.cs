@@ -2,7 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 
-namespace Game.Tests
+namespace Tests
 {
     /// <summary>
     /// Runs the host as the player starts it, on a fresh persistent data path unless one is given,

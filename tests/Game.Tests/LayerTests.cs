@@ -1,6 +1,6 @@
 using Xunit;
 
-namespace Game.Tests
+namespace Tests
 {
     public class LayerTests
     {
