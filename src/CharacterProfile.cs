@@ -102,11 +102,11 @@ public class CharacterProfile : SingletonInitializationBehaviour<CharacterProfil
 
     public void Cheat_LockCharacter( int id )
     {
-        // Relies on enum ordering: only states at or above Locked are reset to Locked; lower
+        // Relies on enum ordering: only states at or above LOCKED are reset to LOCKED; lower
         // states are left as they are and an error is logged.
-        if( GetCharacterState( id ) >= SerializedCharacter.CharacterState.Locked )
+        if( GetCharacterState( id ) >= SerializedCharacter.CharacterState.LOCKED )
         {
-            GetOrCreateSerializedCharacter( id ).characterState = SerializedCharacter.CharacterState.Locked;
+            GetOrCreateSerializedCharacter( id ).characterState = SerializedCharacter.CharacterState.LOCKED;
         }
         else
         {

@@ -11,11 +11,6 @@ public class SerializedCharacter
 		LOCKED,
 		UNLOCKED,
 		HATCHED,
-
-		/// <summary>
-		/// Alias used by CharacterProfile.Cheat_LockCharacter.
-		/// </summary>
-		Locked = LOCKED,
 	}
 
 	[ProtoMember(1)]
