@@ -77,7 +77,8 @@ static class Program
         foreach (var text in UnityEngine.Object.FindObjectsOfType<TMP_Text>())
             Console.WriteLine(text.name + ": " + text.text);
         var isVisible = typeof(Visibility).GetProperty("IsVisible", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-        var visible = UnityEngine.Object.FindObjectsOfType<Visibility>().Where(v => (bool?)isVisible.GetValue(v) == true).Select(v => v.name);
+        var visible = UnityEngine.Object.FindObjectsOfType<Visibility>().Where(v => (bool?)isVisible.GetValue(v) == true)
+            .Select(v => (v.transform.parent == null ? "" : v.transform.parent.name + "/") + v.name);
         Console.WriteLine("visible: " + string.Join(", ", visible));
     }
 }

@@ -17,15 +17,21 @@ public class LoadingManager : InitializationBehaviour
 
 	readonly List<SyncInitializationBehaviour> loading = new List<SyncInitializationBehaviour>();
 
+	/// <summary>
+	/// Runs the behaviour's Sync once its initialization has finished.
+	/// </summary>
 	public void StartSyncBehaviourWithLoadingScreen(SyncInitializationBehaviour behaviour)
 	{
 		loading.Add(behaviour);
-		behaviour.StartSyncronization();
-		StartCoroutine(WaitUntilLoaded(behaviour));
+		StartCoroutine(Load(behaviour));
 	}
 
-	IEnumerable WaitUntilLoaded(SyncInitializationBehaviour behaviour)
+	IEnumerable Load(SyncInitializationBehaviour behaviour)
 	{
+		while (!behaviour.IsInitialized) {
+			yield return null;
+		}
+		behaviour.StartSyncronization();
 		yield return WaitForServiceSync(behaviour);
 		loading.Remove(behaviour);
 		if (loading.Count > 0) yield break;

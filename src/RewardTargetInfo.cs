@@ -18,6 +18,15 @@ public class RewardTargetInfo : TargetInfo
 		return TargetType.REWARD;
 	}
 
+	/// <summary>
+	/// Opening the chest hands its reward to the reward pipeline.
+	/// </summary>
+	public override void SetDone()
+	{
+		base.SetDone();
+		reward.Collect(RewardManager.RewardContainerType.MapTreasure, GameTracker.ResourceLocation.RewardTarget);
+	}
+
 	public override int GetCollectedTrophiesCount(ATrophy.TrophyClass trophyClass)
 	{
 		return 0;

@@ -44,7 +44,7 @@ public class TargetManager : SingletonInitializationBehaviour<TargetManager>
 	/// <summary>
 	/// Selects the target, after the delay in seconds if one is given.
 	/// </summary>
-	public void SetSelectedTarget(TargetInfo target, bool showTargetInfo = false, float delay = 0f)
+	public void SetSelectedTarget(TargetInfo target, bool showTargetInfo = true, float delay = 0f)
 	{
 		if (delay > 0f) {
 			StartCoroutine(SelectAfter(target, showTargetInfo, delay));

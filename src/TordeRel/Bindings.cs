@@ -27,11 +27,36 @@ namespace TordeRel
 
 	/// <summary>
 	/// Keeps its data and renews it when it is marked changed: dependants hear OnBeforeBindingChanged
-	/// while the old data can still be read, then OnServiceChanged with the new data.
+	/// while the old data can still be read, then OnServiceChanged with the new data. A change of
+	/// the data itself counts as a change of the binding.
 	/// </summary>
 	public abstract class BindingBase<T> : InitializationBehaviour, IBinding<T>
 	{
-		public T Data { get; private set; }
+		T data;
+
+		public T Data
+		{
+			get { return data; }
+			private set
+			{
+				var old = data as IDependencyObject;
+				if (old != null) old.Changed -= OnDataChanged;
+				data = value;
+				var current = data as IDependencyObject;
+				if (current != null) current.Changed += OnDataChanged;
+			}
+		}
+
+		void OnDataChanged(IDependencyObject changedData)
+		{
+			SetChanged();
+		}
+
+		protected override void OnDestroyEx()
+		{
+			Data = default(T);
+			base.OnDestroyEx();
+		}
 
 		public bool IsBound { get { return Data != null; } }
 
@@ -73,16 +98,16 @@ namespace TordeRel
 	/// </summary>
 	public class RootBinding<T> : BindingBase<T>
 	{
-		T data;
+		T rootData;
 
-		internal override T ReadData() { return data; }
+		internal override T ReadData() { return rootData; }
 
 		/// <summary>
 		/// Sets the data and tells the dependants at once, also before initialization.
 		/// </summary>
 		public void SetImmediate(T newData)
 		{
-			data = newData;
+			rootData = newData;
 			if (!IsInitialized) OnInitialized();
 			SetChanged();
 		}
@@ -92,7 +117,7 @@ namespace TordeRel
 		/// </summary>
 		public void Set(T newData)
 		{
-			if (!EqualityComparer<T>.Default.Equals(data, newData)) SetImmediate(newData);
+			if (!EqualityComparer<T>.Default.Equals(rootData, newData)) SetImmediate(newData);
 		}
 	}
 

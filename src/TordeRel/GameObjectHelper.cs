@@ -16,8 +16,7 @@ namespace TordeRel
 		public static GameObject Instantiate(this GameObject prefab, Transform parent = null, Vector3? position = null, Quaternion? rotation = null,
 			Vector3? scale = null, string name = null, ActivationType activationType = ActivationType.None)
 		{
-			var instance = Object.Instantiate(prefab);
-			if (parent != null) instance.transform.SetParent(parent, false);
+			var instance = Object.Instantiate(prefab, parent);
 			if (position.HasValue) instance.transform.position = position.Value;
 			if (rotation.HasValue) instance.transform.rotation = rotation.Value;
 			if (scale.HasValue) instance.transform.localScale = scale.Value;

@@ -219,6 +219,11 @@ namespace TordeRel
 		{
 			return string.Empty;
 		}
+
+		public static string GetSystemLanguage()
+		{
+			return string.Empty;
+		}
 	}
 }
 

@@ -61,7 +61,7 @@ namespace TordeRel
 		bool enabledBeforeInitialization;
 		Coroutine initialization;
 		readonly HashSet<IDependencyObject> services = new HashSet<IDependencyObject>();
-		readonly HashSet<IDependencyObject> changed = new HashSet<IDependencyObject>();
+		HashSet<IDependencyObject> changed = new HashSet<IDependencyObject>();
 
 		public event Action<IDependencyObject> Changed;
 
@@ -162,16 +162,20 @@ namespace TordeRel
 			if (this != null && IsInitialized) DeliverChanges(new[] { service });
 		}
 
+		/// <summary>
+		/// HasChanged answers for this delivery alone, also when a change arrives during another.
+		/// </summary>
 		void DeliverChanges(IEnumerable<IDependencyObject> list)
 		{
-			var added = list.Where(changed.Add).ToList();
+			var outer = changed;
+			changed = new HashSet<IDependencyObject>(list);
 			try
 			{
 				OnServiceChanged();
 			}
 			finally
 			{
-				foreach (var s in added) changed.Remove(s);
+				changed = outer;
 			}
 		}
 

@@ -42,7 +42,9 @@ namespace TordeRel
 			IsVisible = value;
 			if (!value.HasValue) return;
 			if (change != null) change.Stop();
-			change = StartCoroutine(value.Value ? Emerge() : Vanish());
+			// Nothing animates on an inactive object, so its children are set at once.
+			if (!gameObject.activeInHierarchy) SetChildrenActive(value.Value);
+			else change = StartCoroutine(value.Value ? Emerge() : Vanish());
 		}
 
 		IEnumerable Emerge()

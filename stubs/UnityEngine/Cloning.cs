@@ -15,7 +15,8 @@ namespace UnityEngine
         const BindingFlags InstanceFields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
         const int MaxDepth = 10;
 
-        internal static Object Instantiate(Object original)
+        /// <summary>Under a parent the clone keeps the original's local pose, else its world pose.</summary>
+        internal static Object Instantiate(Object original, Transform parent = null)
         {
             var component = original as Component;
             var root = original as GameObject ?? (component != null ? component.gameObject : null);
@@ -28,9 +29,16 @@ namespace UnityEngine
             var map = new Dictionary<Object, Object>();
             var clone = CloneTree(root, map);
             clone.name = root.name + "(Clone)";
-            clone.transform.localPosition = root.transform.position;
-            clone.transform.localRotation = root.transform.rotation;
-            clone.transform.localScale = root.transform.lossyScale;
+            if (parent != null)
+            {
+                clone.transform.SetParent(parent, false);
+            }
+            else
+            {
+                clone.transform.localPosition = root.transform.position;
+                clone.transform.localRotation = root.transform.rotation;
+                clone.transform.localScale = root.transform.lossyScale;
+            }
             foreach (var pair in map.Where(p => p.Key is Component).ToList())
                 CopyFields(pair.Key, pair.Value, map);
             foreach (var g in GameObject.Descendants(clone).ToList())

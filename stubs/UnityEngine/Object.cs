@@ -61,6 +61,11 @@ namespace UnityEngine
             return (T)Cloning.Instantiate(original);
         }
 
+        public static T Instantiate<T>(T original, Transform parent) where T : Object
+        {
+            return (T)Cloning.Instantiate(original, parent);
+        }
+
         /// <summary>A member-wise copy with its own identity.</summary>
         internal Object Copy()
         {
@@ -132,6 +137,7 @@ namespace UnityEngine
 
         public Component AddComponent(Type type)
         {
+            if (type == typeof(RectTransform)) return ToRectTransform();
             foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
                 foreach (var t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
                     if (t != null && GetComponent(t) == null) AddComponent(t);
@@ -147,6 +153,20 @@ namespace UnityEngine
             c.gameObject = this;
             components.Add(c);
             return c;
+        }
+
+        /// <summary>A RectTransform takes the place of the plain Transform, as in Unity.</summary>
+        RectTransform ToRectTransform()
+        {
+            var old = transform;
+            var rect = old as RectTransform;
+            if (rect != null) return rect;
+            rect = new RectTransform { gameObject = this, localPosition = old.localPosition, localRotation = old.localRotation, localScale = old.localScale };
+            if (old.parent != null) old.parent.children.Remove(old);
+            components[0] = rect;
+            rect.SetParent(old.parent, false);
+            foreach (Transform child in old) child.SetParent(rect, false);
+            return rect;
         }
 
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
@@ -195,8 +215,9 @@ namespace UnityEngine
         internal override void DestroyNow()
         {
             foreach (Transform child in transform.children.ToList()) child.gameObject.DestroyNow();
-            foreach (var c in components.ToList()) c.DestroyNow();
+            foreach (var c in components.Skip(1).ToList()) c.DestroyNow();
             transform.SetParent(null);
+            transform.isDestroyed = true;
             base.DestroyNow();
             Engine.gameObjects.Remove(this);
         }

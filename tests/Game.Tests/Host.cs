@@ -17,6 +17,41 @@ namespace Tests
             return path;
         }
 
+        /// <summary>
+        /// Writes a new profile, changed by edit, where the game keeps it, as a saved game would be.
+        /// </summary>
+        public static string DataPathWithProfile(Action<SerializedProfile> edit)
+        {
+            var path = NewDataPath();
+            var profile = new SerializedProfile();
+            profile.serializedResources.premium1.Set(10);
+            profile.serializedEnergy.energy.Set(30);
+            edit(profile);
+            byte[] bytes;
+            ProfileSerializer.Serialize(profile, out bytes);
+            Directory.CreateDirectory(Path.Combine(path, "Cloud"));
+            File.WriteAllBytes(Path.Combine(path, "Cloud", "Profile.dat"), bytes);
+            return path;
+        }
+
+        /// <summary>A profile in which the first story has been seen and these levels are done.</summary>
+        public static string Played(params SerializedLevel[] levels)
+        {
+            return DataPathWithProfile(p =>
+            {
+                p.serializedLevels.Add(Done("Intro"));
+                p.serializedLevels.AddRange(levels);
+            });
+        }
+
+        /// <summary>A level of the profile, done, with the trophies collected.</summary>
+        public static SerializedLevel Done(string name, params int[] trophies)
+        {
+            var level = new SerializedLevel(name) { done = true };
+            level.collectedLevelTrophies.AddRange(trophies);
+            return level;
+        }
+
         public static string Run(params string[] commands)
         {
             return RunIn(NewDataPath(), commands);
