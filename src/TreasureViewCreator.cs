@@ -61,7 +61,7 @@ public class TreasureViewCreator : AGundalfLoadingManagerSyncIniBehaviour
                     createdTreasures.Add(treasure.treasureId, go.transform);
                     switch (treasure.treasureType)
                     {
-                        case Treasure.TreasureType.PuzzleTreasure:
+                        case Treasure.TreasureType.Puzzle:
                             go.GetComponent<PuzzleTreasureRootBinding>().SetImmediate(treasure as PuzzleTreasure);
                             break;
                     }
