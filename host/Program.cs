@@ -17,7 +17,7 @@ static class Program
     {
         Scenes.Register();
         Engine.LoadFirstScene(0);
-        Frames(30);
+        Frames(120);
         string line;
         while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
         {
@@ -52,7 +52,7 @@ static class Program
     {
         var button = Active<Button>(name);
         if (button == null) Console.WriteLine("No active button " + name);
-        else if (button.IsInteractable()) button.onClick.Invoke();
+        else if (button.IsInteractable()) Handle(button.onClick.Invoke);
         Frames(1);
     }
 
@@ -61,10 +61,23 @@ static class Program
         var parts = arg.Split(' ');
         var slider = Active<Slider>(parts[0]);
         var toggle = Active<Toggle>(parts[0]);
-        if (slider != null) slider.value = float.Parse(parts[1], CultureInfo.InvariantCulture);
-        else if (toggle != null) toggle.isOn = bool.Parse(parts[1]);
+        if (slider != null) Handle(() => slider.value = float.Parse(parts[1], CultureInfo.InvariantCulture));
+        else if (toggle != null) Handle(() => toggle.isOn = bool.Parse(parts[1]));
         else Console.WriteLine("No active slider or toggle " + parts[0]);
         Frames(1);
+    }
+
+    /// <summary>An exception of a UI event is logged, as Unity's event system does.</summary>
+    static void Handle(Action input)
+    {
+        try
+        {
+            input();
+        }
+        catch (Exception e)
+        {
+            Debug.LogException(e);
+        }
     }
 
     static void Show()

@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Linq;
 using TordeRel;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -17,12 +18,18 @@ public class SceneFader : SingletonInitializationBehaviour<SceneFader>
 		base.Awake();
 	}
 
+	/// <summary>
+	/// In the start scene, the main menu is loaded once every service beside this one is up.
+	/// </summary>
 	protected override IEnumerable AwakeEx()
 	{
 		yield return base.AwakeEx();
-		if (SceneManager.GetActiveScene().buildIndex == 0) {
-			LoadScene(mainMenuSceneName, true);
+		if (SceneManager.GetActiveScene().buildIndex != 0) yield break;
+		var services = transform.root.GetComponentsInChildren<InitializationBehaviour>();
+		while (services.Any(s => s != this && !s.IsInitialized)) {
+			yield return null;
 		}
+		LoadScene(mainMenuSceneName, true);
 	}
 
 	/// <summary>

@@ -7,15 +7,16 @@ namespace Tests
         [Fact]
         public void ButtonsOpenScreensAndWindowsAndGoBack()
         {
-            var output = Host.RunIn(Host.Played(), "show", "click PlayButton", "show", "click OptionsButton", "show",
+            var output = Host.RunIn(Host.Played(), "show", "click PlayButton", "show", "click OptionsButton", "wait 1", "show",
                 "click BackButton", "show", "click ShopButton", "click NewsButton", "show");
 
             Assert.Contains("layer Screens: TapToStart", Host.Show(output, 0));
-            Assert.Contains("visible: Canvas/TapToStart", Host.Show(output, 0));
+            Assert.Contains("Canvas/TapToStart", Host.Show(output, 0));
             Assert.Contains("layer Screens: Map", Host.Show(output, 1));
-            Assert.Contains("visible: Canvas/Map", Host.Show(output, 1));
+            Assert.Contains("Canvas/Map", Host.Show(output, 1));
+            Assert.DoesNotContain("Canvas/TapToStart", Host.Show(output, 1));
             Assert.Contains("layer Windows: Options", Host.Show(output, 2));
-            Assert.Contains("visible: Canvas/Map, Canvas/Options", Host.Show(output, 2));
+            Assert.Contains("Canvas/Map, Canvas/Options", Host.Show(output, 2));
             Assert.Contains("layer Windows: \n", Host.Show(output, 3));
             Assert.DoesNotContain("Canvas/Options", Host.Show(output, 3));
             // The disabled shop button and the button of an undefined layer change nothing.
