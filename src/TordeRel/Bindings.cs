@@ -9,6 +9,8 @@ namespace TordeRel
 		/// True while the binding tells its dependants of a change of its data.
 		/// </summary>
 		bool IsChanging { get; }
+
+		bool IsBound { get; }
 	}
 
 	public delegate void OnBindingDataChanged<T>(T data);
@@ -19,8 +21,6 @@ namespace TordeRel
 	public interface IBinding<T> : IBinding
 	{
 		T Data { get; }
-
-		bool IsBound { get; }
 
 		event OnBindingDataChanged<T> DataChanged;
 	}

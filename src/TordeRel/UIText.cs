@@ -20,7 +20,9 @@ public abstract class UIText<T> : InitializationBehaviour where T : class
 	protected override void OnServiceChanged()
 	{
 		base.OnServiceChanged();
-		if (HasChanged(service as IDependencyObject)) label.text = GetText(service);
+		// A binding with nothing bound leaves the text as it is.
+		var binding = service as IBinding;
+		if (HasChanged(service as IDependencyObject) && (binding == null || binding.IsBound)) label.text = GetText(service);
 	}
 
 	protected abstract string GetText(T service);

@@ -13,8 +13,7 @@ namespace Tests
                 p.serializedResources.premium1.Set(premium);
                 p.serializedEnergy.energy.Set(energy);
                 p.serializedEnergy.energyTimestamp = DateTime.UtcNow.AddSeconds(-secondsSinceEnergyChange).ToBinary();
-                foreach (var reward in ungathered)
-                    p.ungatheredRewards.Add(new SerializedUngatheredReward(SerializedUngatheredReward.CollectionRequirementType.MainMenu, reward.Serialize()));
+                Host.Queue(p, System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(ungathered, r => r.rewardId)));
             });
         }
 

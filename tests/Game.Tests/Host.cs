@@ -44,6 +44,13 @@ namespace Tests
             });
         }
 
+        /// <summary>Rewards waiting in the profile to be granted in the main menu.</summary>
+        public static void Queue(SerializedProfile profile, params string[] rewardIds)
+        {
+            foreach (var id in rewardIds)
+                profile.ungatheredRewards.Add(new SerializedUngatheredReward(SerializedUngatheredReward.CollectionRequirementType.MainMenu, new Reward(id).Serialize()));
+        }
+
         /// <summary>A level of the profile, done, with the trophies collected.</summary>
         public static SerializedLevel Done(string name, params int[] trophies)
         {
