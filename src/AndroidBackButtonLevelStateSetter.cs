@@ -41,7 +41,7 @@ public class AndroidBackButtonLevelStateSetter : LevelStateListeningInitializati
             // Resuming from pause or leaving the tutorial skips the retry cost.
             levelStateManager.TapToStartWithoutRetryCost();
         }
-        else if (levelStateManager.state == LevelStateManager.LevelState.Tutorial)
+        else if (levelStateManager.State == LevelStateManager.LevelState.Tutorial)
         {
             levelStateManager.TapToStartWithoutRetryCost();
         }

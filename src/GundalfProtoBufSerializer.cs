@@ -9,6 +9,14 @@ using ProtoBuf.Meta;
 /// </summary>
 public class GundalfProtoBufSerializer
 {
+	/// <summary>
+	/// Level objects keep their poses as engine vectors, stored by their components.
+	/// </summary>
+	static GundalfProtoBufSerializer()
+	{
+		RuntimeTypeModel.Default.Add(typeof(UnityEngine.Vector3), false).Add("x", "y", "z");
+	}
+
 	public void SerializeWithLengthPrefix( Stream dest, object value, Type type, PrefixStyle style, int fieldNumber )
 	{
 		RuntimeTypeModel.Default.SerializeWithLengthPrefix( dest, value, type, style, fieldNumber );

@@ -24,7 +24,7 @@ public class IsCharacterRespawningOnRespawnVisibility : Visibility {
         {
             // Visible in game, or during a checkpoint restart when this barrier is the last
             // triggered respawnable checkpoint.
-            this.SetVisible(this.levelStateManager.State == LevelGameState.InGame || this.checkpointHandler.restartingFromCheckpoint && LevelCheckpointHandler.lastTriggeredRespawnableCheckpoint == this.respawn);
+            this.SetVisible(this.levelStateManager.State == LevelStateManager.LevelState.Playing || this.checkpointHandler.restartingFromCheckpoint && LevelCheckpointHandler.lastTriggeredRespawnableCheckpoint == this.respawn);
         }
     }
 }

@@ -8,7 +8,13 @@ public class LeaveLevelButton : CSButton
     private AndroidBackButton androidBackButton;
     protected override IEnumerable AwakeEx()
     {
-        yield return base.AwakeEx();
+        yield return WaitAll(base.AwakeEx(), GetService(ref androidBackButton));
+    }
+
+    protected override void OnEnableEx()
+    {
+        base.OnEnableEx();
+        androidBackButton.onButtonPress += OnClicked;
     }
     /// <summary>
     /// Unsubscribes from the back button, so androidBackButton must have been assigned before the

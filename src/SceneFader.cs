@@ -11,6 +11,10 @@ using UnityEngine.SceneManagement;
 public class SceneFader : SingletonInitializationBehaviour<SceneFader>
 {
 	public const string mainMenuSceneName = "MainMenu";
+	public const string quickLoadingSceneName = "QuickLoadingScene";
+	public const string levelSceneName = "Level";
+
+	public LayerState mapScreen = new LayerState("Screens", "Map");
 
 	protected override void Awake()
 	{
@@ -24,6 +28,7 @@ public class SceneFader : SingletonInitializationBehaviour<SceneFader>
 	protected override IEnumerable AwakeEx()
 	{
 		yield return base.AwakeEx();
+		SceneManager.sceneLoaded += OnSceneLoaded;
 		if (SceneManager.GetActiveScene().buildIndex != 0) yield break;
 		var services = transform.root.GetComponentsInChildren<InitializationBehaviour>();
 		while (services.Any(s => s != this && !s.IsInitialized)) {
@@ -32,11 +37,41 @@ public class SceneFader : SingletonInitializationBehaviour<SceneFader>
 		LoadScene(mainMenuSceneName, true);
 	}
 
+	protected override void OnDestroyEx()
+	{
+		SceneManager.sceneLoaded -= OnSceneLoaded;
+		base.OnDestroyEx();
+	}
+
 	/// <summary>
 	/// Loads the scene; fade only concerns the picture, which nothing here draws.
 	/// </summary>
 	public void LoadScene(string sceneName, bool fade)
 	{
+		previousSceneName = SceneManager.GetActiveScene().name;
 		SceneManager.LoadScene(sceneName);
+	}
+
+	string previousSceneName;
+
+	/// <summary>
+	/// The quick loading scene goes on to the level when it came from the map, else to the map;
+	/// the main menu shows the map when a level was left.
+	/// </summary>
+	void OnSceneLoaded(Scene scene, LoadSceneMode mode)
+	{
+		if (scene.name == quickLoadingSceneName) {
+			LoadScene(previousSceneName == mainMenuSceneName ? levelSceneName : mainMenuSceneName, true);
+		} else if (scene.name == mainMenuSceneName && previousSceneName == quickLoadingSceneName) {
+			StartCoroutine(ShowMap());
+		}
+	}
+
+	IEnumerable ShowMap()
+	{
+		yield return WaitForServiceAlive<LayerManager>();
+		var layerManager = LayerManager.instance;
+		yield return WaitForServiceSync(layerManager);
+		layerManager.Set(mapScreen);
 	}
 }

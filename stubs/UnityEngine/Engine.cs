@@ -27,6 +27,15 @@ namespace UnityEngine
         /// <summary>Registers a scene builder; the build index is the order of registration.</summary>
         public static void RegisterScene(string name, Action build) { scenes.Add((name, build)); }
 
+        /// <summary>Puts an asset into the named asset bundle, which the game can then load.</summary>
+        public static void RegisterAsset(string bundleName, Object asset)
+        {
+            AssetBundle bundle;
+            if (!AssetBundle.registered.TryGetValue(bundleName, out bundle))
+                AssetBundle.registered[bundleName] = bundle = new AssetBundle { name = bundleName };
+            if (asset != null) bundle.assets[asset.name] = asset;
+        }
+
         /// <summary>True once the game called Application.Quit.</summary>
         public static bool QuitRequested { get { return quitRequested; } }
 

@@ -239,9 +239,17 @@ namespace UnityEngine
     }
 
     /// <summary>Holds no assets yet: LoadAsset finds nothing.</summary>
+    /// <summary>The bundles that the host registers, by name, each with its assets by name.</summary>
     public class AssetBundle : Object
     {
-        public T LoadAsset<T>(string name) where T : Object { return null; }
+        internal static readonly Dictionary<string, AssetBundle> registered = new Dictionary<string, AssetBundle>();
+        internal readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
+
+        public T LoadAsset<T>(string name) where T : Object
+        {
+            Object asset;
+            return assets.TryGetValue(name, out asset) ? asset as T : null;
+        }
 
         public AssetBundleRequest LoadAssetAsync<T>(string name) where T : Object
         {
@@ -256,16 +264,24 @@ namespace UnityEngine
         public Object asset { get; internal set; }
     }
 
-    /// <summary>Nothing can be downloaded here: a request is done at once with an error.</summary>
+    /// <summary>Nothing is downloaded: a request is done at once. A local file gives its bytes, and
+    /// a URL whose last part names a bundle that the host registered gives that bundle.</summary>
     public class WWW : YieldInstruction
     {
-        public WWW(string url) { error = "WWW is not available here: " + url; }
+        public WWW(string url)
+        {
+            var path = url.StartsWith("file://") ? url.Substring("file://".Length) : url;
+            AssetBundle bundle;
+            if (AssetBundle.registered.TryGetValue(System.IO.Path.GetFileName(path), out bundle)) assetBundle = bundle;
+            else if (System.IO.File.Exists(path)) bytes = System.IO.File.ReadAllBytes(path);
+            else error = "WWW is not available here: " + url;
+        }
 
         public string error { get; private set; }
 
-        public byte[] bytes { get { return new byte[0]; } }
+        public byte[] bytes { get; private set; } = new byte[0];
 
-        public AssetBundle assetBundle { get { return null; } }
+        public AssetBundle assetBundle { get; private set; }
     }
 
     public static class Resources
