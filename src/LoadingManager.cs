@@ -15,7 +15,18 @@ public class LoadingManager : InitializationBehaviour
 
 	public LoadingState State { get; private set; }
 
+	/// <summary>
+	/// Set while loading, when the scene has a layer manager; cleared when loaded.
+	/// </summary>
+	public LayerState loadingScreen = new LayerState("LoadingScreen", "Loading");
+
 	readonly List<SyncInitializationBehaviour> loading = new List<SyncInitializationBehaviour>();
+	LayerManager layerManager;
+
+	protected override IEnumerable AwakeEx()
+	{
+		yield return WaitAll(base.AwakeEx(), TryGetService(ref layerManager));
+	}
 
 	/// <summary>
 	/// Runs the behaviour's Sync once its initialization has finished.
@@ -28,13 +39,15 @@ public class LoadingManager : InitializationBehaviour
 
 	IEnumerable Load(SyncInitializationBehaviour behaviour)
 	{
-		while (!behaviour.IsInitialized) {
+		while (!behaviour.IsInitialized || !IsInitialized) {
 			yield return null;
 		}
+		if (layerManager != null) layerManager.Set(loadingScreen);
 		behaviour.StartSyncronization();
 		yield return WaitForServiceSync(behaviour);
 		loading.Remove(behaviour);
 		if (loading.Count > 0) yield break;
+		if (layerManager != null) layerManager.Set(loadingScreen.layer, string.Empty);
 		State = LoadingState.Loaded;
 		if (OnLoadComplete != null) OnLoadComplete();
 	}
