@@ -31,6 +31,9 @@ static class Program
                 case "click": Click(arg); break;
                 case "set": Set(arg); break;
                 case "show": Show(); break;
+                case "tap": Engine.Tap(); Frames(1); break;
+                case "key": Engine.Press((KeyCode)Enum.Parse(typeof(KeyCode), arg, true)); Frames(1); break;
+                case "touch": Touch(arg.Split(' ')); break;
                 case "quit": Application.Quit(); break;
                 default: Console.WriteLine("Unknown command: " + words[0]); break;
             }
@@ -64,6 +67,15 @@ static class Program
         if (slider != null) Handle(() => slider.value = float.Parse(parts[1], CultureInfo.InvariantCulture));
         else if (toggle != null) Handle(() => toggle.isOn = bool.Parse(parts[1]));
         else Console.WriteLine("No active slider or toggle " + parts[0]);
+        Frames(1);
+    }
+
+    static void Touch(string[] names)
+    {
+        var a = GameObject.Find(names[0]);
+        var b = GameObject.Find(names[1]);
+        if (a == null || b == null) Console.WriteLine("No active object " + (a == null ? names[0] : names[1]));
+        else Engine.Touch(a, b);
         Frames(1);
     }
 

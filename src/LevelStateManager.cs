@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Linq;
 using TordeRel;
 using TordeRel.Coroutines.CustomCoroutines;
 using UnityEngine;
@@ -50,14 +51,15 @@ public class LevelStateManager : SingletonInitializationBehaviour<LevelStateMana
 	}
 
 	/// <summary>
-	/// The first reset comes a frame after the level is built, when its parts listen to the state.
+	/// The first reset comes once the level is built and all its parts that follow the state have
+	/// initialized.
 	/// </summary>
 	IEnumerable ResetWhenLoaded()
 	{
-		while (loadingManager.State != LoadingManager.LoadingState.Loaded) {
+		while (loadingManager.State != LoadingManager.LoadingState.Loaded
+			|| FindObjectsOfType<LevelStateListeningInitializationBehaviour>().Any(b => !b.IsInitialized)) {
 			yield return null;
 		}
-		yield return null;
 		ResetLevelAndSetToDelay(LevelResetModeEnum.FromStartWithStartScreen);
 	}
 

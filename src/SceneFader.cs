@@ -15,6 +15,7 @@ public class SceneFader : SingletonInitializationBehaviour<SceneFader>
 	public const string levelSceneName = "Level";
 
 	public LayerState mapScreen = new LayerState("Screens", "Map");
+	public LayerState miniGameScreen = new LayerState("Screens", "MiniGame");
 
 	protected override void Awake()
 	{
@@ -67,11 +68,19 @@ public class SceneFader : SingletonInitializationBehaviour<SceneFader>
 		}
 	}
 
+	/// <summary>
+	/// Shows the map, and over it the mini-game when a finished level asked for it.
+	/// </summary>
 	IEnumerable ShowMap()
 	{
 		yield return WaitForServiceAlive<LayerManager>();
 		var layerManager = LayerManager.instance;
 		yield return WaitForServiceSync(layerManager);
 		layerManager.Set(mapScreen);
+		var miniGameManager = MiniGameManager.instance;
+		if (miniGameManager.showMinigameScreenOnNextMainMenuSceneLoad) {
+			miniGameManager.showMinigameScreenOnNextMainMenuSceneLoad = false;
+			layerManager.Set(miniGameScreen, true);
+		}
 	}
 }

@@ -232,6 +232,14 @@ namespace TordeRel.Math
 	public static class Vector2Helper
 	{
 		/// <summary>
+		/// The direction of the vector in degrees, counter-clockwise from the x axis.
+		/// </summary>
+		public static float Angle(this Vector2 vector)
+		{
+			return Mathf.Atan2(vector.y, vector.x) * Mathf.Rad2Deg;
+		}
+
+		/// <summary>
 		/// Rotates the vector counter-clockwise by the angle in degrees.
 		/// </summary>
 		public static Vector2 Rotate(Vector2 vector, float degrees)

@@ -71,6 +71,20 @@ namespace UnityEngine
             return clone;
         }
 
+        /// <summary>Serialized strings, arrays and lists left null start empty, as Unity's
+        /// serialization makes them.</summary>
+        internal static void FillSerializedDefaults(Object target)
+        {
+            for (var t = target.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+                foreach (var f in t.GetFields(InstanceFields))
+                {
+                    if (f.IsInitOnly || !IsSerialized(f) || f.GetValue(target) != null) continue;
+                    if (f.FieldType == typeof(string)) f.SetValue(target, string.Empty);
+                    else if (f.FieldType.IsArray) f.SetValue(target, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+                    else if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(target, Activator.CreateInstance(f.FieldType));
+                }
+        }
+
         static void CopyFields(Object from, Object to, Dictionary<Object, Object> map)
         {
             var behaviour = from as Behaviour;

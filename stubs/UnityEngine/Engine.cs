@@ -27,6 +27,44 @@ namespace UnityEngine
         /// <summary>Registers a scene builder; the build index is the order of registration.</summary>
         public static void RegisterScene(string name, Action build) { scenes.Add((name, build)); }
 
+        /// <summary>
+        /// Delivers a contact between two objects as the physics engine would: a trigger message
+        /// when either collider is a trigger, else a collision whose normal points from each
+        /// object's other party to it, touching at the first object's edge.
+        /// </summary>
+        public static void Touch(GameObject a, GameObject b)
+        {
+            var ca = a.GetComponent<Collider2D>();
+            var cb = b.GetComponent<Collider2D>();
+            if (ca != null && ca.isTrigger || cb != null && cb.isTrigger)
+            {
+                SendAll(a, "OnTriggerEnter2D", cb);
+                SendAll(b, "OnTriggerEnter2D", ca);
+                return;
+            }
+            var normal = ((Vector2)(a.transform.position - b.transform.position)).normalized;
+            var circle = ca as CircleCollider2D;
+            var point = (Vector2)a.transform.position - normal * (circle != null ? circle.radius : 0f);
+            SendAll(a, "OnCollisionEnter2D", Contact(cb, point, normal));
+            SendAll(b, "OnCollisionEnter2D", Contact(ca, point, -normal));
+        }
+
+        static Collision2D Contact(Collider2D other, Vector2 point, Vector2 normal)
+        {
+            return new Collision2D
+            {
+                collider = other,
+                rigidbody = other != null ? other.GetComponent<Rigidbody2D>() : null,
+                contacts = new[] { new ContactPoint2D { point = point, normal = normal, collider = other } },
+            };
+        }
+
+        static void SendAll(GameObject target, string message, object argument)
+        {
+            foreach (var b in target.GetComponents<MonoBehaviour>())
+                if (b.isActiveAndEnabled) Send(b, message, argument);
+        }
+
         /// <summary>Puts an asset into the named asset bundle, which the game can then load.</summary>
         public static void RegisterAsset(string bundleName, Object asset)
         {

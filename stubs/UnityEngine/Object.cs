@@ -151,6 +151,7 @@ namespace UnityEngine
         {
             var c = (Component)Activator.CreateInstance(type, true);
             c.gameObject = this;
+            if (c is MonoBehaviour) Cloning.FillSerializedDefaults(c);
             components.Add(c);
             return c;
         }

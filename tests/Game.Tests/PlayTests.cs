@@ -1,0 +1,59 @@
+using Xunit;
+
+namespace Tests
+{
+    public class PlayTests
+    {
+        /// <summary>Into the first level and through its start.</summary>
+        static readonly string[] Enter = { "click PlayButton", "wait 2", "click Level1", "wait 2", "click PlayLevelButton", "wait 3" };
+
+        static string Play(params string[] commands)
+        {
+            return Host.RunIn(Host.Played(), System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(Enter, commands)));
+        }
+
+        [Fact]
+        public void JumpingWorksOnlyWhilePlaying()
+        {
+            var output = Play("key J", "tap", "show", "click StartButton", "wait 2", "touch Character(Clone) Ground(Clone)", "key J", "show",
+                "click PauseButton", "wait 1", "key J", "show");
+
+            Assert.Contains("JumpsText: 0\n", Host.Show(output, 0));
+            Assert.Contains("JumpsText: 1\n", Host.Show(output, 1));
+            Assert.Contains("JumpsText: 1\n", Host.Show(output, 2));
+        }
+
+        [Fact]
+        public void AHazardKillsAndTheLevelStartsAgain()
+        {
+            var output = Play("click StartButton", "wait 2", "touch Character(Clone) Spikes(Clone)", "wait 1", "show", "click RetryButton", "wait 3", "show");
+
+            Assert.Contains("Canvas/DeadPanel", Host.Show(output, 0));
+            var again = Host.Show(output, 1);
+            Assert.Contains("Canvas/PlayingPanel", again);
+            Assert.Contains("RetriesText: 2\n", again);
+        }
+
+        [Fact]
+        public void FinishingALevelMarksItDoneAndSelectsTheNext()
+        {
+            var data = Host.Played();
+            var first = Host.RunIn(data, System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(Enter, new[]
+                { "click StartButton", "wait 2", "touch Character(Clone) Finish(Clone)", "wait 1", "show", "click BackToMapButton", "wait 3", "show", "click MiniGameBackButton", "wait 1", "show", "quit" })));
+            var again = Host.RunIn(data, "click PlayButton", "wait 2", "click Level1", "wait 2", "click PlayLevelButton", "wait 3",
+                "click StartButton", "wait 2", "touch Character(Clone) Finish(Clone)", "wait 1", "click BackToMapButton", "wait 3", "show");
+
+            Assert.Contains("Canvas/WinPanel", Host.Show(first, 0));
+            Assert.Contains("Tracker: L001First", first);
+            Assert.Contains("Tracker: ResourceReceived {type=Keys, amount=1, location=FirstTimeLevelTrophy}", first);
+            // A new trophy opens the mini-game over the map.
+            Assert.Contains("layer Screens: MiniGame", Host.Show(first, 1));
+            var map = Host.Show(first, 2);
+            Assert.Contains("Level1/Done", map);
+            Assert.Contains("Level2/Selected", map);
+            Assert.Contains("KeysText: 2\n", map);
+            Assert.DoesNotContain("L001First", again);
+            Assert.Contains("Level1/Selected", Host.Show(again, 0));
+        }
+    }
+}
