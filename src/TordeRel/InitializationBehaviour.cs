@@ -277,7 +277,7 @@ namespace TordeRel
 		{
 			yield return WaitForInitialization(service);
 			var sync = service as SyncInitializationBehaviour;
-			while (sync != null && sync.SyncState == SyncState.Syncing) yield return null;
+			while (sync != null && sync.SyncState == SyncState.Syncing) yield return sync.RunningSync;
 		}
 
 		/// <summary>

@@ -12,6 +12,8 @@ namespace TordeRel
 
 		public SyncState SyncState { get; private set; }
 
+		internal CoroutineEx RunningSync { get { return sync; } }
+
 		protected abstract IEnumerable Sync(SyncMode mode);
 
 		/// <summary>

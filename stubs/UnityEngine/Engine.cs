@@ -247,6 +247,12 @@ namespace UnityEngine
 
         internal static void Remove(Coroutine c) { coroutines.Remove(c); }
 
+        internal static void ResumeWaitingFor(Coroutine finished)
+        {
+            foreach (var c in coroutines.Where(c => c.wait == finished).ToList())
+                if (!c.done) Step(c);
+        }
+
         static void Resume(Func<Coroutine, bool> ready, bool sameFrame)
         {
             foreach (var c in coroutines.ToList())
@@ -336,10 +342,13 @@ namespace UnityEngine
         internal int frame;
         internal bool done;
 
+        /// <summary>Coroutines waiting for this one go on at once, as in Unity.</summary>
         internal void Stop()
         {
+            if (done) return;
             done = true;
             Engine.Remove(this);
+            Engine.ResumeWaitingFor(this);
         }
 
         internal override bool Ready() { return done; }

@@ -35,6 +35,42 @@ namespace Tests
         }
 
         [Fact]
+        public void RespawningAtACheckpointCostsPremiumUnlessUnlimited()
+        {
+            string[] dieAfterCheckpoint = { "click StartButton", "wait 2", "touch Character(Clone) Trigger", "wait 1",
+                "touch Character(Clone) Spikes(Clone)", "wait 1", "click CheckpointButton", "wait 3", "show" };
+            var paid = Play(dieAfterCheckpoint);
+            var unlimited = Host.RunIn(Host.DataPathWithProfile(p =>
+            {
+                p.serializedLevels.Add(Host.Done("Intro"));
+                p.unlimitedCheckpointsShopPackageBought.Set(true);
+            }), System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(Enter, dieAfterCheckpoint)));
+
+            Assert.Contains("Tracker: ResourceSpent {type=Premium, amount=10, location=CheckpointUse}", paid);
+            Assert.Contains("Canvas/PlayingPanel", Host.Show(paid, 0));
+            Assert.DoesNotContain("CheckpointUse", unlimited);
+            Assert.Contains("Canvas/PlayingPanel", Host.Show(unlimited, 0));
+        }
+
+        [Fact]
+        public void TheCrownIsRevealedWhenTheSpecialTrophyIsFirstUnlocked()
+        {
+            // Special trophies are open to a player who has been far enough; the first level already
+            // has one of its three normal trophies.
+            var data = Host.DataPathWithProfile(p =>
+            {
+                p.serializedStatistics.specialTrophyUnlocked = true;
+                p.serializedLevels.Add(Host.Done("Intro"));
+                p.serializedLevels.Add(Host.Done("Level1", 2));
+            });
+            var output = Host.RunIn(data, System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(Enter, new[]
+                { "click StartButton", "wait 2", "touch Character(Clone) Finish(Clone)", "wait 1", "show", "click RevealCrownButton", "wait 1", "show" })));
+
+            Assert.DoesNotContain("WinPanel/CrownReveal", Host.Show(output, 0));
+            Assert.Contains("WinPanel/CrownReveal", Host.Show(output, 1));
+        }
+
+        [Fact]
         public void FinishingALevelMarksItDoneAndSelectsTheNext()
         {
             var data = Host.Played();
