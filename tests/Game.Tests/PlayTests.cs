@@ -24,6 +24,20 @@ namespace Tests
         }
 
         [Fact]
+        public void EachSurfaceHoldsTheCharacterForItsJump()
+        {
+            var output = Play("click StartButton", "wait 2",
+                "touch Character(Clone) Bouncy(Clone)", "key J", "wait 0.2", "show",
+                "touch Character(Clone) Wall(Clone)", "key J", "wait 0.2", "show",
+                "touch Character(Clone) Sticky(Clone)", "key J", "wait 0.2", "show",
+                "touch Character(Clone) BarrelBody", "wait 0.2", "key J", "wait 0.5", "show");
+
+            for (var i = 0; i < 4; i++)
+                Assert.Contains("JumpsText: " + (i + 1) + "\n", Host.Show(output, i));
+            Assert.DoesNotContain("Exception", output);
+        }
+
+        [Fact]
         public void AHazardKillsAndTheLevelStartsAgain()
         {
             var output = Play("click StartButton", "wait 2", "touch Character(Clone) Spikes(Clone)", "wait 1", "show", "click RetryButton", "wait 3", "show");
