@@ -83,6 +83,16 @@ namespace Game
 			}
 			return GetPathPointWorldPosition(pathNodes.Count > 0 ? pathNodes[0].localPosition : Vector2.zero);
 		}
+
+		/// <summary>
+		/// The world normal at a distance along the path: the tangent over delta either side,
+		/// turned a quarter counter-clockwise.
+		/// </summary>
+		public Vector2 GetNormalOfPathPosition(float distance, float delta = 0.001f)
+		{
+			var tangent = (PathToWorldPosition(distance + delta) - PathToWorldPosition(distance - delta)).normalized;
+			return new Vector2(-tangent.y, tangent.x);
+		}
 	}
 }
 

@@ -15,4 +15,10 @@ public class SerializeFieldWithLevelAttribute : PropertyAttribute {
 		this.editorData = editorData;
 	}
 
+	public SerializeFieldWithLevelAttribute() : this(0) {
+	}
+
+	public SerializeFieldWithLevelAttribute(SerializeLevel.Level level) : this(0, level == SerializeLevel.Level.Editor) {
+	}
+
 }

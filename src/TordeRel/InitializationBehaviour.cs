@@ -95,9 +95,13 @@ namespace TordeRel
 
 		internal virtual void OnInitialized() { }
 
+		/// <summary>
+		/// The base waits a frame, so what creates a behaviour can set its fields before its
+		/// initialization goes on.
+		/// </summary>
 		protected virtual IEnumerable AwakeEx()
 		{
-			yield break;
+			yield return null;
 		}
 
 		void OnEnable()
@@ -201,10 +205,13 @@ namespace TordeRel
 			return waitForInitialization ? WaitForInitialization(service) : null;
 		}
 
+		/// <summary>
+		/// Waiters go on as soon as the initialization ends, in the order they began to wait.
+		/// </summary>
 		static IEnumerable WaitForInitialization(object service)
 		{
 			var behaviour = service as InitializationBehaviour;
-			while (behaviour != null && !behaviour.IsInitialized) yield return null;
+			while (behaviour != null && !behaviour.IsInitialized) yield return behaviour.initialization;
 		}
 
 		/// <summary>

@@ -1,0 +1,46 @@
+using Xunit;
+
+namespace Tests
+{
+    public class LevelObjectTests
+    {
+        /// <summary>Into the first level and through its start.</summary>
+        static string Play(params string[] commands)
+        {
+            string[] start = { "click PlayButton", "wait 2", "click Level1", "wait 2", "click PlayLevelButton", "wait 3", "click StartButton", "wait 2" };
+            return Host.RunIn(Host.Played(), System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(start, commands)));
+        }
+
+        [Fact]
+        public void ALumIsCountedOnceAndGivesExperience()
+        {
+            var output = Play("touch Character(Clone) Lum(Clone)", "wait 0.2", "show");
+
+            var run = Host.Show(output, 0);
+            Assert.Contains("LumsText: 1\n", run);
+            Assert.Contains("PlayerJelliesText: 1/50\n", run);
+        }
+
+        [Fact]
+        public void AnInLevelRewardIsMarkedAndGranted()
+        {
+            var output = Play("touch Character(Clone) RewardPickup(Clone)", "wait 2", "show");
+
+            Assert.Contains("Tracker: ItemRewardCollected {ID=L001_1}", output);
+            var run = Host.Show(output, 0);
+            Assert.Contains("RewardPickup(Clone)/Collected", run);
+            Assert.Contains("KeysText: 1\n", run);
+        }
+
+        [Fact]
+        public void AKeyOpensItsDoorAndIsLostOnDeath()
+        {
+            var opened = Play("touch Character(Clone) Key(Clone)", "wait 0.2", "touch Character(Clone) Door(Clone)", "wait 0.5", "show");
+            var dropped = Play("touch Character(Clone) Key(Clone)", "wait 0.2", "touch Character(Clone) Spikes(Clone)", "wait 0.5",
+                "touch Character(Clone) Door(Clone)", "wait 0.5", "show");
+
+            Assert.Contains("Door(Clone)/Open", Host.Show(opened, 0));
+            Assert.DoesNotContain("Door(Clone)/Open", Host.Show(dropped, 0));
+        }
+    }
+}
