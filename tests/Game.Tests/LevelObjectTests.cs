@@ -33,6 +33,19 @@ namespace Tests
         }
 
         [Fact]
+        public void ASwitchTogglesItsLightUntilItBreaks()
+        {
+            var output = Play("show", "touch Character(Clone) Switch(Clone)", "wait 0.2", "show", "touch Character(Clone) Switch(Clone)", "wait 0.2", "show",
+                "touch Character(Clone) Switch(Clone)", "wait 0.2", "show");
+
+            // The switch ON1 starts on and breaks after two presses.
+            Assert.Contains("Switches/SwitchLight(Clone)", Host.Show(output, 0));
+            Assert.DoesNotContain("Switches/SwitchLight(Clone)", Host.Show(output, 1));
+            Assert.Contains("Switches/SwitchLight(Clone)", Host.Show(output, 2));
+            Assert.Contains("Switches/SwitchLight(Clone)", Host.Show(output, 3));
+        }
+
+        [Fact]
         public void AKeyOpensItsDoorAndIsLostOnDeath()
         {
             var opened = Play("touch Character(Clone) Key(Clone)", "wait 0.2", "touch Character(Clone) Door(Clone)", "wait 0.5", "show");
