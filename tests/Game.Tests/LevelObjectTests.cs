@@ -46,6 +46,16 @@ namespace Tests
         }
 
         [Fact]
+        public void ACrumblingPlatformVanishesUnderTheCharacterAndComesBackOnReset()
+        {
+            var output = Play("show", "touch Character(Clone) Crumble(Clone)", "wait 2", "show", "click PauseButton", "wait 1", "click ResetButton", "wait 3", "show");
+
+            Assert.Contains("Crumble(Clone)/Platform", Host.Show(output, 0));
+            Assert.DoesNotContain("Crumble(Clone)/Platform", Host.Show(output, 1));
+            Assert.Contains("Crumble(Clone)/Platform", Host.Show(output, 2));
+        }
+
+        [Fact]
         public void AKeyOpensItsDoorAndIsLostOnDeath()
         {
             var opened = Play("touch Character(Clone) Key(Clone)", "wait 0.2", "touch Character(Clone) Door(Clone)", "wait 0.5", "show");
