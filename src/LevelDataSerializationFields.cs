@@ -36,7 +36,8 @@ public partial class LevelDataSerialization
 
 	static object Parse(string text, Type type)
 	{
-		var parts = type == typeof(Vector2) || type == typeof(Vector3) ? text.Split(';').Select(x => float.Parse(x, CultureInfo.InvariantCulture)).ToArray() : null;
+		var parts = type == typeof(Vector2) || type == typeof(Vector3) || type == typeof(Rect) ? text.Split(';').Select(x => float.Parse(x, CultureInfo.InvariantCulture)).ToArray() : null;
+		if (type == typeof(Rect)) return new Rect(parts[0], parts[1], parts[2], parts[3]);
 		if (type == typeof(Vector2)) return new Vector2(parts[0], parts[1]);
 		if (type == typeof(Vector3)) return new Vector3(parts[0], parts[1], parts[2]);
 		if (type.IsEnum) return Enum.Parse(type, text);

@@ -56,6 +56,19 @@ namespace Tests
         }
 
         [Fact]
+        public void ASecretRoomIsFoundOnlyOnce()
+        {
+            var data = Host.Played();
+            string[] fallIn = { "click PlayButton", "wait 2", "click Level1", "wait 2", "click PlayLevelButton", "wait 3", "click StartButton", "wait 3", "show", "quit" };
+            var first = Host.RunIn(data, fallIn);
+            var second = Host.RunIn(data, fallIn);
+
+            // The character falls from the start into the secret room below it.
+            Assert.Contains("layer Windows: SecretRoomOpened", Host.Show(first, 0));
+            Assert.Contains("layer Windows: \n", Host.Show(second, 0));
+        }
+
+        [Fact]
         public void AKeyOpensItsDoorAndIsLostOnDeath()
         {
             var opened = Play("touch Character(Clone) Key(Clone)", "wait 0.2", "touch Character(Clone) Door(Clone)", "wait 0.5", "show");
