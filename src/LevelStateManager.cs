@@ -57,7 +57,7 @@ public class LevelStateManager : SingletonInitializationBehaviour<LevelStateMana
 	IEnumerable ResetWhenLoaded()
 	{
 		while (loadingManager.State != LoadingManager.LoadingState.Loaded
-			|| FindObjectsOfType<LevelStateListeningInitializationBehaviour>().Any(b => !b.IsInitialized)) {
+			|| FindObjectsOfType<LevelStateListeningInitializationBehaviour>().Any(b => !b.InitializationFinished)) {
 			yield return null;
 		}
 		ResetLevelAndSetToDelay(LevelResetModeEnum.FromStartWithStartScreen);

@@ -39,7 +39,7 @@ public class LoadingManager : InitializationBehaviour
 
 	IEnumerable Load(SyncInitializationBehaviour behaviour)
 	{
-		while (!behaviour.IsInitialized || !IsInitialized) {
+		while (!behaviour.InitializationFinished || !InitializationFinished) {
 			yield return null;
 		}
 		if (layerManager != null) layerManager.Set(loadingScreen);

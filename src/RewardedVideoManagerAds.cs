@@ -18,7 +18,7 @@ public partial class RewardedVideoManager
 
 	IEnumerable UpdateRewardedVideoContexts()
 	{
-		while (profile == null || !profile.IsInitialized) {
+		while (profile == null || !profile.InitializationFinished) {
 			yield return null;
 		}
 		rewardedVideoContexts = configuration.rewardedVideoConfigurations

@@ -32,7 +32,7 @@ public class SceneFader : SingletonInitializationBehaviour<SceneFader>
 		SceneManager.sceneLoaded += OnSceneLoaded;
 		if (SceneManager.GetActiveScene().buildIndex != 0) yield break;
 		var services = transform.root.GetComponentsInChildren<InitializationBehaviour>();
-		while (services.Any(s => s != this && !s.IsInitialized)) {
+		while (services.Any(s => s != this && !s.InitializationFinished)) {
 			yield return null;
 		}
 		LoadScene(mainMenuSceneName, true);

@@ -73,7 +73,7 @@ namespace TordeRel
 
 		internal override void BeforeSetChanged()
 		{
-			if (!IsInitialized) return;
+			if (!InitializationFinished) return;
 			IsChanging = true;
 			RaiseBeforeBindingChange();
 			var old = Data;
@@ -108,7 +108,7 @@ namespace TordeRel
 		public void SetImmediate(T newData)
 		{
 			rootData = newData;
-			if (!IsInitialized) OnInitialized();
+			if (!InitializationFinished) OnInitialized();
 			SetChanged();
 		}
 

@@ -67,7 +67,7 @@ namespace TordeRel
 
 		internal event Action BeforeBindingChange;
 
-		public bool IsInitialized { get { return initState == InitState.Done; } }
+		public bool InitializationFinished { get { return initState == InitState.Done; } }
 
 		protected virtual void Awake()
 		{
@@ -106,7 +106,7 @@ namespace TordeRel
 
 		void OnEnable()
 		{
-			if (IsInitialized) OnEnableEx();
+			if (InitializationFinished) OnEnableEx();
 		}
 
 		void OnDisable()
@@ -163,7 +163,7 @@ namespace TordeRel
 		void OnDependencyChanged(IDependencyObject service)
 		{
 			// Changes before the end of initialization are covered by the first delivery.
-			if (this != null && IsInitialized) DeliverChanges(new[] { service });
+			if (this != null && InitializationFinished) DeliverChanges(new[] { service });
 		}
 
 		/// <summary>
@@ -211,7 +211,7 @@ namespace TordeRel
 		static IEnumerable WaitForInitialization(object service)
 		{
 			var behaviour = service as InitializationBehaviour;
-			while (behaviour != null && !behaviour.IsInitialized) yield return behaviour.initialization;
+			while (behaviour != null && !behaviour.InitializationFinished) yield return behaviour.initialization;
 		}
 
 		/// <summary>
