@@ -59,6 +59,15 @@ namespace Tests
             return level;
         }
 
+        /// <summary>From the map of a played profile into the first level, at its start screen.</summary>
+        public static readonly string[] EnterFirstLevel = { "click PlayButton", "wait 2", "click Level1", "wait 2", "click PlayLevelButton", "wait 3" };
+
+        /// <summary>Runs the commands in the first level.</summary>
+        public static string InFirstLevel(string dataPath, params string[] commands)
+        {
+            return RunIn(dataPath, System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(EnterFirstLevel, commands)));
+        }
+
         public static string Run(params string[] commands)
         {
             return RunIn(NewDataPath(), commands);

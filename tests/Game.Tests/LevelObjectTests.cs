@@ -4,11 +4,10 @@ namespace Tests
 {
     public class LevelObjectTests
     {
-        /// <summary>Into the first level and through its start.</summary>
+        /// <summary>Runs the commands in the first level, once it is playing.</summary>
         static string Play(params string[] commands)
         {
-            string[] start = { "click PlayButton", "wait 2", "click Level1", "wait 2", "click PlayLevelButton", "wait 3", "click StartButton", "wait 2" };
-            return Host.RunIn(Host.Played(), System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(start, commands)));
+            return Host.InFirstLevel(Host.Played(), System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(new[] { "click StartButton", "wait 2" }, commands)));
         }
 
         [Fact]
@@ -59,9 +58,9 @@ namespace Tests
         public void ASecretRoomIsFoundOnlyOnce()
         {
             var data = Host.Played();
-            string[] fallIn = { "click PlayButton", "wait 2", "click Level1", "wait 2", "click PlayLevelButton", "wait 3", "click StartButton", "wait 3", "show", "quit" };
-            var first = Host.RunIn(data, fallIn);
-            var second = Host.RunIn(data, fallIn);
+            string[] fallIn = { "click StartButton", "wait 3", "show", "quit" };
+            var first = Host.InFirstLevel(data, fallIn);
+            var second = Host.InFirstLevel(data, fallIn);
 
             // The character falls from the start into the secret room below it.
             Assert.Contains("layer Windows: SecretRoomOpened", Host.Show(first, 0));

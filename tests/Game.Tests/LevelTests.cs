@@ -4,12 +4,9 @@ namespace Tests
 {
     public class LevelTests
     {
-        /// <summary>From the map into the first level, at its start screen.</summary>
-        static readonly string[] Enter = { "click PlayButton", "wait 2", "click Level1", "wait 2", "click PlayLevelButton", "wait 3" };
-
         static string Play(params string[] commands)
         {
-            return Host.RunIn(Host.Played(), System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(Enter, commands)));
+            return Host.InFirstLevel(Host.Played(), commands);
         }
 
         [Fact]

@@ -4,12 +4,9 @@ namespace Tests
 {
     public class PlayTests
     {
-        /// <summary>Into the first level and through its start.</summary>
-        static readonly string[] Enter = { "click PlayButton", "wait 2", "click Level1", "wait 2", "click PlayLevelButton", "wait 3" };
-
         static string Play(params string[] commands)
         {
-            return Host.RunIn(Host.Played(), System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(Enter, commands)));
+            return Host.InFirstLevel(Host.Played(), commands);
         }
 
         [Fact]
@@ -54,11 +51,11 @@ namespace Tests
             string[] dieAfterCheckpoint = { "click StartButton", "wait 2", "touch Character(Clone) Trigger", "wait 1",
                 "touch Character(Clone) Spikes(Clone)", "wait 1", "click CheckpointButton", "wait 3", "show" };
             var paid = Play(dieAfterCheckpoint);
-            var unlimited = Host.RunIn(Host.DataPathWithProfile(p =>
+            var unlimited = Host.InFirstLevel(Host.DataPathWithProfile(p =>
             {
                 p.serializedLevels.Add(Host.Done("Intro"));
                 p.unlimitedCheckpointsShopPackageBought.Set(true);
-            }), System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(Enter, dieAfterCheckpoint)));
+            }), dieAfterCheckpoint);
 
             Assert.Contains("Tracker: ResourceSpent {type=Premium, amount=10, location=CheckpointUse}", paid);
             Assert.Contains("Canvas/PlayingPanel", Host.Show(paid, 0));
@@ -77,8 +74,8 @@ namespace Tests
                 p.serializedLevels.Add(Host.Done("Intro"));
                 p.serializedLevels.Add(Host.Done("Level1", 2));
             });
-            var output = Host.RunIn(data, System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(Enter, new[]
-                { "click StartButton", "wait 2", "touch Character(Clone) Finish(Clone)", "wait 1", "show", "click RevealCrownButton", "wait 1", "show" })));
+            var output = Host.InFirstLevel(data, "click StartButton", "wait 2", "touch Character(Clone) Finish(Clone)", "wait 1", "show",
+                "click RevealCrownButton", "wait 1", "show");
 
             Assert.DoesNotContain("WinPanel/CrownReveal", Host.Show(output, 0));
             Assert.Contains("WinPanel/CrownReveal", Host.Show(output, 1));
@@ -88,10 +85,11 @@ namespace Tests
         public void FinishingALevelMarksItDoneAndSelectsTheNext()
         {
             var data = Host.Played();
-            var first = Host.RunIn(data, System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(Enter, new[]
-                { "click StartButton", "wait 2", "touch Character(Clone) Finish(Clone)", "wait 1", "show", "click BackToMapButton", "wait 3", "show", "click MiniGameBackButton", "wait 1", "show", "quit" })));
-            var again = Host.RunIn(data, "click PlayButton", "wait 2", "click Level1", "wait 2", "click PlayLevelButton", "wait 3",
-                "click StartButton", "wait 2", "touch Character(Clone) Finish(Clone)", "wait 1", "click BackToMapButton", "wait 3", "show");
+            string[] finish = { "click StartButton", "wait 2", "touch Character(Clone) Finish(Clone)", "wait 1" };
+            var first = Host.InFirstLevel(data, System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(finish, new[]
+                { "show", "click BackToMapButton", "wait 3", "show", "click MiniGameBackButton", "wait 1", "show", "quit" })));
+            var again = Host.InFirstLevel(data, System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(finish, new[]
+                { "click BackToMapButton", "wait 3", "show" })));
 
             Assert.Contains("Canvas/WinPanel", Host.Show(first, 0));
             Assert.Contains("Tracker: L001First", first);
