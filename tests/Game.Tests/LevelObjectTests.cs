@@ -68,6 +68,22 @@ namespace Tests
         }
 
         [Fact]
+        public void ASpecialAttackZoneOpensForAHighEnoughPlayerElseTeaches()
+        {
+            string[] touch = { "click StartButton", "wait 2", "touch Character(Clone) Barrier", "wait 0.5", "show" };
+            var low = Host.InFirstLevel(Host.Played(), touch);
+            var high = Host.InFirstLevel(Host.DataPathWithProfile(p =>
+            {
+                p.serializedLevels.Add(Host.Done("Intro"));
+                p.serializedPlayerLevel.playerLevel.Set(2);
+            }), touch);
+
+            Assert.Contains("Canvas/TutorialPanel", Host.Show(low, 0));
+            Assert.Contains("No active object Barrier", high);
+            Assert.DoesNotContain("Canvas/TutorialPanel", Host.Show(high, 0));
+        }
+
+        [Fact]
         public void AKeyOpensItsDoorAndIsLostOnDeath()
         {
             var opened = Play("touch Character(Clone) Key(Clone)", "wait 0.2", "touch Character(Clone) Door(Clone)", "wait 0.5", "show");
