@@ -34,6 +34,7 @@ static class Program
                 case "tap": Engine.Tap(); Frames(1); break;
                 case "key": Engine.Press((KeyCode)Enum.Parse(typeof(KeyCode), arg, true)); Frames(1); break;
                 case "touch": Touch(arg.Split(' ')); break;
+                case "where": Where(arg); break;
                 case "quit": Application.Quit(); break;
                 default: Console.WriteLine("Unknown command: " + words[0]); break;
             }
@@ -68,6 +69,13 @@ static class Program
         else if (toggle != null) Handle(() => toggle.isOn = bool.Parse(parts[1]));
         else Console.WriteLine("No active slider or toggle " + parts[0]);
         Frames(1);
+    }
+
+    static void Where(string name)
+    {
+        var go = GameObject.Find(name);
+        if (go == null) Console.WriteLine("No active object " + name);
+        else Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "{0} at {1:0.##}, {2:0.##}", name, go.transform.position.x, go.transform.position.y));
     }
 
     static void Touch(string[] names)

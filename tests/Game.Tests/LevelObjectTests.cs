@@ -84,6 +84,19 @@ namespace Tests
         }
 
         [Fact]
+        public void AMovingPlatformFollowsItsPathAndStartsOverOnReset()
+        {
+            var output = Host.InFirstLevel(Host.Played(), "where MovingPlatform", "click StartButton", "wait 2", "where MovingPlatform",
+                "wait 0.5", "where MovingPlatform", "click PauseButton", "wait 1", "click ResetButton", "wait 0.2", "where MovingPlatform");
+
+            var positions = System.Text.RegularExpressions.Regex.Matches(output, "MovingPlatform at ([0-9.]+), ");
+            var x = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(positions, m => float.Parse(m.Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture)));
+            Assert.Equal(4, x.Length);
+            Assert.True(x[1] > x[0] && x[2] > x[1]);
+            Assert.Equal(x[0], x[3]);
+        }
+
+        [Fact]
         public void AKeyOpensItsDoorAndIsLostOnDeath()
         {
             var opened = Play("touch Character(Clone) Key(Clone)", "wait 0.2", "touch Character(Clone) Door(Clone)", "wait 0.5", "show");
