@@ -28,25 +28,34 @@ namespace UnityEngine
         public static void RegisterScene(string name, Action build) { scenes.Add((name, build)); }
 
         /// <summary>
-        /// Delivers a contact between two objects as the physics engine would: a trigger message
-        /// when either collider is a trigger, else a collision whose normal points from each
-        /// object's other party to it, touching at the first object's edge.
+        /// Delivers a contact between two objects, through their own colliders or else the first
+        /// ones beneath them, as the physics engine would over one step: a trigger enter and stay
+        /// when either collider is a trigger, else a collision enter and stay whose normal points
+        /// from each object's other party to it, touching at the first object's edge.
         /// </summary>
         public static void Touch(GameObject a, GameObject b)
         {
-            var ca = a.GetComponent<Collider2D>();
-            var cb = b.GetComponent<Collider2D>();
+            var ca = a.GetComponent<Collider2D>() ?? a.GetComponentInChildren<Collider2D>();
+            var cb = b.GetComponent<Collider2D>() ?? b.GetComponentInChildren<Collider2D>();
+            if (ca != null) a = ca.gameObject;
+            if (cb != null) b = cb.gameObject;
             if (ca != null && ca.isTrigger || cb != null && cb.isTrigger)
             {
-                SendAll(a, "OnTriggerEnter2D", cb);
-                SendAll(b, "OnTriggerEnter2D", ca);
+                foreach (var message in new[] { "OnTriggerEnter2D", "OnTriggerStay2D" })
+                {
+                    SendAll(a, message, cb);
+                    SendAll(b, message, ca);
+                }
                 return;
             }
             var normal = ((Vector2)(a.transform.position - b.transform.position)).normalized;
             var circle = ca as CircleCollider2D;
             var point = (Vector2)a.transform.position - normal * (circle != null ? circle.radius : 0f);
-            SendAll(a, "OnCollisionEnter2D", Contact(cb, point, normal));
-            SendAll(b, "OnCollisionEnter2D", Contact(ca, point, -normal));
+            foreach (var message in new[] { "OnCollisionEnter2D", "OnCollisionStay2D" })
+            {
+                SendAll(a, message, Contact(cb, point, normal));
+                SendAll(b, message, Contact(ca, point, -normal));
+            }
         }
 
         static Collision2D Contact(Collider2D other, Vector2 point, Vector2 normal)

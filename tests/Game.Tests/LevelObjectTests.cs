@@ -97,6 +97,16 @@ namespace Tests
         }
 
         [Fact]
+        public void AForceFieldPushesTheCharacterAlongItsPath()
+        {
+            var output = Play("where Character(Clone)", "touch Character(Clone) ForceField(Clone)", "wait 0.2", "where Character(Clone)");
+
+            var x = System.Text.RegularExpressions.Regex.Matches(output, "Character\\(Clone\\) at (-?[0-9.]+), ");
+            Assert.Equal(2, x.Count);
+            Assert.True(float.Parse(x[1].Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture) > float.Parse(x[0].Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture));
+        }
+
+        [Fact]
         public void AKeyOpensItsDoorAndIsLostOnDeath()
         {
             var opened = Play("touch Character(Clone) Key(Clone)", "wait 0.2", "touch Character(Clone) Door(Clone)", "wait 0.5", "show");
