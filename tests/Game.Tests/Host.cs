@@ -93,6 +93,23 @@ namespace Tests
             }
         }
 
+        /// <summary>
+        /// Runs the host in this process instead, so that the test can first set a stand-in's
+        /// switch for tests. Once a test run: the engine's scenes are registered once a process.
+        /// </summary>
+        public static string RunHere(string dataPath, params string[] commands)
+        {
+            Environment.SetEnvironmentVariable("GAME_DATA", dataPath);
+            TextWriter oldOut = Console.Out;
+            TextReader oldIn = Console.In;
+            var output = new StringWriter();
+            Console.SetOut(output);
+            Console.SetIn(new StringReader(string.Join("\n", commands)));
+            try { System.Reflection.Assembly.Load("host").EntryPoint.Invoke(null, null); }
+            finally { Console.SetOut(oldOut); Console.SetIn(oldIn); }
+            return output.ToString();
+        }
+
         /// <summary>The lines that the n-th `show` printed, from its scene line to its visible line.</summary>
         public static string Show(string output, int n)
         {

@@ -1,0 +1,29 @@
+using Xunit;
+
+namespace Tests
+{
+    public class ShopTests
+    {
+        static readonly string[] BuySmallCoins = { "click PlayButton", "wait 2", "click PremiumButton", "wait 1", "click Buy_coins_small", "wait 2", "show" };
+
+        [Fact]
+        public void AnUnpaidPurchaseShowsItsErrorUntilDismissed()
+        {
+            var output = Host.Run(System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(BuySmallCoins, new[] { "click ConfirmErrorButton", "wait 1", "show" })));
+
+            Assert.Contains("PurchaseErrorText: Purchase failed!", Host.Show(output, 0));
+            Assert.Contains("PremiumText: 10\n", Host.Show(output, 0));
+            Assert.DoesNotContain("PremiumShop/PurchaseError", Host.Show(output, 1));
+        }
+
+        [Fact]
+        public void APaidPurchaseGrantsItsPackageOnce()
+        {
+            TordeRel.InAppStore.InAppStore.approvePurchasesForTests = true;
+            var output = Host.RunHere(Host.NewDataPath(), System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(BuySmallCoins, new[] { "click CollectButton", "wait 3", "show", "quit" })));
+
+            Assert.DoesNotContain("PremiumShop/PurchaseError", Host.Show(output, 0));
+            Assert.Contains("PremiumText: 110\n", Host.Show(output, 1));
+        }
+    }
+}
