@@ -17,6 +17,15 @@ namespace Tests
         }
 
         [Fact]
+        public void AnUnpaidRestoreFails()
+        {
+            var output = Host.Run("click PlayButton", "wait 2", "click PremiumButton", "wait 1", "click RestorePurchasesButton", "wait 1", "show");
+
+            Assert.Contains("Purchase of  failed: Restore failed", output);
+            Assert.Contains("PurchaseErrorText: Purchase failed!", Host.Show(output, 0));
+        }
+
+        [Fact]
         public void APaidPurchaseGrantsItsPackageOnce()
         {
             TordeRel.InAppStore.InAppStore.approvePurchasesForTests = true;
