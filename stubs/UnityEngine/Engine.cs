@@ -35,8 +35,8 @@ namespace UnityEngine
         /// </summary>
         public static void Touch(GameObject a, GameObject b)
         {
-            var ca = a.GetComponent<Collider2D>() ?? a.GetComponentInChildren<Collider2D>();
-            var cb = b.GetComponent<Collider2D>() ?? b.GetComponentInChildren<Collider2D>();
+            var ca = a.GetComponentInChildren<Collider2D>();
+            var cb = b.GetComponentInChildren<Collider2D>();
             if (ca != null) a = ca.gameObject;
             if (cb != null) b = cb.gameObject;
             if (ca != null && ca.isTrigger || cb != null && cb.isTrigger)
