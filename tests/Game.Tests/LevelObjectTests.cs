@@ -10,6 +10,13 @@ namespace Tests
             return Host.InFirstLevel(Host.Played(), System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(new[] { "click StartButton", "wait 2" }, commands)));
         }
 
+        /// <summary>The x of each position that `where NAME` printed.</summary>
+        static float[] XPositions(string output, string name)
+        {
+            var positions = System.Text.RegularExpressions.Regex.Matches(output, System.Text.RegularExpressions.Regex.Escape(name) + " at (-?[0-9.]+), ");
+            return System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(positions, m => float.Parse(m.Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture)));
+        }
+
         [Fact]
         public void ALumIsCountedOnceAndGivesExperience()
         {
@@ -89,8 +96,7 @@ namespace Tests
             var output = Host.InFirstLevel(Host.Played(), "where MovingPlatform", "click StartButton", "wait 2", "where MovingPlatform",
                 "wait 0.5", "where MovingPlatform", "click PauseButton", "wait 1", "click ResetButton", "wait 0.2", "where MovingPlatform");
 
-            var positions = System.Text.RegularExpressions.Regex.Matches(output, "MovingPlatform at ([0-9.]+), ");
-            var x = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(positions, m => float.Parse(m.Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture)));
+            var x = XPositions(output, "MovingPlatform");
             Assert.Equal(4, x.Length);
             Assert.True(x[1] > x[0] && x[2] > x[1]);
             Assert.Equal(x[0], x[3]);
@@ -101,9 +107,9 @@ namespace Tests
         {
             var output = Play("where Character(Clone)", "touch Character(Clone) ForceField(Clone)", "wait 0.2", "where Character(Clone)");
 
-            var x = System.Text.RegularExpressions.Regex.Matches(output, "Character\\(Clone\\) at (-?[0-9.]+), ");
-            Assert.Equal(2, x.Count);
-            Assert.True(float.Parse(x[1].Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture) > float.Parse(x[0].Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture));
+            var x = XPositions(output, "Character(Clone)");
+            Assert.Equal(2, x.Length);
+            Assert.True(x[1] > x[0]);
         }
 
         [Fact]
