@@ -17,7 +17,7 @@ namespace TordeRel.AdProvider
 
     public static class AdProvider
     {
-        public enum RewardedVideoEvent { None, VideoStarted, VideoFinished, VideoFailed }
+        public enum RewardedVideoEvent { None, VideoFinished }
 
         public static event Action<IAdProviderImplementation, RewardedVideoEvent> OnRewardedVideoEvent;
         public static event Action<PlayerReward> OnRewardPlayer;
@@ -30,7 +30,6 @@ namespace TordeRel.AdProvider
         public static void ShowRewardedVideo(AdLocation location)
         {
             Debug.Log("AdProvider: rewarded video " + location);
-            if (OnRewardedVideoEvent != null) OnRewardedVideoEvent(null, RewardedVideoEvent.VideoStarted);
             if (OnRewardPlayer != null) OnRewardPlayer(new PlayerReward { location = location });
             if (OnRewardedVideoEvent != null) OnRewardedVideoEvent(null, RewardedVideoEvent.VideoFinished);
             if (OnRewardedVideoAvailable != null) OnRewardedVideoAvailable(null);
