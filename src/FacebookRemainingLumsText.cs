@@ -22,11 +22,11 @@ public class FacebookRemainingLumsText : InitializationBehaviour {
 	protected override void OnServiceChanged(){
 		base.OnServiceChanged();
 		int remainingLums = 0;
-		// Sums the premium of every reward tier not yet reached, counting from the invited-friends
-		// count as the index. With 2 invited and tiers of 5, 10, 20, only 20 remains; at or past
-		// the tier count the loop is skipped and 0 is shown.
-		for(int i = friendInvites.invitedFriends; i < configuration.friendInviteRewardConfigurations.Count; i++)
-			remainingLums += configuration.friendInviteRewardConfigurations[i].premium;
+		// Sums the premium of every reward tier not yet reached: with 2 invited and tiers of 1, 3,
+		// 5 friends, the tiers of 3 and 5 remain.
+		for(int i = 0; i < configuration.friendInviteRewardConfigurations.Count; i++)
+			if(configuration.friendInviteRewardConfigurations[i].friends > friendInvites.invitedFriends)
+				remainingLums += configuration.friendInviteRewardConfigurations[i].premium;
 		text.text = remainingLums.ToString();
 	}
 }

@@ -16,5 +16,18 @@ namespace Tests
             Assert.Contains("GamersNetwork: achievement Trophies200 1\n", output);
             Assert.Contains("GamersNetwork: score Crowns 0\n", output);
         }
+
+        [Fact]
+        public void TheInviteTiersShowWhatTheInvitedFriendsUnlockedAndTheDialogIsAsked()
+        {
+            var data = Host.Played();
+            System.IO.File.WriteAllText(System.IO.Path.Combine(data, "PlayerPrefs.json"), "{\"InvitedFriends\":\"3\"}");
+            var output = Host.RunIn(data, "click PlayButton", "wait 2", "click InviteFriendsButton", "wait 1", "show", "click OpenInviteDialogButton", "wait 1");
+
+            Assert.Contains("Reward2/Unlocked", Host.Show(output, 0));
+            Assert.DoesNotContain("Reward3/Unlocked", Host.Show(output, 0));
+            Assert.Contains("RemainingPremiumText: 100\n", Host.Show(output, 0));
+            Assert.Contains("NativeInviteDialog: invite friends", output);
+        }
     }
 }
