@@ -34,6 +34,7 @@ static class Program
                 case "tap": Engine.Tap(); Frames(1); break;
                 case "key": Engine.Press((KeyCode)Enum.Parse(typeof(KeyCode), arg, true)); Frames(1); break;
                 case "touch": Touch(arg.Split(' ')); break;
+                case "hold": Hold(arg.Split(' ')); break;
                 case "where": Where(arg); break;
                 case "quit": Application.Quit(); break;
                 default: Console.WriteLine("Unknown command: " + words[0]); break;
@@ -84,6 +85,20 @@ static class Program
         var b = GameObject.Find(names[1]);
         if (a == null || b == null) Console.WriteLine("No active object " + (a == null ? names[0] : names[1]));
         else Engine.Touch(a, b);
+        Frames(1);
+    }
+
+    /// <summary>Holds N fingers still on the screen for S seconds, then lifts them.</summary>
+    static void Hold(string[] args)
+    {
+        var fingers = int.Parse(args[0], CultureInfo.InvariantCulture);
+        var frames = (int)Math.Ceiling(float.Parse(args[1], CultureInfo.InvariantCulture) / FrameTime);
+        for (var i = 0; i < frames && !Engine.QuitRequested; i++)
+        {
+            var phase = i == 0 ? TouchPhase.Began : TouchPhase.Stationary;
+            Engine.SetTouches(Enumerable.Range(0, fingers).Select(f => new UnityEngine.Touch { position = new Vector2(100f * (f + 1), 100f), phase = phase }).ToArray());
+            Engine.Frame(FrameTime);
+        }
         Frames(1);
     }
 

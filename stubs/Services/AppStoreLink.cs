@@ -1,5 +1,6 @@
-// Stand-in for the plug-in that opens the app's page in the platform's store for a review: this
-// platform has no store, so it is Unsupported and a review request is only logged.
+// Stand-in for the plug-in that opens the app's page in the platform's store for a review (see
+// README): there is no store here, so the review page that would open is only logged. The
+// platform is the one the scene sets.
 using UnityEngine;
 
 public class AppStoreLink : SingletonMonoBehaviour<AppStoreLink>
@@ -15,6 +16,6 @@ public class AppStoreLink : SingletonMonoBehaviour<AppStoreLink>
 
     public static void ReviewApp()
     {
-        Debug.Log("AppStoreLink: no store to review the app in");
+        Debug.Log("AppStoreLink: review page of " + Instance.platform);
     }
 }

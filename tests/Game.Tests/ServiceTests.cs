@@ -29,5 +29,31 @@ namespace Tests
             Assert.Contains("RemainingPremiumText: 100\n", Host.Show(output, 0));
             Assert.Contains("NativeInviteDialog: invite friends", output);
         }
+    
+
+        [Fact]
+        public void TheAppIsRatedAfterANewlyFinishedLevelUnlessItWasRatedBefore()
+        {
+            string[] finishAndShow = { "click StartButton", "wait 2", "touch Character(Clone) Finish(Clone)", "wait 1", "click BackToMapButton", "wait 3", "show" };
+            var first = Host.InFirstLevel(Host.Played(), System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(finishAndShow, new[] { "click RateButton", "wait 1" })));
+            var rated = Host.InFirstLevel(Host.DataPathWithProfile(p =>
+            {
+                p.serializedLevels.Add(Host.Done("Intro"));
+                p.serializedStatistics.ratingButtonClicked = true;
+            }), finishAndShow);
+
+            Assert.Contains("layer Windows: RatingWindow", Host.Show(first, 0));
+            Assert.Contains("AppStoreLink: review page of GooglePlay", first);
+            Assert.Contains("Tracker: L001First", rated);
+            Assert.DoesNotContain("RatingWindow", Host.Show(rated, 0));
+        }
+
+        [Fact]
+        public void HoldingTwoFingersStillForThreeSecondsOpensTheLogSending()
+        {
+            var output = Host.Run("hold 2 1", "hold 2 3.5");
+
+            Assert.Equal(2, output.Split("UnitySendLog: log sending opened").Length);
+        }
     }
 }
