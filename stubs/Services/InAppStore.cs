@@ -1,9 +1,11 @@
 // Stand-in for the app store plug-in (namespace TordeRel.InAppStore) that the game buys its packages
 // through. It knows the products set on it in the scene and reports their infos, but takes no
 // payments: every purchase and restore fails through the store's events, unless a test has set
-// InAppStore.approvePurchasesForTests.
+// InAppStore.approvePurchasesForTests. The player's store account, which keeps the purchases, is
+// the file StorePurchases.txt in the persistent data path: a product id and its receipt a line.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 
@@ -19,7 +21,7 @@ namespace TordeRel.InAppStore
 
         /// <summary>
         /// Off by default. Only tests set it: then purchases succeed and restores bring back the
-        /// purchases made, as if they had been paid. Nothing in the game or the host sets it.
+        /// account's purchases, as if they had been paid. Nothing in the game or the host sets it.
         /// </summary>
         public static bool approvePurchasesForTests;
 
@@ -73,6 +75,8 @@ namespace TordeRel.InAppStore
             return store == null ? new InAppStoreImplementationFeatures() : store.GetSupportedFeatures();
         }
 
+        static string AccountPath { get { return Path.Combine(Application.persistentDataPath, "StorePurchases.txt"); } }
+
         /// <summary>The purchases that succeeded since the start (restores not counted again).</summary>
         public static InAppStoreProductPurchase[] GetAllSuccessfulProductPurchases()
         {
@@ -95,20 +99,22 @@ namespace TordeRel.InAppStore
             }
             var purchase = new InAppStoreProductPurchase(product, new InAppStorePurchaseInfo(false, Guid.NewGuid().ToString("N"), string.Empty));
             store.purchases.Add(purchase);
-            Succeed(purchase.product, purchase.info);
+            File.AppendAllLines(AccountPath, new[] { productId + " " + purchase.info.receipt });
+            Succeed(product, purchase.info);
         }
 
-        /// <summary>Brings back the purchases made, each as a restored purchase with its receipt.</summary>
+        /// <summary>Brings back the purchases of the account, each as a restored purchase with its receipt.</summary>
         public static void RestoreTransactions()
         {
             var store = Instance;
-            if (store == null || !approvePurchasesForTests)
+            if (store == null || store.products == null || !approvePurchasesForTests)
             {
                 Fail(null, "Restore failed");
                 return;
             }
-            foreach (var purchase in store.purchases.ToList())
-                Succeed(purchase.product, new InAppStorePurchaseInfo(true, purchase.info.receipt, purchase.info.signature));
+            if (!File.Exists(AccountPath)) return;
+            foreach (var fields in File.ReadAllLines(AccountPath).Select(line => line.Split(' ')))
+                Succeed(store.products.First(p => p.productID == fields[0]), new InAppStorePurchaseInfo(true, fields[1], string.Empty));
         }
 
         static void Succeed(InAppStoreProduct product, InAppStorePurchaseInfo info)

@@ -1,6 +1,8 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Reflection;
+using System.Runtime.Loader;
 
 namespace Tests
 {
@@ -95,19 +97,34 @@ namespace Tests
 
         /// <summary>
         /// Runs the host in this process instead, so that the test can first set a stand-in's
-        /// switch for tests. Once a test run: the engine's scenes are registered once a process.
+        /// switch for tests (type name, field, value). The host and the game are loaded afresh
+        /// for each run, so that no run sees another's static state.
         /// </summary>
-        public static string RunHere(string dataPath, params string[] commands)
+        public static string RunHere(string dataPath, (string type, string field, object value) testSwitch, params string[] commands)
         {
+            var context = new HostLoadContext();
+            context.LoadFromAssemblyName(new AssemblyName("Services")).GetType(testSwitch.type).GetField(testSwitch.field).SetValue(null, testSwitch.value);
             Environment.SetEnvironmentVariable("GAME_DATA", dataPath);
             TextWriter oldOut = Console.Out;
             TextReader oldIn = Console.In;
             var output = new StringWriter();
             Console.SetOut(output);
             Console.SetIn(new StringReader(string.Join("\n", commands)));
-            try { System.Reflection.Assembly.Load("host").EntryPoint.Invoke(null, null); }
-            finally { Console.SetOut(oldOut); Console.SetIn(oldIn); }
+            try { context.LoadFromAssemblyName(new AssemblyName("host")).EntryPoint.Invoke(null, null); }
+            finally { Console.SetOut(oldOut); Console.SetIn(oldIn); context.Unload(); }
             return output.ToString();
+        }
+
+        /// <summary>Loads the assemblies beside the tests, the host's and the game's, into a context of their own.</summary>
+        class HostLoadContext : AssemblyLoadContext
+        {
+            public HostLoadContext() : base(isCollectible: true) { }
+
+            protected override Assembly Load(AssemblyName name)
+            {
+                var path = Path.Combine(AppContext.BaseDirectory, name.Name + ".dll");
+                return File.Exists(path) ? LoadFromAssemblyPath(path) : null;
+            }
         }
 
         /// <summary>The lines that the n-th `show` printed, from its scene line to its visible line.</summary>

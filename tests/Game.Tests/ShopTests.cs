@@ -1,9 +1,11 @@
+using System.IO;
 using Xunit;
 
 namespace Tests
 {
     public class ShopTests
     {
+        static readonly (string, string, object) Approve = ("TordeRel.InAppStore.InAppStore", "approvePurchasesForTests", true);
         static readonly string[] BuySmallCoins = { "click PlayButton", "wait 2", "click PremiumButton", "wait 1", "click Buy_coins_small", "wait 2", "show" };
 
         [Fact]
@@ -28,11 +30,29 @@ namespace Tests
         [Fact]
         public void APaidPurchaseGrantsItsPackageOnce()
         {
-            TordeRel.InAppStore.InAppStore.approvePurchasesForTests = true;
-            var output = Host.RunHere(Host.NewDataPath(), System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(BuySmallCoins, new[] { "click CollectButton", "wait 3", "show", "quit" })));
+            var output = Host.RunHere(Host.NewDataPath(), Approve, System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(BuySmallCoins, new[] { "click CollectButton", "wait 3", "show", "quit" })));
 
             Assert.DoesNotContain("PremiumShop/PurchaseError", Host.Show(output, 0));
             Assert.Contains("PremiumText: 110\n", Host.Show(output, 1));
+        }
+
+        [Fact]
+        public void ARestoreOnANewInstallOwnsTheBoostAndUnlimitedCheckpointsAgain()
+        {
+            var bought = Host.Played();
+            Host.RunHere(bought, Approve, "click PlayButton", "wait 2", "click PremiumButton", "wait 1", "click Buy_max_energy_boost", "wait 2",
+                "click CollectButton", "wait 2", "click PremiumButton", "wait 1", "click Buy_unlimited_checkpoints", "wait 2", "quit");
+            var reinstalled = Host.Played();
+            File.Copy(Path.Combine(bought, "StorePurchases.txt"), Path.Combine(reinstalled, "StorePurchases.txt"));
+            var restored = Host.RunHere(reinstalled, Approve, "click PlayButton", "wait 2", "click PremiumButton", "wait 1", "click RestorePurchasesButton", "wait 2", "quit");
+
+            SerializedProfile profile;
+            ProfileSerializer.Deserialize(File.ReadAllBytes(Path.Combine(reinstalled, "Cloud", "Profile.dat")), out profile);
+            bool boost, checkpoints;
+            profile.serializedEnergy.maxEnergyBonusShopPackageBought.Get(out boost);
+            profile.unlimitedCheckpointsShopPackageBought.Get(out checkpoints);
+            Assert.True(boost && checkpoints);
+            Assert.DoesNotContain("EnergyShopMaxEnergyBoost", restored);
         }
     }
 }
