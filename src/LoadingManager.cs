@@ -49,6 +49,7 @@ public class LoadingManager : InitializationBehaviour
 		if (loading.Count > 0) yield break;
 		if (layerManager != null) layerManager.Set(loadingScreen.layer, string.Empty);
 		State = LoadingState.Loaded;
+		SetChanged();
 		if (OnLoadComplete != null) OnLoadComplete();
 	}
 }

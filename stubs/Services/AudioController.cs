@@ -1,5 +1,6 @@
 // Stand-in for the third-party audio toolkit's AudioController: nothing is heard; it keeps which
-// audio items were started and not stopped, and the category volumes.
+// audio items were started and not stopped, and the category volumes, and logs each start and
+// volume (`AudioController: play ID`, `AudioController: CATEGORY volume V`).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -11,6 +12,7 @@ public class AudioController : SingletonMonoBehaviour<AudioController>
 
     public static void Play(string audioID)
     {
+        Debug.Log("AudioController: play " + audioID);
         playing.Add(audioID);
     }
 
@@ -41,6 +43,7 @@ public class AudioController : SingletonMonoBehaviour<AudioController>
 
     public static void SetCategoryVolume(string name, float volume)
     {
+        Debug.Log("AudioController: " + name + " volume " + volume);
         categoryVolumes[name] = volume;
     }
 

@@ -36,6 +36,14 @@ namespace Tests
             return path;
         }
 
+        /// <summary>The profile that the game saved in the data path.</summary>
+        public static SerializedProfile SavedProfile(string path)
+        {
+            SerializedProfile profile;
+            ProfileSerializer.Deserialize(File.ReadAllBytes(Path.Combine(path, "Cloud", "Profile.dat")), out profile);
+            return profile;
+        }
+
         /// <summary>A profile in which the first story has been seen and these levels are done.</summary>
         public static string Played(params SerializedLevel[] levels)
         {

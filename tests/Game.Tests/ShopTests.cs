@@ -46,8 +46,7 @@ namespace Tests
             File.Copy(Path.Combine(bought, "StorePurchases.txt"), Path.Combine(reinstalled, "StorePurchases.txt"));
             var restored = Host.RunHere(reinstalled, Approve, "click PlayButton", "wait 2", "click PremiumButton", "wait 1", "click RestorePurchasesButton", "wait 2", "quit");
 
-            SerializedProfile profile;
-            ProfileSerializer.Deserialize(File.ReadAllBytes(Path.Combine(reinstalled, "Cloud", "Profile.dat")), out profile);
+            var profile = Host.SavedProfile(reinstalled);
             bool boost, checkpoints;
             profile.serializedEnergy.maxEnergyBonusShopPackageBought.Get(out boost);
             profile.unlimitedCheckpointsShopPackageBought.Get(out checkpoints);

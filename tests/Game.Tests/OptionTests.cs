@@ -1,0 +1,35 @@
+using Xunit;
+
+namespace Tests
+{
+    public class OptionTests
+    {
+        [Fact]
+        public void AVolumeIsAppliedToItsCategoryAndKeptAcrossARestartWhereTheMusicPlays()
+        {
+            var data = Host.Played();
+            var output = Host.RunIn(data, "click PlayButton", "wait 2", "click OptionsButton", "wait 1", "set MusicSlider 0.3", "set EffectSlider 0.6",
+                "show", "set MusicSlider 0.3", "show");
+            var restarted = Host.InFirstLevel(data);
+
+            Assert.Contains("AudioController: play menu_music", output);
+            Assert.Contains("AudioController: Music volume 0.3\n", output);
+            Assert.DoesNotContain("volume", output.Split("scene: ")[2]);
+            Assert.Contains("AudioController: Music volume 0.3\nAudioController: Effects volume 0.6\n", restarted);
+            Assert.Contains("AudioController: play level_music", restarted);
+        }
+    
+
+        [Fact]
+        public void NotificationsAreTurnedOffAndOnAndTheOptionIsSaved()
+        {
+            var data = Host.Played();
+            Host.RunIn(data, "click PlayButton", "wait 2", "click OptionsButton", "wait 1", "set NotificationsToggle false");
+            var off = Host.SavedProfile(data).serializedOptions.showNotifications;
+            Host.RunIn(data, "click PlayButton", "wait 2", "click OptionsButton", "wait 1", "set NotificationsToggle true");
+
+            Assert.False(off);
+            Assert.True(Host.SavedProfile(data).serializedOptions.showNotifications);
+        }
+    }
+}
