@@ -15,6 +15,9 @@ static class Program
 
     static void Main()
     {
+        // The game reads its numbers in the invariant culture, as in Unity; the system's language
+        // stays in the UI culture, where the game looks for it.
+        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
         Scenes.Register();
         Engine.LoadFirstScene(0);
         Frames(120);

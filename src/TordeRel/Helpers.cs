@@ -211,7 +211,7 @@ namespace TordeRel
 	}
 
 	/// <summary>
-	/// What only an Android device can tell; elsewhere it is empty.
+	/// What the device tells of itself; elsewhere the package installer is empty.
 	/// </summary>
 	public static class AndroidHelper
 	{
@@ -220,9 +220,10 @@ namespace TordeRel
 			return string.Empty;
 		}
 
+		/// <summary>The system's locale code, e.g. "de-DE"; here that of the process (LANG), or empty.</summary>
 		public static string GetSystemLanguage()
 		{
-			return string.Empty;
+			return System.Globalization.CultureInfo.CurrentUICulture.Name;
 		}
 	}
 }

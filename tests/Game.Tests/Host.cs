@@ -85,6 +85,12 @@ namespace Tests
 
         public static string RunIn(string dataPath, params string[] commands)
         {
+            return RunInLanguage(string.Empty, dataPath, commands);
+        }
+
+        /// <summary>Runs the host on a system whose language is the given locale, e.g. de_DE.UTF-8.</summary>
+        public static string RunInLanguage(string language, string dataPath, params string[] commands)
+        {
             var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "host.dll"))
             {
                 RedirectStandardInput = true,
@@ -93,6 +99,7 @@ namespace Tests
                 WorkingDirectory = dataPath,
             };
             start.Environment["GAME_DATA"] = dataPath;
+            start.Environment["LANG"] = language;
             using (var process = Process.Start(start))
             {
                 var output = process.StandardOutput.ReadToEndAsync();

@@ -31,5 +31,16 @@ namespace Tests
             Assert.False(off);
             Assert.True(Host.SavedProfile(data).serializedOptions.showNotifications);
         }
+    
+
+        [Fact]
+        public void TheSystemLanguageSelectsItsTextsAndAKeyItLacksShowsAsAnError()
+        {
+            var output = Host.RunInLanguage("de_DE.UTF-8", Host.Played(), "click PlayButton", "wait 2", "click KeysButton", "wait 1", "show",
+                "click CloseKeysStoreButton", "wait 1", "click InviteFriendsButton", "wait 1", "show");
+
+            Assert.Contains("KeyVideoText: Video ansehen", Host.Show(output, 0));
+            Assert.Contains("InvitedFriendsText: ERR:LC_InviteFriendsFriendsStatus", Host.Show(output, 1));
+        }
     }
 }
