@@ -95,6 +95,16 @@ namespace TordeRel
 		}
 	}
 
+	public static class EnumerableHelper
+	{
+		/// <summary>An element picked at random, or the default when there is none.</summary>
+		public static T TakeRandomOrDefault<T>(IEnumerable<T> source)
+		{
+			var list = source.ToList();
+			return list.Count == 0 ? default(T) : list[UnityEngine.Random.Range(0, list.Count)];
+		}
+	}
+
 	/// <summary>
 	/// Marks a field that the framework fills as a service.
 	/// </summary>

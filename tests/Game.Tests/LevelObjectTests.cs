@@ -85,9 +85,9 @@ namespace Tests
                 p.serializedPlayerLevel.playerLevel.Set(2);
             }), touch);
 
-            Assert.Contains("Canvas/TutorialPanel", Host.Show(low, 0));
+            Assert.Contains("Canvas/Tutorial", Host.Show(low, 0));
             Assert.Contains("No active object Barrier", high);
-            Assert.DoesNotContain("Canvas/TutorialPanel", Host.Show(high, 0));
+            Assert.DoesNotContain("Canvas/Tutorial", Host.Show(high, 0));
         }
 
         [Fact]
