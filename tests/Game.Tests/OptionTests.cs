@@ -42,5 +42,20 @@ namespace Tests
             Assert.Contains("KeyVideoText: Video ansehen", Host.Show(output, 0));
             Assert.Contains("InvitedFriendsText: ERR:LC_InviteFriendsFriendsStatus", Host.Show(output, 1));
         }
+    
+
+        [Fact]
+        public void TheBackKeyClosesAWindowPausesALevelAndQuitsFromTheMapAfterConfirmation()
+        {
+            var map = Host.RunIn(Host.Played(), "click PlayButton", "wait 2", "click OptionsButton", "wait 1", "show", "key Escape", "wait 1", "show",
+                "key Escape", "wait 1", "show", "click ExitButton", "wait 1", "show");
+            var level = Host.InFirstLevel(Host.Played(), "click StartButton", "wait 2", "key Escape", "wait 1", "show");
+
+            Assert.Contains("VersionText: 1.0\n", Host.Show(map, 0));
+            Assert.Contains("layer Windows: \n", Host.Show(map, 1));
+            Assert.Contains("layer Windows: ExitConfirmation", Host.Show(map, 2));
+            Assert.Equal(4, map.Split("scene: ").Length);
+            Assert.Contains("layer Windows: Pause", Host.Show(level, 0));
+        }
     }
 }
