@@ -39,6 +39,7 @@ static class Program
                 case "touch": Touch(arg.Split(' ')); break;
                 case "hold": Hold(arg.Split(' ')); break;
                 case "where": Where(arg); break;
+                case "gui": Gui(arg); break;
                 case "quit": Application.Quit(); break;
                 default: Console.WriteLine("Unknown command: " + words[0]); break;
             }
@@ -89,6 +90,27 @@ static class Program
         if (a == null || b == null) Console.WriteLine("No active object " + (a == null ? names[0] : names[1]));
         else Engine.Touch(a, b);
         Frames(1);
+    }
+
+    /// <summary>
+    /// Without an argument lists what the GUI draws in the next pass; else presses the button or toggle
+    /// LABEL, or types VALUE into the text field NAME (NAME=VALUE), in the next pass.
+    /// </summary>
+    static void Gui(string arg)
+    {
+        if (arg.Length == 0)
+        {
+            Frames(1);
+            foreach (var control in GUI.drawn) Console.WriteLine("gui: " + control);
+            return;
+        }
+        var equals = arg.IndexOf('=');
+        if (equals > 0) GUI.typed[arg.Substring(0, equals)] = arg.Substring(equals + 1);
+        else GUI.pressed = arg;
+        Frames(1);
+        if (GUI.pressed == null) return;
+        Console.WriteLine("No GUI button " + arg);
+        GUI.pressed = null;
     }
 
     /// <summary>Holds N fingers still on the screen for S seconds, then lifts them.</summary>

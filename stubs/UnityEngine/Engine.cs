@@ -130,6 +130,7 @@ namespace UnityEngine
             Broadcast("Update");
             Resume(c => c.wait == null || c.wait.Ready(), false);
             Broadcast("LateUpdate");
+            GUI.BeginPass();
             Broadcast("OnGUI");
             Resume(c => c.wait is WaitForEndOfFrame, true);
             foreach (var d in destroyQueue.Where(d => d.time <= Time.time).ToList())

@@ -78,6 +78,7 @@ namespace UnityEngine
 
         public static T[] FindObjectsOfType<T>() where T : Object
         {
+            if (typeof(T) == typeof(GameObject)) return Engine.gameObjects.Where(g => g.activeInHierarchy).Cast<T>().ToArray();
             return Engine.AllComponents(false).OfType<T>().ToArray();
         }
     }

@@ -231,11 +231,14 @@ namespace UnityEngine
 
     public class TextAsset : Object
     {
-        public TextAsset(string text) { this.text = text; }
+        public TextAsset(string text) { bytes = System.Text.Encoding.UTF8.GetBytes(text); }
 
-        public string text { get; private set; }
+        /// <summary>An asset of a file's raw bytes, as the host loads a binary asset.</summary>
+        public TextAsset(byte[] bytes) { this.bytes = bytes; }
 
-        public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(text); } }
+        public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
+
+        public byte[] bytes { get; private set; }
     }
 
     /// <summary>Holds no assets yet: LoadAsset finds nothing.</summary>

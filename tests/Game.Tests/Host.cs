@@ -85,11 +85,14 @@ namespace Tests
 
         public static string RunIn(string dataPath, params string[] commands)
         {
-            return RunInLanguage(string.Empty, dataPath, commands);
+            return RunWith(("LANG", string.Empty), dataPath, commands);
         }
 
-        /// <summary>Runs the host on a system whose language is the given locale, e.g. de_DE.UTF-8.</summary>
-        public static string RunInLanguage(string language, string dataPath, params string[] commands)
+        /// <summary>
+        /// Runs the host with an environment variable set: the system's language (LANG, e.g.
+        /// de_DE.UTF-8), or GAME_CHEATS=1 for a development build.
+        /// </summary>
+        public static string RunWith((string name, string value) variable, string dataPath, params string[] commands)
         {
             var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "host.dll"))
             {
@@ -99,7 +102,8 @@ namespace Tests
                 WorkingDirectory = dataPath,
             };
             start.Environment["GAME_DATA"] = dataPath;
-            start.Environment["LANG"] = language;
+            start.Environment["LANG"] = string.Empty;
+            start.Environment[variable.name] = variable.value;
             using (var process = Process.Start(start))
             {
                 var output = process.StandardOutput.ReadToEndAsync();

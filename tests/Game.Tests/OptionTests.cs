@@ -36,7 +36,7 @@ namespace Tests
         [Fact]
         public void TheSystemLanguageSelectsItsTextsAndAKeyItLacksShowsAsAnError()
         {
-            var output = Host.RunInLanguage("de_DE.UTF-8", Host.Played(), "click PlayButton", "wait 2", "click KeysButton", "wait 1", "show",
+            var output = Host.RunWith(("LANG", "de_DE.UTF-8"), Host.Played(), "click PlayButton", "wait 2", "click KeysButton", "wait 1", "show",
                 "click CloseKeysStoreButton", "wait 1", "click InviteFriendsButton", "wait 1", "show");
 
             Assert.Contains("KeyVideoText: Video ansehen", Host.Show(output, 0));
