@@ -17,7 +17,7 @@ public class PuzzleTreasureTileLocationsVisibility : Visibility
 		base.OnServiceChanged();
 
 		// Only puzzle treasures can show this element; any other type or no treasure hides it.
-		if (treasureBinding.Data != null && treasureBinding.Data.treasureType == TreasureManager.TreasureType.Puzzle)
+		if (treasureBinding.Data != null && treasureBinding.Data.treasureType == Treasure.TreasureType.Puzzle)
 		{
 			PuzzleTreasure puzzleTreasure = treasureBinding.Data as PuzzleTreasure;
 			// Shown only when the puzzle id is listed, so an empty list always hides it.

@@ -112,6 +112,14 @@ namespace TordeRel
 	public class InjectedAttribute : Attribute
 	{
 	}
+
+	public static class ScreenDimension
+	{
+		public static float GetDotsPerCentimeter()
+		{
+			return Screen.dpi / 2.54f;
+		}
+	}
 }
 
 namespace TordeRel.Math

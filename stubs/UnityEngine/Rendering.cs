@@ -165,6 +165,8 @@ namespace UnityEngine
         public static int width { get { return 1920; } }
 
         public static int height { get { return 1080; } }
+
+        public static float dpi { get { return 96f; } }
     }
 
     public static class Gizmos
