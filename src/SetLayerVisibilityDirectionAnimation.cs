@@ -4,7 +4,7 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 
-public class SetlayerVisibilityDirectionAnimation : SyncInitializationBehaviour {
+public class SetLayerVisibilityDirectionAnimation : SyncInitializationBehaviour {
   private CharacterViewManager viewManager;
 
   private EmergeVisibilityAnimator emergeAnimator;

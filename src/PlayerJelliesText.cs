@@ -20,12 +20,3 @@ public class PlayerJelliesText : UIText<PlayerLevelManager>
         return garbageFreeStringBuilder.ToString();
     }
 }
-
-public class PlayerLevelText : UIText<PlayerLevelManager>
-{
-
-    protected override string GetText(PlayerLevelManager service)
-    {
-        return service.GetPlayerLevel().ToString();
-    }
-}
