@@ -115,6 +115,7 @@ namespace TordeRel
 
 	public static class ScreenDimension
 	{
+		/// <summary>The screen's density: its dots per inch over 2.54.</summary>
 		public static float GetDotsPerCentimeter()
 		{
 			return Screen.dpi / 2.54f;

@@ -166,6 +166,7 @@ namespace UnityEngine
 
         public static int height { get { return 1080; } }
 
+        /// <summary>A desktop screen's density.</summary>
         public static float dpi { get { return 96f; } }
     }
 
