@@ -112,6 +112,15 @@ namespace TordeRel
 	public class InjectedAttribute : Attribute
 	{
 	}
+
+	public static class ScreenDimension
+	{
+		/// <summary>The screen's density: its dots per inch over 2.54.</summary>
+		public static float GetDotsPerCentimeter()
+		{
+			return Screen.dpi / 2.54f;
+		}
+	}
 }
 
 namespace TordeRel.Math
