@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Splits the path on the same object into segments, each with its surface type.
+/// The segments of the path on the same object, each with its surface type.
 /// </summary>
 public class PathSegmentSetter : MonoBehaviour
 {
