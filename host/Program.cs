@@ -85,11 +85,17 @@ static class Program
 
     static void Touch(string[] names)
     {
-        var a = GameObject.Find(names[0]);
-        var b = GameObject.Find(names[1]);
+        var a = Touchable(names[0]);
+        var b = Touchable(names[1]);
         if (a == null || b == null) Console.WriteLine("No active object " + (a == null ? names[0] : names[1]));
         else Engine.Touch(a, b);
         Frames(1);
+    }
+
+    /// <summary>The first active object of the name with an enabled collider at or beneath it.</summary>
+    static GameObject Touchable(string name)
+    {
+        return UnityEngine.Object.FindObjectsOfType<GameObject>().FirstOrDefault(g => g.name == name && Engine.ContactCollider(g) != null);
     }
 
     /// <summary>

@@ -90,7 +90,7 @@ namespace TordeRel
 			initState = InitState.Done;
 			enabled = enabledBeforeInitialization;
 			// One first change of every service it got, so it can show their state.
-			if (services.Count > 0) DeliverChanges(services.ToList());
+			DeliverChanges(services.ToList());
 		}
 
 		internal virtual void OnInitialized() { }
@@ -262,9 +262,14 @@ namespace TordeRel
 			return UseService(service, true);
 		}
 
+		/// <summary>
+		/// Waits until the service is there, then follows its changes.
+		/// </summary>
 		protected IEnumerable WaitForServiceAlive<T>(string name = null)
 		{
-			while (FindService<T>(name, false) == null) yield return null;
+			T service;
+			while ((service = FindService<T>(name, false)) == null) yield return null;
+			UseService(service, false);
 		}
 
 		/// <summary>

@@ -27,19 +27,26 @@ namespace UnityEngine
         /// <summary>Registers a scene builder; the build index is the order of registration.</summary>
         public static void RegisterScene(string name, Action build) { scenes.Add((name, build)); }
 
+        /// <summary>The enabled collider of an active object at or else first beneath it, else null.</summary>
+        public static Collider2D ContactCollider(GameObject g)
+        {
+            return g.GetComponentsInChildren<Collider2D>().FirstOrDefault(c => c.enabled);
+        }
+
         /// <summary>
-        /// Delivers a contact between two objects, through their own colliders or else the first
-        /// ones beneath them, as the physics engine would over one step: a trigger enter and stay
-        /// when either collider is a trigger, else a collision enter and stay whose normal points
-        /// from each object's other party to it, touching at the first object's edge.
+        /// Delivers a contact between two objects, through their contact colliders, as the physics
+        /// engine would over one step: a trigger enter and stay when either collider is a trigger,
+        /// else a collision enter and stay whose normal points from each object's other party to it,
+        /// touching at the first object's edge. Without a contact collider on each, nothing.
         /// </summary>
         public static void Touch(GameObject a, GameObject b)
         {
-            var ca = a.GetComponentInChildren<Collider2D>();
-            var cb = b.GetComponentInChildren<Collider2D>();
-            if (ca != null) a = ca.gameObject;
-            if (cb != null) b = cb.gameObject;
-            if (ca != null && ca.isTrigger || cb != null && cb.isTrigger)
+            var ca = ContactCollider(a);
+            var cb = ContactCollider(b);
+            if (ca == null || cb == null) return;
+            a = ca.gameObject;
+            b = cb.gameObject;
+            if (ca.isTrigger || cb.isTrigger)
             {
                 foreach (var message in new[] { "OnTriggerEnter2D", "OnTriggerStay2D" })
                 {

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (see README): 2D physics. Colliders, joints and effectors hold
-// their values; a dynamic Rigidbody2D moves by its velocity and gravity each fixed step; queries
-// find nothing. Contacts are delivered by the host, which builds Collision2D and ContactPoint2D.
+// their values (a fixed joint also holds its body); a dynamic Rigidbody2D moves by its velocity
+// and gravity each fixed step; queries find nothing. Contacts are delivered by the host, which
+// builds Collision2D and ContactPoint2D.
 using System.Linq;
 
 namespace UnityEngine
@@ -25,8 +26,8 @@ namespace UnityEngine
 
     /// <summary>A dynamic body (not kinematic) moves each fixed step: its velocity gains gravity
     /// times gravityScale and the forces added since the last step over the mass, then it moves by
-    /// its velocity and turns by its angular velocity. A kinematic body moves only by MovePosition
-    /// and MoveRotation. Its position and rotation are its transform's.</summary>
+    /// its velocity and turns by its angular velocity, unless an enabled FixedJoint2D holds it to
+    /// its connected body. A kinematic body moves only by MovePosition and MoveRotation. Its position and rotation are its transform's.</summary>
     public class Rigidbody2D : Component
     {
         Vector2 force;
@@ -84,6 +85,15 @@ namespace UnityEngine
             var pending = force;
             force = Vector2.zero;
             if (isKinematic) return;
+            var joint = GetComponent<FixedJoint2D>();
+            if (joint != null && joint.enabled && joint.connectedBody != null)
+            {
+                // Held by a fixed joint: its anchor stays on the connected body's anchor.
+                velocity = Vector2.zero;
+                angularVelocity = 0f;
+                position += (Vector2)(joint.connectedBody.transform.TransformPoint(joint.connectedAnchor) - transform.TransformPoint(joint.anchor));
+                return;
+            }
             velocity += (Physics2D.gravity * gravityScale + pending / mass) * dt;
             position += velocity * dt;
             if (!freezeRotation && angularVelocity != 0f) rotation += angularVelocity * dt;

@@ -53,7 +53,13 @@ namespace UnityEngine
     public enum RuntimePlatform { WindowsEditor, OSXPlayer, WindowsPlayer, LinuxPlayer, IPhonePlayer, Android }
 
     /// <summary>Unity's system languages, with Unity's values.</summary>
-    public enum SystemLanguage { English = 10 }
+    public enum SystemLanguage
+    {
+        Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese,
+        Finnish, French, German, Greek, Hebrew, Hungarian, Icelandic, Indonesian, Italian, Japanese, Korean, Latvian, Lithuanian,
+        Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish,
+        Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown,
+    }
 
     public static class Application
     {
@@ -67,7 +73,17 @@ namespace UnityEngine
 
         public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
 
-        public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
+        /// <summary>The language of the process's locale (LANG), else Unknown.</summary>
+        public static SystemLanguage systemLanguage
+        {
+            get
+            {
+                var culture = System.Globalization.CultureInfo.CurrentUICulture;
+                while (!culture.IsNeutralCulture && culture.Parent != culture) culture = culture.Parent;
+                SystemLanguage language;
+                return Enum.TryParse(culture.EnglishName, out language) ? language : SystemLanguage.Unknown;
+            }
+        }
 
         /// <summary>Held only; -1 is the platform's default rate.</summary>
         public static int targetFrameRate { get; set; } = -1;

@@ -20,11 +20,16 @@ namespace Tests
         [Fact]
         public void ALumIsCountedOnceAndGivesExperience()
         {
-            var output = Play("touch Character(Clone) Lum(Clone)", "wait 0.2", "show");
+            // A collected lum is out of play: each touch reaches the next of the level's two lums.
+            var output = Play("touch Character(Clone) Lum(Clone)", "wait 0.2", "show", "touch Character(Clone) Lum(Clone)", "wait 0.2",
+                "touch Character(Clone) Lum(Clone)", "wait 0.2", "show");
 
             var run = Host.Show(output, 0);
             Assert.Contains("LumsText: 1\n", run);
             Assert.Contains("PlayerJelliesText: 1/50\n", run);
+            Assert.Contains("No active object Lum(Clone)", output);
+            Assert.Contains("LumsText: 2\n", Host.Show(output, 1));
+            Assert.Contains("PlayerJelliesText: 2/50\n", Host.Show(output, 1));
         }
 
         [Fact]

@@ -12,7 +12,7 @@ namespace Tests
         [Fact]
         public void JumpingWorksOnlyWhilePlaying()
         {
-            var output = Play("key J", "tap", "show", "click StartButton", "wait 2", "touch Character(Clone) Ground(Clone)", "key J", "show",
+            var output = Play("key J", "tap", "show", "click StartButton", "wait 2", "touch Character(Clone) Ground(Clone)", "tap", "show",
                 "click PauseButton", "wait 1", "key J", "show");
 
             Assert.Contains("JumpsText: 0\n", Host.Show(output, 0));
@@ -26,11 +26,15 @@ namespace Tests
             var output = Play("click StartButton", "wait 2",
                 "touch Character(Clone) Bouncy(Clone)", "key J", "wait 0.2", "show",
                 "touch Character(Clone) Wall(Clone)", "key J", "wait 0.2", "show",
-                "touch Character(Clone) Sticky(Clone)", "key J", "wait 0.2", "show",
-                "touch Character(Clone) BarrelBody", "wait 0.2", "key J", "wait 0.5", "show");
+                "touch Character(Clone) Sticky(Clone)", "where Character(Clone)", "wait 0.5", "where Character(Clone)", "key J", "wait 0.2", "show",
+                "touch Character(Clone) BarrelBody", "wait 0.2", "key J", "wait 0.5", "show", "where Sticky(Clone)");
 
             for (var i = 0; i < 4; i++)
                 Assert.Contains("JumpsText: " + (i + 1) + "\n", Host.Show(output, i));
+            // The sticky surface stays where the level puts it, and holds the character until it jumps.
+            Assert.Contains("Sticky(Clone) at 9, 2\n", output);
+            var held = System.Text.RegularExpressions.Regex.Matches(output, "Character\\(Clone\\) at .*");
+            Assert.Equal(held[0].Value, held[1].Value);
             Assert.DoesNotContain("Exception", output);
         }
 
@@ -40,6 +44,7 @@ namespace Tests
             var output = Play("click StartButton", "wait 2", "touch Character(Clone) Spikes(Clone)", "wait 1", "show", "click RetryButton", "wait 3", "show");
 
             Assert.Contains("Canvas/DeadPanel", Host.Show(output, 0));
+            Assert.DoesNotContain("DeadPanel/CheckpointAvailable", Host.Show(output, 0));
             var again = Host.Show(output, 1);
             Assert.Contains("Canvas/PlayingPanel", again);
             Assert.Contains("RetriesText: 2\n", again);
