@@ -39,6 +39,7 @@ static class Program
                 case "touch": Touch(arg.Split(' ')); break;
                 case "hold": Hold(arg.Split(' ')); break;
                 case "where": Where(arg); break;
+                case "look": Look(arg); break;
                 case "gui": Gui(arg); break;
                 case "quit": Application.Quit(); break;
                 default: Console.WriteLine("Unknown command: " + words[0]); break;
@@ -81,6 +82,13 @@ static class Program
         var go = GameObject.Find(name);
         if (go == null) Console.WriteLine("No active object " + name);
         else Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "{0} at {1:0.##}, {2:0.##}", name, go.transform.position.x, go.transform.position.y));
+    }
+
+    static void Look(string name)
+    {
+        var go = GameObject.Find(name);
+        if (go == null) Console.WriteLine("No active object " + name);
+        else foreach (var line in Engine.Look(go)) Console.WriteLine(line);
     }
 
     static void Touch(string[] names)

@@ -84,6 +84,10 @@ public partial class LevelDataSerialization : AGundalfLoadingManagerSyncIniBehav
             yield return null;
         }
 
+        if (OnAllDeserializationComplete != null)
+            OnAllDeserializationComplete();
+        OnAllDeserializationComplete = null;
+
         yield break;
     }
 

@@ -27,7 +27,7 @@ public partial class LevelDataSerialization
 					if (attribute == null) continue;
 					var source = attribute.editorData ? editorData : pref.slp;
 					var stored = source == null ? null : source.fieldValues.FirstOrDefault(v =>
-						v.path == path && v.component == type.Name + postFix && v.internalID == attribute.internalID);
+						v.path == path && v.component == t.Name + postFix && v.internalID == attribute.internalID);
 					if (stored != null) field.SetValue(component, Parse(stored.value, field.FieldType));
 				}
 			}

@@ -7,9 +7,9 @@ using UnityEngine;
 
 /// <summary>
 /// The state of the level being played. Once the level is built it is reset to its start screen;
-/// a start runs the start animations, which end in Playing. A reset goes through Reset (or
-/// ResetFromCheckpoint), where the level's parts put themselves back, then CameraRepositioning,
-/// after which GameReadySetter starts again as the reset mode says.
+/// a start runs the start animations, which end in Playing, as does a special attack. A reset goes
+/// through Reset (or ResetFromCheckpoint), where the level's parts put themselves back, then
+/// CameraRepositioning, after which GameReadySetter starts again as the reset mode says.
 /// </summary>
 public class LevelStateManager : SingletonInitializationBehaviour<LevelStateManager>
 {
@@ -31,6 +31,11 @@ public class LevelStateManager : SingletonInitializationBehaviour<LevelStateMana
 	/// Seconds the start animations take before the run is Playing.
 	/// </summary>
 	public float startAnimationSeconds = 1f;
+
+	/// <summary>
+	/// Seconds of real time that the special attack takes; the level's time stands still meanwhile.
+	/// </summary>
+	public float specialAttackSeconds = 1f;
 
 	public event Action<LevelState> StateChanged;
 
@@ -125,6 +130,18 @@ public class LevelStateManager : SingletonInitializationBehaviour<LevelStateMana
 	public void SpecialAttack()
 	{
 		SetState(LevelState.SpecialAttack);
+		startAnimations = StartCoroutine(PlayAfterSpecialAttack());
+	}
+
+	/// <summary>
+	/// The end of the attack lets the level's time run again and the run goes on.
+	/// </summary>
+	IEnumerable PlayAfterSpecialAttack()
+	{
+		yield return new WaitForSecondsRealtime(specialAttackSeconds);
+		startAnimations = null;
+		GetService<TimeScaler>().StopTimeScaling();
+		SetState(LevelState.Playing);
 	}
 
 	public void ShowTutorial()

@@ -25,7 +25,8 @@ public class SerializedLevelPrefab
 
 /// <summary>
 /// The value of a [SerializeFieldWithLevel] field: the component's path below the object
-/// ("/A/B/"), its type name with its postfix, the field's id and the value as text.
+/// ("/A/B/"), the name of the class that declares the field with the component's postfix (ids are
+/// unique only within a class), the field's id and the value as text.
 /// </summary>
 [ProtoContract]
 public class SerializedFieldValue

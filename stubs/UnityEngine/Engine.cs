@@ -81,6 +81,28 @@ namespace UnityEngine
                 if (b.isActiveAndEnabled) Send(b, message, argument);
         }
 
+        /// <summary>
+        /// What an object's looks hold, as nothing is drawn: its world scale, then for it and each
+        /// active object beneath it its renderers (on or off, the material's alpha and floats), its
+        /// animator's last trigger, its trail's points and its particles' velocity multipliers.
+        /// </summary>
+        public static IEnumerable<string> Look(GameObject g)
+        {
+            var scale = g.transform.lossyScale;
+            yield return string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0} scale {1:0.##}, {2:0.##}", g.name, scale.x, scale.y);
+            foreach (var c in g.GetComponentsInChildren<Component>())
+            {
+                string held = null;
+                var renderer = c as Renderer;
+                if (renderer is TrailRenderer trail) held = "trail " + trail.positionCount + " points";
+                else if (renderer != null) held = "renderer " + (renderer.enabled ? "on" : "off") + (renderer.sharedMaterial == null ? ""
+                    : ", alpha " + renderer.sharedMaterial.color.a + string.Concat(renderer.sharedMaterial.floats.Select(f => ", " + f.Key + " " + f.Value)));
+                else if (c is Animator animator) held = "animator " + (animator.lastTrigger ?? "-");
+                else if (c is ParticleSystem particles) held = "particles velocity " + particles.velocityX.multiplier + ", " + particles.velocityY.multiplier;
+                if (held != null) yield return string.Format(System.Globalization.CultureInfo.InvariantCulture, "  {0} {1}", c.name, held);
+            }
+        }
+
         /// <summary>Puts an asset into the named asset bundle, which the game can then load.</summary>
         public static void RegisterAsset(string bundleName, Object asset)
         {
@@ -137,6 +159,7 @@ namespace UnityEngine
             Broadcast("Update");
             Resume(c => c.wait == null || c.wait.Ready(), false);
             Broadcast("LateUpdate");
+            foreach (var trail in AllComponents(false).OfType<TrailRenderer>().ToList()) trail.Emit();
             GUI.BeginPass();
             Broadcast("OnGUI");
             Resume(c => c.wait is WaitForEndOfFrame, true);

@@ -46,23 +46,37 @@ namespace UnityEngine
         public void SetPositions(Vector3[] positions) { this.positions = (Vector3[])positions.Clone(); }
     }
 
+    /// <summary>Holds the points that its object passed in the last `time` seconds.</summary>
     public class TrailRenderer : Renderer
     {
+        readonly List<(Vector3 position, float time)> points = new List<(Vector3, float)>();
+
         public float time { get; set; } = 5f;
 
         public float startWidth { get; set; } = 1f;
 
         public float endWidth { get; set; } = 1f;
 
-        public void Clear() { }
+        public int positionCount { get { return points.Count; } }
+
+        public void Clear() { points.Clear(); }
+
+        /// <summary>Each frame: drops the points older than `time` and adds the position where it moved.</summary>
+        internal void Emit()
+        {
+            points.RemoveAll(p => p.time < Time.time - time);
+            if (points.Count == 0 || points[points.Count - 1].position != transform.position) points.Add((transform.position, Time.time));
+        }
     }
 
     public class Material : Object
     {
+        internal readonly Dictionary<string, float> floats = new Dictionary<string, float>();
+
         public Color color { get; set; } = Color.white;
 
-        /// <summary>Nothing is drawn: does nothing.</summary>
-        public void SetFloat(string name, float value) { }
+        /// <summary>Nothing is drawn: the value is only held.</summary>
+        public void SetFloat(string name, float value) { floats[name] = value; }
     }
 
     public class Sprite : Object
@@ -194,7 +208,7 @@ namespace UnityEngine
 
         public struct MinMaxCurve
         {
-            readonly float multiplier;
+            internal readonly float multiplier;
             readonly AnimationCurve curve;
 
             public MinMaxCurve(float multiplier, AnimationCurve curve)
@@ -204,16 +218,21 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>As in Unity, a handle: the curves set on it are the system's.</summary>
         public struct VelocityOverLifetimeModule
         {
+            internal ParticleSystem system;
+
             public bool enabled { get; set; }
 
             public ParticleSystemSimulationSpace space { get; set; }
 
-            public MinMaxCurve x { get; set; }
+            public MinMaxCurve x { get { return system.velocityX; } set { system.velocityX = value; } }
 
-            public MinMaxCurve y { get; set; }
+            public MinMaxCurve y { get { return system.velocityY; } set { system.velocityY = value; } }
         }
+
+        internal MinMaxCurve velocityX, velocityY;
 
         public float startSpeed { get; set; } = 5f;
 
@@ -221,7 +240,7 @@ namespace UnityEngine
 
         public EmissionModule emission { get { return new EmissionModule { enabled = true }; } }
 
-        public VelocityOverLifetimeModule velocityOverLifetime { get { return new VelocityOverLifetimeModule(); } }
+        public VelocityOverLifetimeModule velocityOverLifetime { get { return new VelocityOverLifetimeModule { system = this }; } }
 
         public bool isPlaying { get { return playing; } }
 

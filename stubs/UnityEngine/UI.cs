@@ -27,7 +27,10 @@ namespace UnityEngine
         /// <summary>True once it has a controller and is active and enabled.</summary>
         public bool isInitialized { get { return runtimeAnimatorController != null && isActiveAndEnabled; } }
 
-        public void SetTrigger(string name) { }
+        internal string lastTrigger;
+
+        /// <summary>Nothing animates: the trigger is only held.</summary>
+        public void SetTrigger(string name) { lastTrigger = name; }
 
         public void ResetTrigger(string name) { }
 

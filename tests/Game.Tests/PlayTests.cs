@@ -1,3 +1,4 @@
+using System.Linq;
 using Xunit;
 
 namespace Tests
@@ -41,13 +42,20 @@ namespace Tests
         [Fact]
         public void AHazardKillsAndTheLevelStartsAgain()
         {
-            var output = Play("click StartButton", "wait 2", "touch Character(Clone) Spikes(Clone)", "wait 1", "show", "click RetryButton", "wait 3", "show");
+            string[] dieAndRetry = { "touch Character(Clone) Spikes(Clone)", "wait 1", "click RetryButton", "wait 3" };
+            var output = Play(new[] { "click StartButton", "wait 2", "touch Character(Clone) Spikes(Clone)", "wait 1", "show", "click RetryButton", "wait 3", "show" }
+                .Concat(dieAndRetry).Concat(dieAndRetry).Concat(new[] { "touch Character(Clone) Spikes(Clone)", "wait 1", "show", "click ResetButton", "wait 3", "show" }).ToArray());
 
             Assert.Contains("Canvas/DeadPanel", Host.Show(output, 0));
             Assert.DoesNotContain("DeadPanel/CheckpointAvailable", Host.Show(output, 0));
+            Assert.DoesNotContain("DeadPanel/NoRetries", Host.Show(output, 0));
             var again = Host.Show(output, 1);
             Assert.Contains("Canvas/PlayingPanel", again);
             Assert.Contains("RetriesText: 2\n", again);
+            // With the retries used up, the level starts again paid with energy.
+            Assert.Contains("DeadPanel/NoRetries", Host.Show(output, 2));
+            Assert.Contains("Canvas/PlayingPanel", Host.Show(output, 3));
+            Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(output, "ResourceSpent \\{type=Energy").Count);
         }
 
         [Fact]
