@@ -62,7 +62,7 @@ namespace Tests
         public void RespawningAtACheckpointCostsPremiumUnlessUnlimited()
         {
             string[] dieAfterCheckpoint = { "click StartButton", "wait 2", "touch Character(Clone) Trigger", "wait 1",
-                "touch Character(Clone) Spikes(Clone)", "wait 1", "click CheckpointButton", "wait 3", "show" };
+                "touch Character(Clone) Spikes(Clone)", "wait 1", "show", "click CheckpointButton", "wait 3", "show" };
             var paid = Play(dieAfterCheckpoint);
             var unlimited = Host.InFirstLevel(Host.DataPathWithProfile(p =>
             {
@@ -71,9 +71,11 @@ namespace Tests
             }), dieAfterCheckpoint);
 
             Assert.Contains("Tracker: ResourceSpent {type=Premium, amount=10, location=CheckpointUse}", paid);
-            Assert.Contains("Canvas/PlayingPanel", Host.Show(paid, 0));
+            Assert.Contains("Canvas/PlayingPanel", Host.Show(paid, 1));
+            Assert.DoesNotContain("CheckpointAvailable/UnlimitedCheckpoints", Host.Show(paid, 0));
             Assert.DoesNotContain("CheckpointUse", unlimited);
-            Assert.Contains("Canvas/PlayingPanel", Host.Show(unlimited, 0));
+            Assert.Contains("CheckpointAvailable/UnlimitedCheckpoints", Host.Show(unlimited, 0));
+            Assert.Contains("Canvas/PlayingPanel", Host.Show(unlimited, 1));
         }
 
         [Fact]
