@@ -30,6 +30,7 @@ namespace Tests
             var data = Profile(10, 0, "EGG_2", "CHAR_2");
             var output = Host.RunIn(data, Then("click CharactersButton", "wait 1", "click ViewButton2", "wait 1", "show", "click SelectButton2", "wait 1", "show", "quit"));
             var again = Host.RunIn(data, "click PlayButton", "wait 1", "click CharactersButton", "wait 1", "show");
+            var locked = Host.RunIn(Profile(), "click PlayButton", "wait 1", "click CharactersButton", "wait 1", "click ViewButton2", "wait 1", "click SelectButton2", "wait 1", "show");
 
             var viewed = Host.Show(output, 0);
             Assert.Contains("Character2/Shown", viewed);
@@ -38,17 +39,27 @@ namespace Tests
             Assert.Contains("Character2/Selected", Host.Show(output, 1));
             Assert.Contains("Character2/Selected", Host.Show(again, 0));
             Assert.DoesNotContain("Character1/Selected", Host.Show(again, 0));
+            Assert.Contains("No active button SelectButton2", locked);
+            Assert.Contains("Character1/Selected", Host.Show(locked, 0));
         }
 
         [Fact]
-        public void AnEggUnlocksACharacterAndItsRewardHatchesIt()
+        public void AnEggUnlocksACharacterAndTheMiniGamePuzzleHatchesIt()
         {
             var egg = Host.RunIn(Profile(10, 0, "EGG_2", "EGG_9"), Then("click CharactersButton", "wait 1", "show"));
-            var hatched = Host.RunIn(Profile(10, 0, "EGG_2", "CHAR_2"), Then("click CharactersButton", "wait 1", "show"));
+            var hatched = Host.RunIn(Host.DataPathWithProfile(p =>
+            {
+                p.serializedLevels.Add(Host.Done("Intro"));
+                var puzzle = new SerializedPuzzle(5);
+                puzzle.unlockedPuzzleTilesIds.AddRange(new[] { 0, 1, 2, 3, 4, 5 });
+                p.serializedPuzzles.Add(puzzle);
+            }), "click PlayButton", "wait 1", "click TreasuresButton", "wait 2", "click 5", "wait 1", "click CollectTreasureButton", "wait 3", "show",
+                "click CollectButton", "wait 1", "click TreasuresBackButton", "wait 1", "click CharactersButton", "wait 1", "show");
 
             Assert.Contains("Character2/UNLOCKED", Host.Show(egg, 0));
             Assert.DoesNotContain("Exception", egg);
-            Assert.Contains("Character2/HATCHED", Host.Show(hatched, 0));
+            Assert.Contains("RewardHeader: New character\n", Host.Show(hatched, 0));
+            Assert.Contains("Character2/HATCHED", Host.Show(hatched, 1));
         }
 
         [Fact]
@@ -58,14 +69,14 @@ namespace Tests
                 "click CollectTreasureButton", "wait 3", "show", "click CollectButton", "wait 1", "click 2", "wait 1", "click CollectTreasureButton",
                 "wait 1", "click ConfirmUnlocksButton", "wait 1", "show");
 
-            Assert.Contains("Treasures/NewTreasure", Host.Show(output, 0));
+            Assert.Contains("Puzzle/NewTreasure", Host.Show(output, 0));
             var collected = Host.Show(output, 1);
             Assert.Contains("RewardHeader: Egg\n", collected);
             Assert.Contains("4/Collected", collected);
             Assert.Contains("Treasure not complete", output);
             var confirmed = Host.Show(output, 2);
             Assert.DoesNotContain("2/Collected", confirmed);
-            Assert.DoesNotContain("Treasures/NewTreasure", confirmed);
+            Assert.DoesNotContain("Puzzle/NewTreasure", confirmed);
         }
 
         [Fact]
@@ -82,16 +93,25 @@ namespace Tests
         }
 
         [Fact]
-        public void TheMiniGameChestSpendsAKeyForARewardAndNeedsOne()
+        public void TheMiniGameChestSpendsAKeyForARewardAndNeedsOneAndItsThirdPlayGivesAPuzzleTile()
         {
-            string[] open = { "click PlayButton", "wait 1", "click MiniGameButton", "wait 1", "click OpenChestButton", "wait 3", "show" };
+            string[] open = { "click PlayButton", "wait 1", "click MiniGameButton", "wait 1", "click OpenChestButton", "wait 3", "show", "click CollectButton", "wait 2", "show" };
             var output = Host.RunIn(Profile(10, 1), open);
             var noKey = Host.RunIn(Profile(10, 0), open);
+            var third = Host.RunIn(Host.DataPathWithProfile(p =>
+            {
+                p.serializedLevels.Add(Host.Done("Intro"));
+                p.serializedResources.keys.Set(1);
+                p.serializedMiniGame.collectedRewards["KEY_1"] = 2;
+            }), open);
 
             Assert.Contains("Tracker: ResourceSpent {type=Keys, amount=1, location=MinigameReward}", output);
-            Assert.Matches("ChestReward: (Gems|Keys|Energy|Puzzle tile)\n", Host.Show(output, 0));
+            Assert.Matches("ChestReward: (Gems|Keys|Energy|Maximum energy|Lums|Puzzle tile)\n", Host.Show(output, 0));
             Assert.DoesNotContain("ResourceSpent", noKey);
             Assert.Contains("ChestReward: \n", noKey);
+            Assert.Contains("ChestReward: Puzzle tile\n", Host.Show(third, 0));
+            Assert.Contains("layer Windows: Tutorial", Host.Show(third, 1));
+            Assert.DoesNotContain("Exception", third);
         }
     }
 }

@@ -22,11 +22,18 @@ namespace Tests
         }
 
         [Fact]
-        public void ALockedLevelCannotBeEntered()
+        public void ALockedLevelOrOneWithTooLittleEnergyCannotBeEntered()
         {
             var output = Host.RunIn(Host.Played(), "click PlayButton", "wait 2", "click Level2", "wait 2", "click PlayLevelButton", "wait 3", "show");
+            var tired = Host.InFirstLevel(Host.DataPathWithProfile(p =>
+            {
+                p.serializedLevels.Add(Host.Done("Intro"));
+                p.serializedEnergy.energy.Set(2);
+                p.serializedEnergy.energyTimestamp = System.DateTime.UtcNow.ToBinary();
+            }), "show");
 
             Assert.StartsWith("scene: MainMenu\n", Host.Show(output, 0));
+            Assert.StartsWith("scene: MainMenu\n", Host.Show(tired, 0));
         }
 
         [Fact]

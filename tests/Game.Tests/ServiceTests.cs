@@ -7,7 +7,7 @@ namespace Tests
         [Fact]
         public void ProgressIsReportedToTheGamersNetworkOnlyOnTheMap()
         {
-            var output = Host.InFirstLevel(Host.Played(), "click StartButton", "wait 2", "touch Character(Clone) Finish(Clone)", "wait 1", "show",
+            var output = Host.InFirstLevel(Host.Played(), "click StartButton", "wait 2", "touch Character(Clone) Lum(Clone)", "touch Character(Clone) Finish(Clone)", "wait 1", "show",
                 "click BackToMapButton", "wait 3");
             var inLevel = output.Substring(0, output.IndexOf("scene: Level", System.StringComparison.Ordinal));
 
@@ -15,6 +15,8 @@ namespace Tests
             Assert.DoesNotContain("Trophies200 1\n", inLevel);
             Assert.Contains("GamersNetwork: achievement Trophies200 1\n", output);
             Assert.Contains("GamersNetwork: score Crowns 0\n", output);
+            Assert.DoesNotContain("score Jellies", inLevel);
+            Assert.Contains("GamersNetwork: score Jellies 1\n", output);
         }
 
         [Fact]

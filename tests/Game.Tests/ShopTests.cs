@@ -15,16 +15,18 @@ namespace Tests
 
             Assert.Contains("PurchaseErrorText: Purchase failed!", Host.Show(output, 0));
             Assert.Contains("PremiumText: 10\n", Host.Show(output, 0));
-            Assert.DoesNotContain("PremiumShop/PurchaseError", Host.Show(output, 1));
+            Assert.DoesNotContain("CoinsShop/PurchaseError", Host.Show(output, 1));
+            Assert.Contains("Tracker: PremiumShopEntered1st {ShopEnteredFromWhere=Map", output);
         }
 
         [Fact]
         public void AnUnpaidRestoreFails()
         {
-            var output = Host.Run("click PlayButton", "wait 2", "click PremiumButton", "wait 1", "click RestorePurchasesButton", "wait 1", "show");
+            var output = Host.Run("click PlayButton", "wait 2", "click CharactersButton", "wait 1", "click PremiumButton", "wait 1", "click RestorePurchasesButton", "wait 1", "show");
 
             Assert.Contains("Purchase of  failed: Restore failed", output);
             Assert.Contains("PurchaseErrorText: Purchase failed!", Host.Show(output, 0));
+            Assert.Contains("Tracker: PremiumShopEntered {ShopEnteredFromWhere=CharacterScreen}", output);
         }
 
         [Fact]
@@ -32,7 +34,7 @@ namespace Tests
         {
             var output = Host.RunHere(Host.NewDataPath(), Approve, System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(BuySmallCoins, new[] { "click CollectButton", "wait 3", "show", "quit" })));
 
-            Assert.DoesNotContain("PremiumShop/PurchaseError", Host.Show(output, 0));
+            Assert.DoesNotContain("CoinsShop/PurchaseError", Host.Show(output, 0));
             Assert.Contains("PremiumText: 110\n", Host.Show(output, 1));
         }
 

@@ -19,7 +19,7 @@ namespace Tests
 
             Assert.Contains("KeysStore/KeyVideoAvailable", Host.Show(output, 0));
             Assert.Contains("KeysText: 1\n", Host.Show(output, 1));
-            Assert.Contains("KeyVideoText: Next video in", Host.Show(output, 1));
+            Assert.Matches("KeyVideoText: Next video in\n\\d\\dm\\d\\ds\n", Host.Show(output, 1));
             Assert.DoesNotContain("KeyVideoAvailable", Host.Show(output, 1));
             Assert.Contains("No active button KeyVideoButton", output);
         }
