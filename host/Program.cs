@@ -39,6 +39,7 @@ static class Program
                 case "touch": Touch(arg.Split(' ')); break;
                 case "hold": Hold(arg.Split(' ')); break;
                 case "where": Where(arg); break;
+                case "image": ShowImage(arg); break;
                 case "gui": Gui(arg); break;
                 case "quit": Application.Quit(); break;
                 default: Console.WriteLine("Unknown command: " + words[0]); break;
@@ -81,6 +82,16 @@ static class Program
         var go = GameObject.Find(name);
         if (go == null) Console.WriteLine("No active object " + name);
         else Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "{0} at {1:0.##}, {2:0.##}", name, go.transform.position.x, go.transform.position.y));
+    }
+
+    /// <summary>Prints the sprite and the fill amount of each active image NAME, after its parent's name.</summary>
+    static void ShowImage(string name)
+    {
+        var images = UnityEngine.Object.FindObjectsOfType<Image>().Where(i => i.name == name).ToList();
+        if (images.Count == 0) Console.WriteLine("No active image " + name);
+        foreach (var image in images)
+            Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "{0}{1}: sprite {2}, fill {3:0.##}", image.transform.parent == null ? "" : image.transform.parent.name + "/", name,
+                image.sprite == null ? "none" : image.sprite.name, image.fillAmount));
     }
 
     static void Touch(string[] names)

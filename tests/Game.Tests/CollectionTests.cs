@@ -36,6 +36,7 @@ namespace Tests
             Assert.Contains("Character2/Shown", viewed);
             Assert.DoesNotContain("Character1/Shown", viewed);
             Assert.Contains("Character1/Selected", viewed);
+            Assert.Contains("Look: Character2Selected\n", viewed);
             Assert.Contains("Character2/Selected", Host.Show(output, 1));
             Assert.Contains("Character2/Selected", Host.Show(again, 0));
             Assert.DoesNotContain("Character1/Selected", Host.Show(again, 0));
@@ -57,8 +58,10 @@ namespace Tests
                 "click CollectButton", "wait 1", "click TreasuresBackButton", "wait 1", "click CharactersButton", "wait 1", "show");
 
             Assert.Contains("Character2/UNLOCKED", Host.Show(egg, 0));
+            Assert.Contains("Look: Character2Egg\n", Host.Show(egg, 0));
             Assert.DoesNotContain("Exception", egg);
             Assert.Contains("RewardHeader: New character\n", Host.Show(hatched, 0));
+            Assert.Contains("Look: Character2Selected\n", Host.Show(hatched, 0));
             Assert.Contains("Character2/HATCHED", Host.Show(hatched, 1));
         }
 
@@ -87,9 +90,11 @@ namespace Tests
 
             var found = Host.Show(output, 0);
             Assert.Contains("1/Unlocked", found);
+            Assert.Contains("Hint(Clone)/TileFound", found);
             Assert.Contains("PremiumText: 100\n", found);
             Assert.Contains("PremiumText: 80\n", Host.Show(output, 1));
             Assert.Contains("PremiumText: 80\n", Host.Show(output, 2));
+            Assert.Contains("No active button BuyHintButton", output);
         }
 
         [Fact]
@@ -110,6 +115,8 @@ namespace Tests
             Assert.DoesNotContain("ResourceSpent", noKey);
             Assert.Contains("ChestReward: \n", noKey);
             Assert.Contains("ChestReward: Puzzle tile\n", Host.Show(third, 0));
+            Assert.Contains("Container: Minigame\n", Host.Show(third, 0));
+            Assert.Contains("TipManager added new Tip: LC_ProTipPuzzle", third);
             Assert.Contains("layer Windows: Tutorial", Host.Show(third, 1));
             Assert.DoesNotContain("Exception", third);
         }
