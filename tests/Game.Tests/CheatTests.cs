@@ -26,7 +26,7 @@ namespace Tests
             var output = Host.RunWith(Cheats, Host.Played(), "click PlayButton", "wait 2", "click CheatGuiButton", "wait 1", "gui ToggleGuiVisibility",
                 "gui PremiumProfile/+100", "gui KeysProfile/+10", "gui EnergyManager/-30", "gui PremiumProfile/-100", "gui PremiumProfile/-100",
                 "gui setEnergyRegenerationSeconds.standardEnergyRegenerationSeconds=60", "gui setEnergyRegenerationSeconds", "show", "gui",
-                "click Level1", "wait 2", "click PlayLevelButton", "wait 3", "gui FinishCurrentLevel", "wait 1", "show");
+                "gui EnergyManager/+10", "click Level1", "wait 2", "click PlayLevelButton", "wait 3", "gui FinishCurrentLevel", "wait 1", "show");
 
             Assert.Contains("Tracker: ResourceSpent {type=Premium, amount=10, location=CheatGuiSink}", output);
             Assert.Contains("PremiumText: 0\nEnergyText: 0\n", Host.Show(output, 0));
