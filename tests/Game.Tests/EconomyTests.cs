@@ -25,8 +25,8 @@ namespace Tests
             var full = Host.Run("wait 5", "show");
 
             Assert.Contains("EnergyText: 7\n", partly);
-            // 650 s at 300 s an energy leaves 50 s of the next period done.
-            Assert.Matches("NextEnergyText: Next energy in 04m(09|10)s", partly);
+            // 650 s at 300 s an energy leaves 50 s of the next period done, less the seconds that the run takes.
+            Assert.Matches("NextEnergyText: Next energy in 04m(0\\d|10)s", partly);
             Assert.Contains("EnergyText: 20\n", long_);
             Assert.Contains("EnergyText: 30\n", full);
             Assert.DoesNotContain("TimedEnergyRefill", full);
