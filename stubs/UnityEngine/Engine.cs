@@ -84,7 +84,8 @@ namespace UnityEngine
         /// <summary>
         /// What an object's looks hold, as nothing is drawn: its world scale, then for it and each
         /// active object beneath it its renderers (on or off, the material's alpha and floats), its
-        /// animator's last trigger, its trail's points and its particles' velocity multipliers.
+        /// images (sprite and fill), its animator's last trigger, its trail's points and its
+        /// particles' velocity multipliers.
         /// </summary>
         public static IEnumerable<string> Look(GameObject g)
         {
@@ -97,6 +98,7 @@ namespace UnityEngine
                 if (renderer is TrailRenderer trail) held = "trail " + trail.positionCount + " points";
                 else if (renderer != null) held = "renderer " + (renderer.enabled ? "on" : "off") + (renderer.sharedMaterial == null ? ""
                     : ", alpha " + renderer.sharedMaterial.color.a + string.Concat(renderer.sharedMaterial.floats.Select(f => ", " + f.Key + " " + f.Value)));
+                else if (c is UI.Image image) held = "image " + (image.sprite == null ? "none" : image.sprite.name) + ", fill " + image.fillAmount.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture);
                 else if (c is Animator animator) held = "animator " + (animator.lastTrigger ?? "-");
                 else if (c is ParticleSystem particles) held = "particles velocity " + particles.velocityX.multiplier + ", " + particles.velocityY.multiplier;
                 if (held != null) yield return string.Format(System.Globalization.CultureInfo.InvariantCulture, "  {0} {1}", c.name, held);
