@@ -159,6 +159,7 @@ namespace UnityEngine
                 Resume(c => c.wait is WaitForFixedUpdate, false);
             }
             Broadcast("Update");
+            foreach (var animator in AllComponents(false).OfType<Animator>().Where(a => a.enabled).ToList()) animator.CallEvents();
             Resume(c => c.wait == null || c.wait.Ready(), false);
             Broadcast("LateUpdate");
             foreach (var trail in AllComponents(false).OfType<TrailRenderer>().ToList()) trail.Emit();

@@ -12,7 +12,24 @@ namespace UnityEngine.EventSystems
 
 namespace UnityEngine
 {
-    public class RuntimeAnimatorController : Object { }
+    /// <summary>The clips of an animator controller; here each clip is named as the trigger that plays it.</summary>
+    public class RuntimeAnimatorController : Object
+    {
+        public AnimationClip[] animationClips { get; set; } = new AnimationClip[0];
+    }
+
+    public class AnimationClip : Object
+    {
+        public AnimationEvent[] events { get; set; } = new AnimationEvent[0];
+    }
+
+    /// <summary>Calls the method of that name on the animator's object when its clip reaches the time.</summary>
+    public class AnimationEvent
+    {
+        public string functionName { get; set; }
+
+        public float time { get; set; }
+    }
 
     /// <summary>Holds its values; no state machine runs, so the current state is the one last
     /// played and has no name.</summary>
@@ -28,9 +45,26 @@ namespace UnityEngine
         public bool isInitialized { get { return runtimeAnimatorController != null && isActiveAndEnabled; } }
 
         internal string lastTrigger;
+        readonly List<(float time, string function)> pendingEvents = new List<(float, string)>();
 
-        /// <summary>Nothing animates: the trigger is only held.</summary>
-        public void SetTrigger(string name) { lastTrigger = name; }
+        /// <summary>Nothing animates: the trigger is held, and the events of the controller's clip of
+        /// that name are called as their times come.</summary>
+        public void SetTrigger(string name)
+        {
+            lastTrigger = name;
+            var clip = runtimeAnimatorController == null ? null : runtimeAnimatorController.animationClips.FirstOrDefault(c => c.name == name);
+            if (clip != null) pendingEvents.AddRange(clip.events.Select(e => (Time.time + e.time, e.functionName)));
+        }
+
+        /// <summary>Each frame, while it is enabled on an active object: calls the events whose time has come.</summary>
+        internal void CallEvents()
+        {
+            foreach (var e in pendingEvents.Where(e => e.time <= Time.time).ToList())
+            {
+                pendingEvents.Remove(e);
+                foreach (var b in GetComponents<MonoBehaviour>()) Engine.Send(b, e.function);
+            }
+        }
 
         public void ResetTrigger(string name) { }
 

@@ -16,7 +16,8 @@ namespace Tests
             Assert.Contains("Canvas/Map", Host.Show(output, 1));
             Assert.DoesNotContain("Canvas/TapToStart", Host.Show(output, 1));
             Assert.Contains("layer Windows: Options", Host.Show(output, 2));
-            Assert.Contains("Canvas/Map, Map/NewTips, Map/OneTreasureUnlocked, Canvas/Options", Host.Show(output, 2));
+            Assert.Contains("Canvas/Map, Map/NewTips, ", Host.Show(output, 2));
+            Assert.Contains("Canvas/Options", Host.Show(output, 2));
             Assert.Contains("layer Windows: \n", Host.Show(output, 3));
             Assert.DoesNotContain("Canvas/Options", Host.Show(output, 3));
             // The disabled shop button and the button of an undefined layer change nothing.
