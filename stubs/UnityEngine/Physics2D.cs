@@ -27,7 +27,8 @@ namespace UnityEngine
     /// <summary>A dynamic body (not kinematic) moves each fixed step: its velocity gains gravity
     /// times gravityScale and the forces added since the last step over the mass, then it moves by
     /// its velocity and turns by its angular velocity, unless an enabled FixedJoint2D holds it to
-    /// its connected body. A kinematic body moves only by MovePosition and MoveRotation. Its position and rotation are its transform's.</summary>
+    /// its connected body. A kinematic body moves only by MovePosition and MoveRotation. Its
+    /// position and rotation are its transform's.</summary>
     public class Rigidbody2D : Component
     {
         Vector2 force;
