@@ -88,7 +88,12 @@ static class Program
     {
         var go = GameObject.Find(name);
         if (go == null) Console.WriteLine("No active object " + name);
-        else foreach (var line in Engine.Look(go)) Console.WriteLine(line);
+        else
+        {
+            foreach (var line in Engine.Look(go)) Console.WriteLine(line);
+            foreach (var binding in go.GetComponents<IBinding>())
+                Console.WriteLine("  " + binding.GetType().Name + " " + binding.GetType().GetProperty("Data").GetValue(binding));
+        }
     }
 
     static void Touch(string[] names)

@@ -85,12 +85,13 @@ namespace Tests
         [Fact]
         public void PuzzleTilesComeFromRewardsAndHintsCostPremium()
         {
-            var output = Host.RunIn(Profile(100, 0, "PT_1_1"), Then("click TreasuresButton", "wait 2", "click 1", "wait 1", "show",
+            var output = Host.RunIn(Profile(100, 0, "PT_1_2"), Then("click TreasuresButton", "wait 2", "click 1", "wait 1", "show", "look SelectedTile",
                 "click BuyHintButton", "wait 1", "show", "click BuyHintButton", "wait 1", "show"));
 
             var found = Host.Show(output, 0);
             Assert.Contains("1/Unlocked", found);
             Assert.Contains("Hint(Clone)/TileFound", found);
+            Assert.Contains("SelectedPuzzleTileBinding 1\n", output);
             Assert.Contains("PremiumText: 100\n", found);
             Assert.Contains("PremiumText: 80\n", Host.Show(output, 1));
             Assert.Contains("PremiumText: 80\n", Host.Show(output, 2));

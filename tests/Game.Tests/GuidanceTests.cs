@@ -5,16 +5,23 @@ namespace Tests
     public class GuidanceTests
     {
         [Fact]
-        public void TipsAreAddedUnreadWithTheirBadgeAsTheirRequirementsAreMetAndTheLevelShowsOne()
+        public void TipsAreAddedUnreadWithTheirBadgeAsTheirRequirementsAreMetReadInTheNewsAndTheLevelShowsOne()
         {
-            var output = Host.RunIn(Host.Played(), "click PlayButton", "wait 2", "show", "click Level1", "wait 2", "click PlayLevelButton", "wait 3", "show",
+            var output = Host.RunIn(Host.Played(), "click PlayButton", "wait 2", "show", "click NewsButton", "wait 1", "show", "click CloseNewsButton", "wait 1",
+                "click NewsButton", "wait 1", "show", "click CloseNewsButton", "wait 1", "click Level1", "wait 2", "click PlayLevelButton", "wait 3", "show",
                 "click StartButton", "wait 2", "touch Character(Clone) Finish(Clone)", "wait 1");
             var beforeLevel = output.Substring(0, output.IndexOf("scene: Level", System.StringComparison.Ordinal));
 
             Assert.Contains("TipManager added new Tip: LC_ProTipJump -- read: False", beforeLevel);
             Assert.DoesNotContain("LC_ProTipCheckpoint", beforeLevel);
             Assert.Contains("Map/NewTips", Host.Show(output, 0));
-            Assert.Contains("ProTipText: Jump off a wall to reach higher", Host.Show(output, 1));
+            Assert.Contains("TipText: Jump off a wall to reach higher", Host.Show(output, 1));
+            Assert.Contains("LC_ProTipJump/New", Host.Show(output, 1));
+            // Once the news have been closed, the tips are read.
+            Assert.Contains("TipText: Jump off a wall to reach higher", Host.Show(output, 2));
+            Assert.DoesNotContain("LC_ProTipJump/New", Host.Show(output, 2));
+            Assert.DoesNotContain("Map/NewTips", Host.Show(output, 2));
+            Assert.Contains("ProTipText: Jump off a wall to reach higher", Host.Show(output, 3));
             Assert.Contains("TipManager added new Tip: LC_ProTipCheckpoint -- read: False", output);
         }
 

@@ -8,7 +8,7 @@ namespace Tests
         public void ButtonsOpenScreensAndWindowsAndGoBack()
         {
             var output = Host.RunIn(Host.Played(), "show", "click PlayButton", "show", "click OptionsButton", "wait 1", "show",
-                "click BackButton", "show", "click ShopButton", "click NewsButton", "show");
+                "click BackButton", "show", "click ShopButton", "show");
 
             Assert.Contains("layer Screens: TapToStart", Host.Show(output, 0));
             Assert.Contains("Canvas/TapToStart", Host.Show(output, 0));
@@ -20,9 +20,8 @@ namespace Tests
             Assert.Contains("Canvas/Options", Host.Show(output, 2));
             Assert.Contains("layer Windows: \n", Host.Show(output, 3));
             Assert.DoesNotContain("Canvas/Options", Host.Show(output, 3));
-            // The disabled shop button and the button of an undefined layer change nothing.
+            // The disabled shop button changes nothing.
             Assert.Equal(Host.Show(output, 3), Host.Show(output, 4));
-            Assert.Contains("Warning: Undefined layer \"News\"", output);
         }
     }
 }

@@ -1,3 +1,4 @@
+using System.Linq;
 using Xunit;
 
 namespace Tests
@@ -75,14 +76,20 @@ namespace Tests
         }
 
         [Fact]
-        public void LeavingTheLevelGoesBackToTheMapWithTheLevelSelected()
+        public void LeavingTheLevelGoesBackToTheMapWithTheLevelSelectedAndItsTipBadgeEmergesOnceItHasLoaded()
         {
-            var output = Play("click StartButton", "wait 2", "click PauseButton", "wait 1", "click LeaveButton", "wait 3", "show");
+            var output = Play(new[] { "click StartButton", "wait 2", "click PauseButton", "wait 1", "click LeaveButton" }
+                .Concat(Enumerable.Repeat(new[] { "frames 1", "show", "look NewTips" }, 6).SelectMany(commands => commands))
+                .Concat(new[] { "wait 3", "show", "look NewTips" }).ToArray());
 
-            var map = Host.Show(output, 0);
+            var map = Host.Show(output, 6);
             Assert.StartsWith("scene: MainMenu\n", map);
             Assert.Contains("layer Screens: Map", map);
             Assert.Contains("Level1/Selected", map);
+            var loading = output.Split("scene: ").Where(part => part.Contains("layer LoadingScreen: Loading")).ToList();
+            Assert.NotEmpty(loading);
+            Assert.All(loading, part => Assert.DoesNotContain("Badge image", part));
+            Assert.Contains("Badge image", output.Split("scene: ").Last());
         }
 
         static string TimeText(string show)
