@@ -10,7 +10,7 @@ using UnityEngine;
 public class TipListManager : InitializationBehaviour
 {
     public GameObject tipPrefab;
-    public List<GameObject> createdTips = new List<GameObject>();
+    readonly List<GameObject> createdTips = new List<GameObject>();
 
     TipManager tipManager;
 
