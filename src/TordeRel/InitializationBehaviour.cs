@@ -301,9 +301,12 @@ namespace TordeRel
 			foreach (var c in running) yield return c;
 		}
 
+		/// <summary>
+		/// Like the engine, starts nothing on an inactive object and then hands back no handle.
+		/// </summary>
 		public override CoroutineEx StartCoroutine(IEnumerable routine)
 		{
-			return new CoroutineEx(this, StartCoroutine(Run(routine)));
+			return gameObject.activeInHierarchy ? new CoroutineEx(this, StartCoroutine(Run(routine))) : null;
 		}
 
 		public CoroutineEx StartCoroutine(IEnumerable routine, ref CoroutineEx handle)

@@ -1,8 +1,11 @@
 using System;
+using System.Collections.Generic;
+using System.Reflection;
 using Xunit;
 
 namespace Tests
 {
+    [Collection("Host in this process")]
     public class CollectionTests
     {
         static string Profile(int premium = 10, int keys = 0, params string[] rewards)
@@ -104,22 +107,26 @@ namespace Tests
             string[] open = { "click PlayButton", "wait 1", "click MiniGameButton", "wait 1", "click OpenChestButton", "wait 3", "show", "click CollectButton", "wait 2", "show" };
             var output = Host.RunIn(Profile(10, 1), open);
             var noKey = Host.RunIn(Profile(10, 0), open);
-            var third = Host.RunIn(Host.DataPathWithProfile(p =>
+            // A reward window, then a silent reward, then the third play's puzzle tile in its window.
+            var third = Host.RunHere(Profile(10, 3), game =>
             {
-                p.serializedLevels.Add(Host.Done("Intro"));
-                p.serializedResources.keys.Set(1);
-                p.serializedMiniGame.collectedRewards["KEY_1"] = 2;
-            }), open);
+                var manager = game.GetType("MiniGameManager").GetProperty("instance", BindingFlags.Static | BindingFlags.Public | BindingFlags.FlattenHierarchy).GetValue(null);
+                var fixedRewards = (Dictionary<int, string>)manager.GetType().GetField("fixedRewards").GetValue(manager);
+                fixedRewards[1] = "PREMIUM_15";
+                fixedRewards[2] = "JELLIES_5";
+            }, System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(open, new[] { "click OpenChestButton", "wait 3", "click OpenChestButton", "wait 3", "show", "click CollectButton", "wait 2", "show" })));
 
             Assert.Contains("Tracker: ResourceSpent {type=Keys, amount=1, location=MinigameReward}", output);
             Assert.Matches("ChestReward: (Gems|Keys|Energy|Maximum energy|Lums|Puzzle tile)\n", Host.Show(output, 0));
             Assert.DoesNotContain("ResourceSpent", noKey);
             Assert.Contains("ChestReward: \n", noKey);
-            Assert.Contains("ChestReward: Puzzle tile\n", Host.Show(third, 0));
-            Assert.Contains("Container: Minigame\n", Host.Show(third, 0));
+            Assert.Contains("RewardHeader: Gems\n", Host.Show(third, 0));
+            Assert.Contains("ChestReward: Puzzle tile\n", Host.Show(third, 2));
+            Assert.Contains("Container: Minigame\n", Host.Show(third, 2));
+            Assert.Contains("RewardItem: PuzzleTile\n", Host.Show(third, 2));
             Assert.Contains("TipManager added new Tip: LC_ProTipPuzzle", third);
-            Assert.Contains("layer Windows: Tutorial", Host.Show(third, 1));
-            Assert.DoesNotContain("Exception", third);
+            Assert.Contains("layer Windows: Tutorial", Host.Show(third, 3));
+            Assert.DoesNotContain("Error", third);
         }
     }
 }

@@ -121,17 +121,49 @@ namespace Tests
         /// </summary>
         public static string RunHere(string dataPath, (string type, string field, object value) testSwitch, params string[] commands)
         {
+            return RunHere(dataPath, context => context.LoadFromAssemblyName(new AssemblyName("Services")).GetType(testSwitch.type).GetField(testSwitch.field).SetValue(null, testSwitch.value), null, commands);
+        }
+
+        /// <summary>
+        /// Runs the host in this process, so that the test can set a field of the game once the
+        /// first scene stands: started hands over the game's assembly before the first command.
+        /// </summary>
+        public static string RunHere(string dataPath, Action<Assembly> started, params string[] commands)
+        {
+            return RunHere(dataPath, null, context => started(context.LoadFromAssemblyName(new AssemblyName("Game"))), commands);
+        }
+
+        static string RunHere(string dataPath, Action<AssemblyLoadContext> before, Action<AssemblyLoadContext> started, string[] commands)
+        {
             var context = new HostLoadContext();
-            context.LoadFromAssemblyName(new AssemblyName("Services")).GetType(testSwitch.type).GetField(testSwitch.field).SetValue(null, testSwitch.value);
+            before?.Invoke(context);
             Environment.SetEnvironmentVariable("GAME_DATA", dataPath);
             TextWriter oldOut = Console.Out;
             TextReader oldIn = Console.In;
             var output = new StringWriter();
             Console.SetOut(output);
-            Console.SetIn(new StringReader(string.Join("\n", commands)));
+            Console.SetIn(new Commands(commands, () => started?.Invoke(context)));
             try { context.LoadFromAssemblyName(new AssemblyName("host")).EntryPoint.Invoke(null, null); }
             finally { Console.SetOut(oldOut); Console.SetIn(oldIn); context.Unload(); }
             return output.ToString();
+        }
+
+        /// <summary>The commands, one a line; before the first one is read, started is called.</summary>
+        class Commands : StringReader
+        {
+            Action started;
+
+            public Commands(string[] commands, Action started) : base(string.Join("\n", commands))
+            {
+                this.started = started;
+            }
+
+            public override string ReadLine()
+            {
+                started?.Invoke();
+                started = null;
+                return base.ReadLine();
+            }
         }
 
         /// <summary>Loads the assemblies beside the tests, the host's and the game's, into a context of their own.</summary>

@@ -3,6 +3,7 @@ using Xunit;
 
 namespace Tests
 {
+    [Collection("Host in this process")]
     public class ShopTests
     {
         static readonly (string, string, object) Approve = ("TordeRel.InAppStore.InAppStore", "approvePurchasesForTests", true);
