@@ -34,14 +34,15 @@ namespace Tests
     
 
         [Fact]
-        public void TheSystemLanguageSelectsItsTextsAndAKeyItLacksShowsAsAnError()
+        public void TheSystemLanguageSelectsItsTexts()
         {
             var output = Host.RunWith(("LANG", "de_DE.UTF-8"), Host.Played(), "click PlayButton", "wait 2", "click KeysButton", "wait 1", "show",
                 "click CloseKeysStoreButton", "wait 1", "click InviteFriendsButton", "wait 1", "show");
 
             Assert.Contains("SystemLanguage=German", output);
             Assert.Contains("KeyVideoText: Video ansehen", Host.Show(output, 0));
-            Assert.Contains("InvitedFriendsText: ERR:LC_InviteFriendsFriendsStatus", Host.Show(output, 1));
+            Assert.Contains("InvitedFriendsText: Freunde eingeladen\n", Host.Show(output, 1));
+            Assert.DoesNotContain("Unknown textID", output);
         }
     
 
