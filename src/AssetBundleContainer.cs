@@ -47,8 +47,7 @@ public class AssetBundleContainer : SyncInitializationBehaviour {
 		
 		yield return StartCoroutine(LoadBundleFile(bundleName));
 
-		// A failed load removes this component, so LoadObjectFromBundle is never reached with a
-		// null bundle.
+		// A failed load removes this component; AssetBundleLoader then asks it for no object.
 		if (bundle == null) {
 			Debug.LogError("--Error:Loading Bundle " + bundleName + " failed!");
 			Destroy(this);
@@ -69,11 +68,11 @@ public class AssetBundleContainer : SyncInitializationBehaviour {
 		// loading the same object twice.
 		if(allowCachingObjects && cache.ContainsKey(objectName))
 		{
-			// If the first load found nothing, the entry stays null and this loop never ends.
-			while(cache[objectName] == null)
+			// A first load that found nothing removes the entry, so this loop ends with no result.
+			while(cache.ContainsKey(objectName) && cache[objectName] == null)
 				yield return null;
 
-			result = cache[objectName];
+			cache.TryGetValue(objectName, out result);
 		}
 		else
 		{
@@ -93,7 +92,9 @@ public class AssetBundleContainer : SyncInitializationBehaviour {
 				result = bundle.LoadAsset<GameObject>(objectName);
 			}
 
-			if(allowCachingObjects)
+			if(allowCachingObjects && result == null)
+				cache.Remove(objectName);
+			else if(allowCachingObjects)
 				cache[objectName] = result;
 		}
 
@@ -140,6 +141,7 @@ public class AssetBundleContainer : SyncInitializationBehaviour {
 		}
 		finally  // triggered in all cases, even when yielding return
 		{
+			request.Dispose();
 		}
 	}
 

@@ -95,9 +95,11 @@ public class AssetBundleLoader : SyncInitializationBehaviour {
 
 	public IEnumerable LoadGameObjectFromAssetBundle (string bundleName, string objectName, Action<GameObject> onLoadComplete) {
 		AssetBundleContainer newBundle = LoadAssetBundle (bundleName);
-		// The object is requested only after the bundle has finished syncing.
+		// The object is requested only after the bundle has finished syncing, and only from a
+		// bundle that loaded.
 		yield return WaitForServiceSync (newBundle);
-		yield return newBundle.LoadObjectFromBundle (objectName, onLoadComplete);
+		if (newBundle.bundle != null)
+			yield return newBundle.LoadObjectFromBundle (objectName, onLoadComplete);
 	}
 
 	private AssetBundleContainer LoadAssetBundle (string bundleName) {

@@ -65,8 +65,7 @@ public class DeviceInput : InitializationBehaviour
 	}
 
 	/// <summary>
-	/// Counts only a rise above 0.9 in x or y from the baseline; a move that only lowers both does
-	/// not register.
+	/// Counts a move of more than 0.9 in x or y from the baseline, either way.
 	/// </summary>
 	private static bool hasMouseMovedSinceStart()
 	{
@@ -74,7 +73,7 @@ public class DeviceInput : InitializationBehaviour
 
 		Vector3 _delta = _currentMousePosition - currentMousePosition;
 
-		if(_delta.x > 0.9f || _delta.y > 0.9f)
+		if(Mathf.Abs(_delta.x) > 0.9f || Mathf.Abs(_delta.y) > 0.9f)
 		{
 			return true;
 		}

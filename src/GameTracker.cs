@@ -55,7 +55,8 @@ public class GameTracker : InitializationBehaviour
 		Energy,
 		Checkpoints,
 		PuzzleHints,
-		InLevelHints
+		InLevelHints,
+		Keys
 	}
 
 	public enum MinigameEnterMethod {
@@ -670,7 +671,7 @@ public class GameTracker : InitializationBehaviour
 			Tracker.Tracker.TrackEvent(eventName2, eventProperties);
 		}
 
-		this.TrackUsePremium1st(PremiumSink.InLevelHints);
+		this.TrackUsePremium1st(PremiumSink.Keys);
 	}
 
 	private void TrackBuyPremium(IAPPackageConfiguration iapPackageConfiguration) {

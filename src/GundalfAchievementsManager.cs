@@ -221,6 +221,7 @@ public class GundalfAchievementsManager : InitializationBehaviour
 		StatisticsProfile.AirTimeChanged -= AddAirTimeReportAction;
 		StatisticsProfile.JelliesChanged -= AddJelliesReportAction;
 		CharacterProfile.OnCharacterStateChanged -= CheckCharacterLevels;
+		SceneManager.activeSceneChanged -= SceneManager_activeSceneChanged;
 	}
 
 	void SceneBasedReport()

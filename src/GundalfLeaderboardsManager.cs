@@ -67,6 +67,7 @@ public class GundalfLeaderboardsManager : InitializationBehaviour
 		
 		StatisticsProfile.JelliesChanged -= StatisticsProfile_LumsChanged;
 		StatisticsProfile.TrophiesChanged -= StatisticsProfile_TrophiesChanged;
+		SceneManager.activeSceneChanged -= SceneManager_activeSceneChanged;
 	}
 	
 	void SceneBasedReport()

@@ -33,14 +33,10 @@ public class LevelStorage : SingletonInitializationBehaviour<LevelStorage> {
         else
         {
             // Any read error, such as a missing file, goes to onFailure instead of propagating;
-            // onSuccess is called only with the full file contents.
+            // onSuccess is called only with the full file contents, outside the catch.
             try
             {
                 data = File.ReadAllBytes(path);
-                if (onSuccess != null)
-                {
-                    onSuccess(data);
-                }
             }
             catch (Exception)
             {
@@ -48,6 +44,11 @@ public class LevelStorage : SingletonInitializationBehaviour<LevelStorage> {
                 {
                     onFailure();
                 }
+                return;
+            }
+            if (onSuccess != null)
+            {
+                onSuccess(data);
             }
         }
     }
@@ -64,8 +65,10 @@ public class LevelStorage : SingletonInitializationBehaviour<LevelStorage> {
             {
                 onFailure ();
             }
+            www.Dispose ();
             yield break;
         }
         onSuccess (www.bytes);
+        www.Dispose ();
     }
 }

@@ -29,14 +29,16 @@ public abstract class Localizer : InitializationBehaviour
 
 	public virtual bool SetLanguage(string languageID)
 	{
-		_currentLanguage = GetLanguageImplementation(languageID);
-		if(_currentLanguage == null)
+		LanguageImplementation language = GetLanguageImplementation(languageID);
+		if(language == null)
 		{
 			Debug.LogError("Language with ID '" + languageID + "' does not exist");
 			return false;
 		}
 
-		// SetChanged runs only on success, so an unknown ID notifies no listeners.
+		// The language and SetChanged change only on success, so an unknown ID keeps the current
+		// language and notifies no listeners.
+		_currentLanguage = language;
 		_currentLanguageID = languageID;
 		SetChanged();
 		return true;

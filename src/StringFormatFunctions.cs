@@ -26,13 +26,14 @@ public static class StringFormatFunctions
 		}
 
 		//calculate multiplicationfactor
+		float factor = 1;
 		for (int i = 0; i < fract; i++)
 		{
-			x *= 10;
+			factor *= 10;
 		}
 
-		//let's floor that number
-		int val = Mathf.FloorToInt(x);
+		//let's floor that number, scaled in one multiplication so that 0.29 with fract 2 gives 29
+		int val = Mathf.FloorToInt(x * factor);
 
 		// cutting the fractional part off if the numbers are equal ( e. g. _,00 )
 		int forceOffFract = fract;

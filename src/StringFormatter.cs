@@ -23,14 +23,15 @@ public class StringFormatter
     {
         garbageFreeStringBuilder.Length = 0;
 
+        float factor = 1;
         for (int i = 0; i < fract; i++)
         {
-            x *= 10;
+            factor *= 10;
         }
 
-        // Scaled to an integer so decimals can be peeled off with % 10. Flooring truncates, so
-        // 1.999 with fract 2 becomes 199.
-        int compX = Mathf.FloorToInt(x);
+        // Scaled to an integer so decimals can be peeled off with % 10, in one multiplication so
+        // that 0.29 with fract 2 gives 29. Flooring truncates, so 1.999 with fract 2 becomes 199.
+        int compX = Mathf.FloorToInt(x * factor);
         int tempFract = fract;
 
         // Only fract - forceFract trailing zeros may be removed, so forceFract decimals always
@@ -220,7 +221,7 @@ public class StringFormatter
                 {
                     flag = bitVector32[mask];
                 }
-                else
+                else if (!bitVector32[mask])
                 {
                     bitVector32[mask] = true;
                     sectorsToShow--;

@@ -307,6 +307,9 @@ namespace UnityEngine
         public byte[] bytes { get; private set; } = new byte[0];
 
         public AssetBundle assetBundle { get; private set; }
+
+        /// <summary>Nothing is held, so nothing is released.</summary>
+        public void Dispose() { }
     }
 
     public static class Resources
