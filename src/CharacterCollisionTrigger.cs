@@ -55,7 +55,7 @@ public class CharacterCollisionTrigger : LevelStateListeningInitializationBehavi
         {
             // A connection to this collider also counts as a collision, even without an enter
             // callback.
-            if ((callCollisionEnter || (charPhysics.ConnectedTo != null && charPhysics.ConnectedTo.Value.incomingCollider == collider2d)) && OnCollision != null)
+            if ((callCollisionEnter || (!activeCollision && charPhysics.ConnectedTo != null && charPhysics.ConnectedTo.Value.incomingCollider == collider2d)) && OnCollision != null)
             {
                 activeCollision = true;
                 OnCollision(true);
