@@ -38,6 +38,12 @@ public class Jelly : LevelStateListeningInitializationBehaviour
         LevelCheckpointHandler.OnCheckpointTriggered += LevelEnergyHandler_OnCheckpointTriggered;
     }
 
+    protected override void OnDestroyEx()
+    {
+        base.OnDestroyEx();
+        LevelCheckpointHandler.OnCheckpointTriggered -= LevelEnergyHandler_OnCheckpointTriggered;
+    }
+
     void LevelEnergyHandler_OnCheckpointTriggered(int obj)
     {
         collectedCP = collected;
