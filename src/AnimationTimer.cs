@@ -40,6 +40,11 @@ public class AnimationTimer : ASerializeWithLevelBase {
 		LevelCheckpointHandler.OnCheckpointTriggered += LevelEnergyHandler_OnCheckpointTriggered;
 	} 
 
+	protected override void OnDestroyEx () {
+		base.OnDestroyEx();
+		LevelCheckpointHandler.OnCheckpointTriggered -= LevelEnergyHandler_OnCheckpointTriggered;
+	}
+
 
 	/// <summary>
 	/// Takes a snapshot of the timer state at each checkpoint so a checkpoint reset can restore it.

@@ -84,6 +84,12 @@ public class InventoryItem : ASerializeWithLevelBase , IInventoryItem
 		LevelCheckpointHandler.OnCheckpointTriggered += LevelEnergyHandler_OnCheckpointTriggered;
 	}
 
+	protected override void OnDestroyEx()
+	{
+		base.OnDestroyEx();
+		LevelCheckpointHandler.OnCheckpointTriggered -= LevelEnergyHandler_OnCheckpointTriggered;
+	}
+
 	private void LevelEnergyHandler_OnCheckpointTriggered(int obj)
 	{
 		// The state is saved when a checkpoint is reached and restored on a reset to that

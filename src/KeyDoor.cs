@@ -95,6 +95,12 @@ public class KeyDoor: LevelStateListeningInitializationBehaviour
 		LevelCheckpointHandler.OnCheckpointTriggered += LevelEnergyHandler_OnCheckpointTriggered;
 	}
 
+	protected override void OnDestroyEx ()
+	{
+		base.OnDestroyEx ();
+		LevelCheckpointHandler.OnCheckpointTriggered -= LevelEnergyHandler_OnCheckpointTriggered;
+	}
+
 	void LevelEnergyHandler_OnCheckpointTriggered (int obj)
 	{
 		// Snapshot the current state so a checkpoint reset returns the door to it.

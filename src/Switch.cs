@@ -57,6 +57,12 @@ public abstract class Switch : LevelStateListeningInitializationBehaviour
 		LevelCheckpointHandler.OnCheckpointTriggered += LevelEnergyHandler_OnCheckpointTriggered;
 	}
 
+	protected override void OnDestroyEx()
+	{
+		base.OnDestroyEx();
+		LevelCheckpointHandler.OnCheckpointTriggered -= LevelEnergyHandler_OnCheckpointTriggered;
+	}
+
 	protected virtual void LevelEnergyHandler_OnCheckpointTriggered(int obj)
 	{
 		maySwitchCP = maySwitch;
