@@ -28,6 +28,8 @@ public class TimeScaler : LevelStateListeningInitializationBehaviour
 
         timeScaling = false;
         timeScale = 1;
+        Time.timeScale = 1;
+        LevelStatePropertySetter.SetTimeScaleFactor(1);
     }
 
     public void StartTimeScaling()
@@ -39,8 +41,7 @@ public class TimeScaler : LevelStateListeningInitializationBehaviour
     {
         timeScaling = false;
         timeScale = 1;
-        // Both Unity's time scale and the level's factor are reset here; OnLevelReset only clears
-        // the local fields.
+        // Both Unity's time scale and the level's factor are reset here, as on a level reset.
         Time.timeScale = 1;
         LevelStatePropertySetter.SetTimeScaleFactor(1);
     }
