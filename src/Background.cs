@@ -39,7 +39,7 @@ public class Background : InitializationBehaviour, ILevelDeserializationListener
         if (levelRect != null)
         {
             // Makes sure the backdrop is at least about 53.3 units tall.
-            if (overSize.y + levelRect.Rect.height < 53)
+            if (overSize.height + levelRect.Rect.height < 53)
                 overSize.height = 53.3f - levelRect.Rect.height;
         }
     }
