@@ -39,7 +39,9 @@ public class PathSegmentSurfacePrefabInstantiator : AGundalfLoadingManagerSyncIn
             return;
         }
 
-        Transform parent = null;
+        Transform parent = transform.FindChild("_P");
+        if (parent != null)
+            DestroyImmediate(parent.gameObject);
 
 		
         // With a single segment that has no prefabs, this returns before the "_P" container is
