@@ -115,7 +115,7 @@ public class PathMeshCreator : AGundalfLoadingManagerSyncIniBehaviour
                     else
                         ppoints.Add(new PathPoint2D(path.GetPathPointWorldPosition(path.nodes.Last().localPosition), pathLength));
                 }
-                else if ((path.nodes[i].distanceFromStart + startOffset) > 0 && (path.nodes[i].distanceFromStart + startOffset) != lineWidth && (path.nodes[i].distanceFromStart + startOffset) < path.lengthOfPath && (path.nodes[i].distanceFromStart + startOffset) != (path.lengthOfPath - lineWidth))
+                else if ((path.nodes[i].distanceFromStart + startOffset) > 0 && (path.nodes[i].distanceFromStart + startOffset) != lineWidth && (path.nodes[i].distanceFromStart + startOffset) < pathLength && (path.nodes[i].distanceFromStart + startOffset) != (pathLength - lineWidth))
                     ppoints.Add(new PathPoint2D(path.GetPathPointWorldPosition(path.nodes[i].localPosition), path.nodes[i].distanceFromStart + startOffset));
             }
             // Sorting keeps the cap and offset points in order along the path, so each quad joins
