@@ -201,8 +201,8 @@ public class PathMeshCreator : AGundalfLoadingManagerSyncIniBehaviour
                     {
                         // The end cap counts u down towards 0 at the strip end, which mirrors the
                         // start cap.
-                        uvs.Add(new Vector2(pathLength - ppoints[i].distanceFromStart, 1));
-                        uvs.Add(new Vector2(pathLength - ppoints[i].distanceFromStart, 0.5f));
+                        uvs.Add(new Vector2((pathLength - ppoints[i].distanceFromStart) / lineWidth, 1));
+                        uvs.Add(new Vector2((pathLength - ppoints[i].distanceFromStart) / lineWidth, 0.5f));
                     }
                 }
                 else
