@@ -80,7 +80,7 @@ public class StickyObjectCollisionHandler : AbstractCollisionHandler
       if(fixedJoint.connectedBody == null) {
         // Falls back to a Rigidbody2D on the collider's parent or higher; without one the joint is
         // left disabled and the connection keeps no joint.
-        fixedJoint.connectedBody = collision.incomingCollider.transform.parent.GetComponentInParent<Rigidbody2D>();
+        fixedJoint.connectedBody = collision.incomingCollider.GetComponentInParent<Rigidbody2D>();
         if(fixedJoint.connectedBody == null) {
           Debug.LogError("No Rigidbody2d found!", collision.incomingCollider.gameObject);
           return;
