@@ -20,7 +20,7 @@ public class SwitchLever : Switch
 			switchSystem.IsSwitchOn(this.switchName) ^ leftIsOff ? Quaternion.Euler(0, 0, -90.0f) * transform.up : Quaternion.Euler(0, 0, 90.0f) * transform.up);
 		// Mathf.Acos of the dot gives the angle; with a 180 cone the character must move within 90
 		// degrees of that direction, e.g. straight along it gives 0.
-		bool inViewAngle = Mathf.Acos(viewAngle)*Mathf.Rad2Deg < (collisionConeRadius/2.0f);
+		bool inViewAngle = Mathf.Acos(Mathf.Clamp(viewAngle, -1.0f, 1.0f))*Mathf.Rad2Deg < (collisionConeRadius/2.0f);
 
 		if (IsSwitchPressable())
 		{

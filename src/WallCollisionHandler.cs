@@ -37,8 +37,7 @@ public class WallCollisionHandler : AbstractCollisionHandler {
                     // with minJumpAngle 60 and a normal facing +x, the vector is (0.5, 0.866).
                     CharacterPhysics.jumpVector = new Vector2(Mathf.Cos(this.minJumpAngle * 0.017453292f) * ((collision.normal.x <= 0f) ? -1 : 1), Mathf.Sin(this.minJumpAngle * 0.017453292f));
                     // Pushes slightly into the wall so contact keeps being reported while sliding.
-                    // This uses the literal 0.1, not wallPressForce.
-                    this.charPhysics.RigidBody2D.AddForce(-collision.normal * 0.1f);
+                    this.charPhysics.RigidBody2D.AddForce(-collision.normal * this.wallPressForce);
                     // How far the speed is above the cap. At speed 5 with maxWallSpeed 3 this is
                     // 2, and only a positive value brakes.
                     float num = this.charPhysics.RigidBody2D.velocity.magnitude - this.maxWallSpeed;
