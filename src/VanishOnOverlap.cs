@@ -33,10 +33,10 @@ public class VanishOnOverlap : LevelStateListeningInitializationBehaviour
         );
 
         render = GetComponent<MeshRenderer>();
-        material = Instantiate(render.materials[0]);
-        render.materials[0] = material;
+        material = Instantiate(render.sharedMaterial);
+        render.sharedMaterial = material;
         col = Color.white;
-        render.materials[0].color = col;
+        material.color = col;
         
     }
 
@@ -64,7 +64,7 @@ public class VanishOnOverlap : LevelStateListeningInitializationBehaviour
             // this indexing throws.
             curTime = Mathf.Clamp(curTime, 0, fadeAlpha.keys[fadeAlpha.keys.Length - 1].time);
             col.a = fadeAlpha.Evaluate(curTime);
-            render.materials[0].color = col;
+            material.color = col;
             // Clamp returns the bound itself, so this exact comparison stops the fade at either
             // end of the curve.
             if(curTime == 0 || curTime == fadeAlpha.keys[fadeAlpha.keys.Length - 1].time )
