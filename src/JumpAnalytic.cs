@@ -21,11 +21,11 @@ public class JumpAnalytic : DependencyObject {
     }
 
     /// <summary>
-    /// Restoring from a checkpoint bypasses the setter and raises no change notification.
+    /// Restoring from a checkpoint brings back the count at the last checkpoint.
     /// </summary>
     public void ResetJumps(bool checkpoint) {
         if (checkpoint) {
-            _jumpCount = _jumpCountCP;
+            JumpCount = _jumpCountCP;
         } else {
             JumpCount = 0;
         }
