@@ -83,9 +83,9 @@ public class Inventory : LevelStateListeningInitializationBehaviour
 	{
 		// First throws if no item has this name; callers should check hasItem beforehand.
 		var find = items.First(x => x.Key.getItemName().Equals(itemName)).Key;
-		// The joint is disabled, not destroyed, and stays on the anchor until the next reset or
-		// death.
+		// The joint leaves the inventory with its item, so it is disabled and destroyed here.
 		items[find].enabled = false;
+		Destroy(items[find]);
 		items.Remove(find);
 		find.gotUsed();
 		reAdjustJoints();
