@@ -115,7 +115,7 @@ public class PathMeshCreator : AGundalfLoadingManagerSyncIniBehaviour
                     else
                         ppoints.Add(new PathPoint2D(path.GetPathPointWorldPosition(path.nodes.Last().localPosition), pathLength));
                 }
-                else if ((path.nodes[i].distanceFromStart + startOffset) > 0 && (path.nodes[i].distanceFromStart + startOffset) != lineWidth && (path.nodes[i].distanceFromStart + startOffset) < path.lengthOfPath && (path.nodes[i].distanceFromStart + startOffset) != (path.lengthOfPath - lineWidth))
+                else if ((path.nodes[i].distanceFromStart + startOffset) > 0 && (path.nodes[i].distanceFromStart + startOffset) != lineWidth && (path.nodes[i].distanceFromStart + startOffset) < pathLength && (path.nodes[i].distanceFromStart + startOffset) != (pathLength - lineWidth))
                     ppoints.Add(new PathPoint2D(path.GetPathPointWorldPosition(path.nodes[i].localPosition), path.nodes[i].distanceFromStart + startOffset));
             }
             // Sorting keeps the cap and offset points in order along the path, so each quad joins
@@ -201,8 +201,8 @@ public class PathMeshCreator : AGundalfLoadingManagerSyncIniBehaviour
                     {
                         // The end cap counts u down towards 0 at the strip end, which mirrors the
                         // start cap.
-                        uvs.Add(new Vector2(pathLength - ppoints[i].distanceFromStart, 1));
-                        uvs.Add(new Vector2(pathLength - ppoints[i].distanceFromStart, 0.5f));
+                        uvs.Add(new Vector2((pathLength - ppoints[i].distanceFromStart) / lineWidth, 1));
+                        uvs.Add(new Vector2((pathLength - ppoints[i].distanceFromStart) / lineWidth, 0.5f));
                     }
                 }
                 else
