@@ -18,7 +18,7 @@ public class PuzzleTileUnlockedVisibility : Visibility
 		// Recomputed only when the puzzle changes, not when the tile binding alone changes.
 		if (HasChanged(binding))
 		{
-			SetVisible(binding.Data.IsPuzzleTileFound(tileBinding.Data.tileId));
+			SetVisible(binding.Data != null && tileBinding.Data != null && binding.Data.IsPuzzleTileFound(tileBinding.Data.tileId));
 		}
 	}
 }

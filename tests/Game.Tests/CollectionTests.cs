@@ -89,7 +89,7 @@ namespace Tests
         public void PuzzleTilesComeFromRewardsAndHintsCostPremium()
         {
             var output = Host.RunIn(Profile(100, 0, "PT_1_2"), Then("click TreasuresButton", "wait 2", "click 1", "wait 1", "show", "look SelectedTile",
-                "click BuyHintButton", "wait 1", "show", "click BuyHintButton", "wait 1", "show"));
+                "click BuyHintButton", "wait 1", "show", "click BuyHintButton", "wait 1", "show", "click 2", "wait 1", "show"));
 
             var found = Host.Show(output, 0);
             Assert.Contains("1/Unlocked", found);
@@ -99,6 +99,8 @@ namespace Tests
             Assert.Contains("PremiumText: 80\n", Host.Show(output, 1));
             Assert.Contains("PremiumText: 80\n", Host.Show(output, 2));
             Assert.Contains("No active button BuyHintButton", output);
+            Assert.DoesNotContain("Exception", output);
+            Assert.DoesNotContain("Hint(Clone)/TileFound", Host.Show(output, 3));
         }
 
         [Fact]
