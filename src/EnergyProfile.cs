@@ -164,11 +164,10 @@ public class EnergyProfile : SingletonInitializationBehaviour<EnergyProfile>
     /// <param name="amount">The amount.</param>
     public bool DecreaseEnergy( int amount, bool forceDecrease, GameTracker.ResourceLocation resourceLocation )
     {
-        // Spending more than the current energy throws before the zero and negative checks, so the
-        // later forceDecrease check is never true.
-        if( amount > this.energy )
+        // Spending more than the current energy fails, unless forceDecrease takes it down to zero.
+        if( amount > this.energy && !forceDecrease )
         {
-            throw new InvalidOperationException( );
+            return false;
         }
 
         if( amount == 0 )

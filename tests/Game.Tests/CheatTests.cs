@@ -24,7 +24,7 @@ namespace Tests
         public void CheatsEditResourcesAndTheConfigurationADecreaseOnlyToTheBalanceAndFinishALevel()
         {
             var output = Host.RunWith(Cheats, Host.Played(), "click PlayButton", "wait 2", "click CheatGuiButton", "wait 1", "gui ToggleGuiVisibility",
-                "gui PremiumProfile/+100", "gui KeysProfile/+10", "gui EnergyManager/-30", "gui PremiumProfile/-100", "gui PremiumProfile/-100",
+                "gui PremiumProfile/+100", "gui KeysProfile/+10", "gui EnergyManager/-10", "gui EnergyManager/-30", "gui PremiumProfile/-100", "gui PremiumProfile/-100",
                 "gui setEnergyRegenerationSeconds.standardEnergyRegenerationSeconds=60", "gui setEnergyRegenerationSeconds", "show", "gui",
                 "gui EnergyManager/+10", "click Level1", "wait 2", "click PlayLevelButton", "wait 3", "gui FinishCurrentLevel", "wait 1", "show");
 
