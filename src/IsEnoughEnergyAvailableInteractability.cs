@@ -10,7 +10,7 @@ public class IsEnoughEnergyAvailableInteractability : InitializationBehaviour
     
     protected override IEnumerable AwakeEx()
     {
-        // The level binding is optional, yet OnServiceChanged reads binding.Data directly.
+        // The level binding is optional, so OnServiceChanged checks that there is one.
         yield return WaitAll(base.AwakeEx(), GetService(ref this.energyManager), TryGetService(ref this.binding));
         this.button = GetComponent<Button>();
     }
@@ -20,7 +20,7 @@ public class IsEnoughEnergyAvailableInteractability : InitializationBehaviour
         base.OnServiceChanged();
 
         // With no level bound the button keeps its last interactable state.
-        if (this.binding.Data != null)
+        if (this.binding != null && this.binding.Data != null)
         {
             // Enabled only when the full start cost fits the current energy; the argument passed
             // is 0.

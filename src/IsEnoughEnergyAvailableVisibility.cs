@@ -16,7 +16,7 @@ public class IsEnoughEnergyAvailableVisibility : Visibility
         base.OnServiceChanged();
 
         // With no level bound the visibility is left unchanged.
-        if (this.binding.Data != null)
+        if (this.binding != null && this.binding.Data != null)
         {
             SetVisible(this.binding.Data.GetFullEnergyCostsToStart(0) <= this.energyManager.energy);
         }

@@ -23,7 +23,7 @@ public class PuzzleSizeVisibility : Visibility
 		// this size.
 		if (HasChanged(selectedPuzzleBinding))
 		{
-			SetVisible(selectedPuzzleBinding.Data.size == size);
+			SetVisible(selectedPuzzleBinding.Data != null && selectedPuzzleBinding.Data.size == size);
 		}
 	}
 }

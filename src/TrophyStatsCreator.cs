@@ -27,7 +27,8 @@ public class TrophyStatsCreator : InitializationBehaviour
     {
         base.OnServiceChanged();
 
-        if (HasChanged(selectedLevelbinding))
+        // Without a selected level the panels stay as they are.
+        if (HasChanged(selectedLevelbinding) && selectedLevelbinding.Data != null)
         {
             // A different level clears the cached state so its panels are always rebuilt.
             if (selectedLevelbinding.Data.name != levelName)

@@ -36,7 +36,7 @@ public class isTargetUnlockedVisibility : Visibility
 
         {
 
-            SetVisible (binding.Data.IsTargetUnlocked ());
+            SetVisible (binding.IsBound && binding.Data.IsTargetUnlocked ());
 
         }
 
