@@ -314,7 +314,8 @@ public class LevelTargetInfo : TargetInfo {
 	public Reward GetRewardBinding(int internalRewardID)
 	{
 		
-		Reward reward = this.rewards[internalRewardID];
+		Reward reward;
+		this.rewards.TryGetValue(internalRewardID, out reward);
 
 		if(reward == null)
 		{
