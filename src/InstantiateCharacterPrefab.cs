@@ -59,6 +59,7 @@ public class InstantiateCharacterPrefab : InitializationBehaviour {
             // nothing shown.
             Object.Destroy(this.instance);
             this.instance = null;
+            this.instantiatedCharacterID = -1;
         }
         GameObject prefab = this.GetPrefab();
         if (prefab != null)
