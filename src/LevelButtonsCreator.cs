@@ -82,12 +82,13 @@ public class LevelButtonsCreator : AGundalfLoadingManagerSyncIniBehaviour
                         lastUnlockedLevel = linfo;
                     }
                     cnt++;
-                    // Adding the same target twice throws, so this method must run only once per
-                    // set of targets.
-                    nodePositions.Add(linfo, Vector2.zero);
-                    // NodeCount accumulates on top of the serialized value, so a second call would
-                    // space the nodes wrongly.
-                    pnc.NodeCount++;
+                    // A target placed by an earlier sync is neither added nor counted again, so
+                    // NodeCount grows on top of the serialized value only once per target.
+                    if (!nodePositions.ContainsKey(linfo))
+                    {
+                        nodePositions.Add(linfo, Vector2.zero);
+                        pnc.NodeCount++;
+                    }
                 }
             }
         }
@@ -103,9 +104,9 @@ public class LevelButtonsCreator : AGundalfLoadingManagerSyncIniBehaviour
         {
             PathNodeCount pnc = cnts[linfo.pathName];
             // Spacing is length / (count - 1). For example, a path of length 100 with 5 nodes puts
-            // nodes 25 apart, with the first at 0 and the last at the end. A path with a single
-            // node divides by zero.
-            float dist = pnc.path.lengthOfPath / (pnc.NodeCount - 1);
+            // nodes 25 apart, with the first at 0 and the last at the end. A single node counts
+            // the whole length as its spacing.
+            float dist = pnc.path.lengthOfPath / Mathf.Max(pnc.NodeCount - 1, 1);
             // The bias shifts a node by a fraction of one spacing; with a bias of 0.5 and a
             // spacing of 25, the node moves 12.5 along the path.
             nodePositions[linfo] = pnc.path.PathToWorldPosition(dist * pnc.curCnt + linfo.pathPositionBias * dist);
