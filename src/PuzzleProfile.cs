@@ -54,11 +54,13 @@ public class PuzzleProfile : SingletonInitializationBehaviour<PuzzleProfile> {
     public void unlockPuzzleTileHint(PuzzleTreasure puzzle, int tileId) {
         if( !isPuzzleTileHintUnlocked(puzzle, tileId) )
             GetOrCreateSerializedPuzzle(puzzle).unlockedPuzzleTileHints.Add(tileId);
+        SetChanged();
     }
 
     public void LockPuzzleTileHint(PuzzleTreasure puzzle, int tileId) {
         if (isPuzzleTileHintUnlocked(puzzle, tileId))
             GetOrCreateSerializedPuzzle(puzzle).unlockedPuzzleTileHints.Remove(tileId);
+        SetChanged();
     }
 
     /// <summary>
