@@ -49,8 +49,8 @@ public class LevelBestTimeText : InitializationBehaviour
 			{
 			case LevelTargetInfo.BestTimeType.Normal:
 				// A level with no best time when the run started (-1) counts as a new record for
-				// the normal time.
-				if (data.lastStartBestTime == -1 || data2.GetBestTime(LevelTargetInfo.BestTimeType.Normal) < data.lastStartBestTime)
+				// the normal time, once it has a stored value now.
+				if (bestTime != -1L && (data.lastStartBestTime == -1 || data2.GetBestTime(LevelTargetInfo.BestTimeType.Normal) < data.lastStartBestTime))
 				{
 					text.color = newHighscoreReachedColor;
 				}
