@@ -327,9 +327,9 @@ public class RewardManager : SingletonInitializationBehaviour<RewardManager> {
                             if (newIsCollected)
                             {
                                 // The container type decides the path in CollectReward. Only
-                                // Ingame marks the level reward collected, so it is used only
-                                // inside the Level scene.
-                                rewardNameValuePair.Value.prefabContainerType = (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Level")?(RewardContainerType.Ingame):(RewardContainerType.RewardedVids);
+                                // Ingame marks the level reward collected, on the selected level,
+                                // so it is used only for that level inside the Level scene.
+                                rewardNameValuePair.Value.prefabContainerType = (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Level" && levelTargetInfo == selectedLevelInfoBinding.Data)?(RewardContainerType.Ingame):(RewardContainerType.RewardedVids);
                                 rewardNameValuePair.Value.resourceLocation = GameTracker.ResourceLocation.CheatGuiSource;
                                 // If the reward was not cached, this first call only caches it.
                                 // The toggle will then still read uncollected.
