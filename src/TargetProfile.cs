@@ -311,9 +311,8 @@ public class TargetProfile : SingletonInitializationBehaviour<TargetProfile>
 
 	public bool IsAnyOtherSpecialTrophyUnlocked(LevelTargetInfo thislevel)
 	{
-		// Counts any three stored trophy IDs, special included, so it need not match
-		// IsSpecialTrophyUnlocked.
-		return levels.Exists(x => x.name != thislevel.name && x.collectedLevelTrophies.Count >= 3);
+		// Another level counts once it holds the three normal trophies, IDs 1 to 3.
+		return levels.Exists(x => x.name != thislevel.name && x.collectedLevelTrophies.Where(t => t == 1 || t == 2 || t == 3).Distinct().Count() == 3);
 	}
 
 	public SerializedLevel GetOrCreateSerializedTarget(TargetInfo target)
