@@ -58,6 +58,7 @@ public class TreasureViewCreator : AGundalfLoadingManagerSyncIniBehaviour
                     // FirstOrDefault returns null when no prefab matches the type, and reading
                     // .prefab then throws, so every treasure type needs an entry.
                     GameObject go = GameObjectHelper.Instantiate(treasureViewPrefabs.FirstOrDefault(x => x.type == treasure.treasureType).prefab, parent.transform, Vector3.zero, Quaternion.identity, Vector3.one, treasure.treasureId.ToString());
+                    go.transform.SetSiblingIndex(i);
                     createdTreasures.Add(treasure.treasureId, go.transform);
                     switch (treasure.treasureType)
                     {
@@ -73,8 +74,7 @@ public class TreasureViewCreator : AGundalfLoadingManagerSyncIniBehaviour
             }
             else
             {
-                // Existing views move to their sorted index. New views are placed where
-                // Instantiate puts them and are not given a sibling index in this pass.
+                // Existing views move to their sorted index, as new views are put at theirs.
                 createdTreasures[treasure.treasureId].SetSiblingIndex(i);
             }
         }
