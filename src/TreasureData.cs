@@ -194,8 +194,11 @@ public class PuzzleTreasure : Treasure
 
 	public override int GetCompletionPercent() 
 	{
-		// With an empty tiles array this divides by zero and RoundToInt gets NaN, unlike the count
-		// treasures which return 100 for amount 0.
+		// An empty tiles array counts as fully done, as the count treasures return 100 for amount 0.
+		if( tiles.Length == 0 ) 
+		{
+			return 100;
+		}
 		return Mathf.RoundToInt( (float) GetFoundTilesCount() / (float) tiles.Length * 100f );
 	}
 
