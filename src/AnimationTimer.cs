@@ -37,19 +37,19 @@ public class AnimationTimer : ASerializeWithLevelBase {
 	protected override IEnumerable AwakeEx () {
 		yield return base.AwakeEx();
 		RegisterOnIExternalAnimationTimerControllers(transform);
-		LevelCheckpointHandler.OnCheckpointTriggered += LevelEnergyHandler_OnCheckpointTriggered;
+		LevelCheckpointHandler.OnCheckpointTriggered += LevelCheckpointHandler_OnCheckpointTriggered;
 	} 
 
 	protected override void OnDestroyEx () {
 		base.OnDestroyEx();
-		LevelCheckpointHandler.OnCheckpointTriggered -= LevelEnergyHandler_OnCheckpointTriggered;
+		LevelCheckpointHandler.OnCheckpointTriggered -= LevelCheckpointHandler_OnCheckpointTriggered;
 	}
 
 
 	/// <summary>
 	/// Takes a snapshot of the timer state at each checkpoint so a checkpoint reset can restore it.
 	/// </summary>
-	void LevelEnergyHandler_OnCheckpointTriggered(int obj)
+	void LevelCheckpointHandler_OnCheckpointTriggered(int checkpointId)
 	{
 		curTimeCP = curTime;
 		runningCP = running;

@@ -8,7 +8,7 @@ using UnityEngine;
 public class CheckpointTrigger : LevelStateListeningInitializationBehaviour {
     private CharacterPhysics charPhysics;
     private EnergyBarrier energyBarrier;
-    private LevelCheckpointHandler levelEnergyHandler;
+    private LevelCheckpointHandler levelCheckpointHandler;
 
     #region InitializationBehaviour
 
@@ -17,7 +17,7 @@ public class CheckpointTrigger : LevelStateListeningInitializationBehaviour {
             base.AwakeEx (),
             GetService (out charPhysics),
             GetService (out energyBarrier),
-            GetService (out levelEnergyHandler)
+            GetService (out levelCheckpointHandler)
         );
     }
 
@@ -29,7 +29,7 @@ public class CheckpointTrigger : LevelStateListeningInitializationBehaviour {
         // Only counts during play, so entries in other states do not trigger checkpoints.
         if (levelStateManager.State == LevelStateManager.LevelState.Playing) {
             if (coll == charPhysics.characterCollider) {
-                levelEnergyHandler.TriggeredCheckpoint (energyBarrier);
+                levelCheckpointHandler.TriggeredCheckpoint (energyBarrier);
                 AudioController.Play ("checkpoint_pass");
             }
         }

@@ -8,7 +8,7 @@ using UnityEngine;
 /// </summary>
 public class GameReadySetter : LevelStateListeningInitializationBehaviour {
     CameraMover camPosition;
-    LevelCheckpointHandler levelEnergyHandler;
+    LevelCheckpointHandler levelCheckpointHandler;
     LevelRetries levelRetries;
 
     /// <summary>
@@ -20,7 +20,7 @@ public class GameReadySetter : LevelStateListeningInitializationBehaviour {
     protected override IEnumerable AwakeEx() {
         yield return WaitAll(base.AwakeEx(),
             GetService(ref levelStateManager),
-            GetService(ref levelEnergyHandler),
+            GetService(ref levelCheckpointHandler),
             GetService(ref levelRetries));
 
         camPosition = GetComponent<CameraMover>();
@@ -68,9 +68,9 @@ public class GameReadySetter : LevelStateListeningInitializationBehaviour {
                     // Energy is paid only once retries are used up and enough energy is held; with
                     // retries left, or without enough energy, the level still starts again without
                     // paying.
-                    if (levelRetries.RetriesLeft <= 0 && levelEnergyHandler.HasEnoughEnergyToReset()) {
+                    if (levelRetries.RetriesLeft <= 0 && levelCheckpointHandler.HasEnoughEnergyToReset()) {
                         levelRetries.ResetRetries();
-                        levelEnergyHandler.PayLevelCosts();
+                        levelCheckpointHandler.PayLevelCosts();
                     }
                     levelStateManager.StartAnimations();
                     break;

@@ -81,16 +81,16 @@ public class InventoryItem : ASerializeWithLevelBase , IInventoryItem
 		startPos = transform.position;
 		startRot = transform.rotation;
 		itemCollider = GetComponent<Collider2D>();
-		LevelCheckpointHandler.OnCheckpointTriggered += LevelEnergyHandler_OnCheckpointTriggered;
+		LevelCheckpointHandler.OnCheckpointTriggered += LevelCheckpointHandler_OnCheckpointTriggered;
 	}
 
 	protected override void OnDestroyEx()
 	{
 		base.OnDestroyEx();
-		LevelCheckpointHandler.OnCheckpointTriggered -= LevelEnergyHandler_OnCheckpointTriggered;
+		LevelCheckpointHandler.OnCheckpointTriggered -= LevelCheckpointHandler_OnCheckpointTriggered;
 	}
 
-	private void LevelEnergyHandler_OnCheckpointTriggered(int obj)
+	private void LevelCheckpointHandler_OnCheckpointTriggered(int checkpointId)
 	{
 		// The state is saved when a checkpoint is reached and restored on a reset to that
 		// checkpoint.

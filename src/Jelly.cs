@@ -35,16 +35,16 @@ public class Jelly : LevelStateListeningInitializationBehaviour
         coll = GetComponent<CircleCollider2D>();
         // The collected flag is snapshotted on each checkpoint so a checkpoint reset can restore
         // it.
-        LevelCheckpointHandler.OnCheckpointTriggered += LevelEnergyHandler_OnCheckpointTriggered;
+        LevelCheckpointHandler.OnCheckpointTriggered += LevelCheckpointHandler_OnCheckpointTriggered;
     }
 
     protected override void OnDestroyEx()
     {
         base.OnDestroyEx();
-        LevelCheckpointHandler.OnCheckpointTriggered -= LevelEnergyHandler_OnCheckpointTriggered;
+        LevelCheckpointHandler.OnCheckpointTriggered -= LevelCheckpointHandler_OnCheckpointTriggered;
     }
 
-    void LevelEnergyHandler_OnCheckpointTriggered(int obj)
+    void LevelCheckpointHandler_OnCheckpointTriggered(int checkpointId)
     {
         collectedCP = collected;
     }

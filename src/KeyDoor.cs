@@ -92,16 +92,16 @@ public class KeyDoor: LevelStateListeningInitializationBehaviour
 		// Colliders must exist before this, since the setter touches every collider.
 		CurDoorState = startState;
 
-		LevelCheckpointHandler.OnCheckpointTriggered += LevelEnergyHandler_OnCheckpointTriggered;
+		LevelCheckpointHandler.OnCheckpointTriggered += LevelCheckpointHandler_OnCheckpointTriggered;
 	}
 
 	protected override void OnDestroyEx ()
 	{
 		base.OnDestroyEx ();
-		LevelCheckpointHandler.OnCheckpointTriggered -= LevelEnergyHandler_OnCheckpointTriggered;
+		LevelCheckpointHandler.OnCheckpointTriggered -= LevelCheckpointHandler_OnCheckpointTriggered;
 	}
 
-	void LevelEnergyHandler_OnCheckpointTriggered (int obj)
+	void LevelCheckpointHandler_OnCheckpointTriggered (int checkpointId)
 	{
 		// Snapshot the current state so a checkpoint reset returns the door to it.
 		curDoorStateCP = _curDoorState;

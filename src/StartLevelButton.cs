@@ -5,12 +5,12 @@ using System.Collections;
 public class StartLevelButton : CSButton {
 
 	LevelStateManager levelStateManager;
-	LevelCheckpointHandler levelEnergyHandler;
+	LevelCheckpointHandler levelCheckpointHandler;
 	LevelRetries levelRetries;
 	
 	protected override IEnumerable AwakeEx()
 	{
-		yield return WaitAll(base.AwakeEx(), GetService(out levelStateManager), GetService(out levelEnergyHandler), GetService(out levelRetries));
+		yield return WaitAll(base.AwakeEx(), GetService(out levelStateManager), GetService(out levelCheckpointHandler), GetService(out levelRetries));
 	}
 
 	protected override void OnClicked ()
@@ -24,10 +24,10 @@ public class StartLevelButton : CSButton {
 	/// </summary>
 	public void StartLevelCheckCosts()
 	{
-		if(levelRetries.RetriesLeft <= 0 && levelEnergyHandler.HasEnoughEnergyToReset())
+		if(levelRetries.RetriesLeft <= 0 && levelCheckpointHandler.HasEnoughEnergyToReset())
 		{
 			levelRetries.ResetRetries();
-			levelEnergyHandler.PayLevelCosts();
+			levelCheckpointHandler.PayLevelCosts();
 		}
 		
 		levelStateManager.StartAnimations();

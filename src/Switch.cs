@@ -54,16 +54,16 @@ public abstract class Switch : LevelStateListeningInitializationBehaviour
 		// the start.
 		switchSystem.RegisterOnSwitch(switchName, OnSwitched);
 
-		LevelCheckpointHandler.OnCheckpointTriggered += LevelEnergyHandler_OnCheckpointTriggered;
+		LevelCheckpointHandler.OnCheckpointTriggered += LevelCheckpointHandler_OnCheckpointTriggered;
 	}
 
 	protected override void OnDestroyEx()
 	{
 		base.OnDestroyEx();
-		LevelCheckpointHandler.OnCheckpointTriggered -= LevelEnergyHandler_OnCheckpointTriggered;
+		LevelCheckpointHandler.OnCheckpointTriggered -= LevelCheckpointHandler_OnCheckpointTriggered;
 	}
 
-	protected virtual void LevelEnergyHandler_OnCheckpointTriggered(int obj)
+	protected virtual void LevelCheckpointHandler_OnCheckpointTriggered(int checkpointId)
 	{
 		maySwitchCP = maySwitch;
 		pressCountLeftCP = pressCountLeft;

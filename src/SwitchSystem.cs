@@ -48,7 +48,7 @@ public class SwitchSystem : LevelStateListeningInitializationBehaviour
 
 	protected override IEnumerable AwakeEx()
 	{
-		LevelCheckpointHandler.OnCheckpointTriggered += LevelEnergyHandler_OnCheckpointTriggered;
+		LevelCheckpointHandler.OnCheckpointTriggered += LevelCheckpointHandler_OnCheckpointTriggered;
 		// Subscribes before the base awake so checkpoints are seen from the start.
 		return base.AwakeEx();
 	}
@@ -56,10 +56,10 @@ public class SwitchSystem : LevelStateListeningInitializationBehaviour
 	protected override void OnDestroyEx()
 	{
 		base.OnDestroyEx();
-		LevelCheckpointHandler.OnCheckpointTriggered -= LevelEnergyHandler_OnCheckpointTriggered;
+		LevelCheckpointHandler.OnCheckpointTriggered -= LevelCheckpointHandler_OnCheckpointTriggered;
 	}
 
-	void LevelEnergyHandler_OnCheckpointTriggered(int obj)
+	void LevelCheckpointHandler_OnCheckpointTriggered(int checkpointId)
 	{
 		for (int i = 0; i < switches.Count; i++)
 		{
