@@ -375,11 +375,11 @@ public class CharacterPhysics : LevelStateListeningInitializationBehaviour
                 // and B lie this far on either side of the contact along the normal. For example,
                 // radius 0.5 with the contact 0.48 away gives a depth of 0.02 and a squashDistance
                 // of 0.04.
-                float inverseRadius = characterCollider.radius - transform.InverseTransformPoint(coll.contacts[0].point).magnitude;
+                float penetrationDepth = characterCollider.radius - transform.InverseTransformPoint(coll.contacts[0].point).magnitude;
                 //Squashing check
-                Vector2 pointA = coll.contacts[0].point - coll.contacts[0].normal * (inverseRadius);
-                Vector2 pointB = coll.contacts[0].point + coll.contacts[0].normal * (inverseRadius);
-                squashingPoints.Add(new SquashingVec(pointA, pointB, coll.contacts[0].normal, inverseRadius * 2f));
+                Vector2 pointA = coll.contacts[0].point - coll.contacts[0].normal * (penetrationDepth);
+                Vector2 pointB = coll.contacts[0].point + coll.contacts[0].normal * (penetrationDepth);
+                squashingPoints.Add(new SquashingVec(pointA, pointB, coll.contacts[0].normal, penetrationDepth * 2f));
             }
             // While connected to a barrel, other contacts do not overwrite lastCollision.
             if (ConnectedTo == null || ConnectedTo.Value.colliderLayer != barrelLayer)

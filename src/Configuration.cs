@@ -189,17 +189,13 @@ public class Configuration : SingletonInitializationBehaviour<Configuration> {
     /// spacer rows in the sheet add nothing.
     /// </summary>
     public static void AddLevelConfiguration(List<TargetConfigEntry> levelConfigurations, CsvReader csvReader) {
-        TargetConfigEntry levelConfigEntry = CreateAndAddLevelConfigEntry(csvReader);
+        TargetConfigEntry levelConfigEntry = CreateLevelConfigEntry(csvReader);
         if (levelConfigEntry != null && !levelConfigEntry.name.Equals(string.Empty)) {
             levelConfigurations.Add(levelConfigEntry);
         }
     }
 
-    /// <summary>
-    /// Despite the name this only creates the entry; adding to the list happens in
-    /// AddLevelConfiguration.
-    /// </summary>
-    static TargetConfigEntry CreateAndAddLevelConfigEntry(CsvReader csvReader) {
+    static TargetConfigEntry CreateLevelConfigEntry(CsvReader csvReader) {
         // Get type
         TargetInfo.TargetType type;
         // The parsed type is looked up in levelConfigEntryCreators whatever SafeTryGetEnum

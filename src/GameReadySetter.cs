@@ -7,7 +7,7 @@ using UnityEngine;
 /// start or from the last checkpoint.
 /// </summary>
 public class GameReadySetter : LevelStateListeningInitializationBehaviour {
-    CameraMover camPosition;
+    CameraMover cameraMover;
     LevelCheckpointHandler levelCheckpointHandler;
     LevelRetries levelRetries;
 
@@ -23,7 +23,7 @@ public class GameReadySetter : LevelStateListeningInitializationBehaviour {
             GetService(ref levelCheckpointHandler),
             GetService(ref levelRetries));
 
-        camPosition = GetComponent<CameraMover>();
+        cameraMover = GetComponent<CameraMover>();
 
         levelStateManager.StateChanged += OnLevelStateManagerStateChanged;
     }
@@ -52,7 +52,7 @@ public class GameReadySetter : LevelStateListeningInitializationBehaviour {
     IEnumerable resetLevel() {
         // Polls about five times a second until the character is out of view, so the restart is
         // not seen on screen.
-        while (camPosition.CharacterIsInCamFrustum()) {
+        while (cameraMover.CharacterIsInCamFrustum()) {
             yield return new WaitForSeconds(0.2f);
             yield return null;
         }
@@ -78,7 +78,7 @@ public class GameReadySetter : LevelStateListeningInitializationBehaviour {
     }
 
     IEnumerable ResetLevelFromCheckpoint() {
-        while (camPosition.CharacterIsInCamFrustum()) {
+        while (cameraMover.CharacterIsInCamFrustum()) {
             yield return new WaitForSeconds(0.2f);
             yield return null;
         }

@@ -15,7 +15,7 @@ public class LevelRect : InitializationBehaviour
     [SerializeFieldWithLevel(2)]
     public bool secret;
 
-    private CameraMover camPosition;
+    private CameraMover cameraMover;
     private CharacterPhysics charPhysics;
     private IBinding<LevelTargetInfo> selectedLevelBinding;
     private LayerManager layerManager;
@@ -28,7 +28,7 @@ public class LevelRect : InitializationBehaviour
     {
         // Waits for all services together; CharacterPhysics is only requested once it is alive,
         // because Update reads it each frame.
-        yield return WaitAll(base.AwakeEx(), GetService(ref camPosition), GetService(ref selectedLevelBinding), GetService(ref layerManager));
+        yield return WaitAll(base.AwakeEx(), GetService(ref cameraMover), GetService(ref selectedLevelBinding), GetService(ref layerManager));
 
         yield return WaitForServiceAlive<CharacterPhysics>();
 
@@ -57,7 +57,7 @@ public class LevelRect : InitializationBehaviour
 	{
         // While this rect is active nothing is checked, so the unlocks below run only when the
         // player enters.
-        if (camPosition.ActiveRect == this)
+        if (cameraMover.ActiveRect == this)
         {
             return;
         }
@@ -66,7 +66,7 @@ public class LevelRect : InitializationBehaviour
         // player.
         if (overlapRect(charPhysics.gameObject.transform.position))
         {
-            camPosition.ActiveRect = this;
+            cameraMover.ActiveRect = this;
             if (secret)
             {
                 // Only the first entry unlocks the room and sets the SecretRoomOpened layer state,

@@ -34,10 +34,10 @@ public class LevelRetries : InitializationBehaviour
                 return;
             // The previous value is kept so subscribers get the signed change, e.g. going from 3
             // to 2 reports -1.
-            int levelRetryOffset = this._retriesLeft;
+            int previousRetriesLeft = this._retriesLeft;
             this._retriesLeft = value;
             if (this.mRetriesLeftOffset != null)
-                this.mRetriesLeftOffset(this._retriesLeft - levelRetryOffset);
+                this.mRetriesLeftOffset(this._retriesLeft - previousRetriesLeft);
             this.SetChanged();
         }
     }

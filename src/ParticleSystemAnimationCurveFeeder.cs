@@ -139,7 +139,7 @@ public class ParticleSystemAnimationCurveFeeder : InitializationBehaviour, ILeve
     Vector2 GetVelocity(int i)
     {
         PathPoint2D point = path.nodes[i];
-        Vector2 z = point.localPosition;
+        Vector2 position = point.localPosition;
 
         // componentVelocity = meters per second/ time in second = > meters per second in one of the axies
         float magnitudeVelocity = path.lengthOfPath / particleSystem2.startLifetime;
@@ -150,11 +150,11 @@ public class ParticleSystemAnimationCurveFeeder : InitializationBehaviour, ILeve
         // other node uses the segment that ends at it.
         if (i == 0)
         {
-            dir = (path.nodes[i + 1].localPosition - z);
+            dir = (path.nodes[i + 1].localPosition - position);
         }
         else
         {
-            dir = (z - path.nodes[i - 1].localPosition);
+            dir = (position - path.nodes[i - 1].localPosition);
         }
 
         dir.Normalize();

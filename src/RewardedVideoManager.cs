@@ -158,10 +158,10 @@ public partial class RewardedVideoManager : InitializationBehaviour
     {
         string stringValue = playVideoFor.ToString();
         Dictionary<string, int> rewardedVideoWatchCounts = profile.serializedProfile.serializedStatistics.rewardedVideoWatchCounts;
-        int contexts;
-        if (rewardedVideoWatchCounts.TryGetValue(stringValue, out contexts))
+        int watchCount;
+        if (rewardedVideoWatchCounts.TryGetValue(stringValue, out watchCount))
         {
-            rewardedVideoWatchCounts[stringValue] = contexts + 1;
+            rewardedVideoWatchCounts[stringValue] = watchCount + 1;
         }
         else
         {
@@ -249,14 +249,14 @@ public partial class RewardedVideoManager : InitializationBehaviour
 
     bool GetHasRemainingViews(RewardedVideoContext rewardedVideoContext)
     {
-        Dictionary<string, int> playVideoType = profile.serializedProfile.serializedStatistics.rewardedVideoWatchCounts;
+        Dictionary<string, int> rewardedVideoWatchCounts = profile.serializedProfile.serializedStatistics.rewardedVideoWatchCounts;
         string stringValue = rewardedVideoContext.playVideoFor.ToString();
-        int remainingViews = 0;
-        playVideoType.TryGetValue(stringValue, out remainingViews);
+        int watchCount = 0;
+        rewardedVideoWatchCounts.TryGetValue(stringValue, out watchCount);
         int count = rewardedVideoContext.rewardedVideoConfiguration.count;
         // Cooldown is due after every count-th view: with Count 3, counts 3, 6, 9 wait and others
         // don't. Count 0 would divide by zero once any view is recorded.
-        return count == -1 || remainingViews == 0 || remainingViews % count != 0;
+        return count == -1 || watchCount == 0 || watchCount % count != 0;
     }
 
     IEnumerable WaitForRewardedVideoTimer(RewardedVideoContext rewardedVideoContext)

@@ -7,7 +7,7 @@ public class SendLogOpener : InitializationBehaviour
     private int touchCounter;
     private float touchTime;
     public float timeToActivate = 3f;
-    private Vector2[] touchDelta = new Vector2[2];
+    private Vector2[] touchStartPositions = new Vector2[2];
     private Touch[] myTouch = new Touch[2];
 
     public void Update()
@@ -17,8 +17,8 @@ public class SendLogOpener : InitializationBehaviour
         if (touchCounter == 2 && touchTime == 0f)
         {
             touchTime = Time.time;
-            touchDelta[0] = Input.GetTouch(0).position;
-            touchDelta[1] = Input.GetTouch(1).position;
+            touchStartPositions[0] = Input.GetTouch(0).position;
+            touchStartPositions[1] = Input.GetTouch(1).position;
         }
         else if (touchTime > 0f && Time.time - touchTime >= timeToActivate && touchCounter == 2)
         {
@@ -49,14 +49,14 @@ public class SendLogOpener : InitializationBehaviour
                     {
                         // Moving either finger more than 200 pixels on either axis from its start
                         // position cancels the hold.
-                        if (Math.Abs(touchDelta[0].x - myTouch[0].position.x) > 200f || Math.Abs(touchDelta[0].y - myTouch[0].position.y) > 200f)
+                        if (Math.Abs(touchStartPositions[0].x - myTouch[0].position.x) > 200f || Math.Abs(touchStartPositions[0].y - myTouch[0].position.y) > 200f)
                         {
                             touchTime = -1f;
                         }
                     }
                     if (Input.touchCount >= 2)
                     {
-                        if (Math.Abs(touchDelta[1].x - myTouch[1].position.x) > 200f || Math.Abs(touchDelta[1].y - myTouch[1].position.y) > 200f)
+                        if (Math.Abs(touchStartPositions[1].x - myTouch[1].position.x) > 200f || Math.Abs(touchStartPositions[1].y - myTouch[1].position.y) > 200f)
                         {
                             touchTime = -1f;
                         }

@@ -121,10 +121,10 @@ public class TargetProfile : SingletonInitializationBehaviour<TargetProfile>
 		}
 	}
 
-	public void SetLevelSecretRoomLocked(LevelTargetInfo level, string hintID)
+	public void SetLevelSecretRoomLocked(LevelTargetInfo level, string secretID)
 	{
 		SerializedLevel serializedLevel = GetOrCreateSerializedTarget(level);
-		serializedLevel.foundLevelSecretRooms.Remove(hintID);
+		serializedLevel.foundLevelSecretRooms.Remove(secretID);
 		SetChanged();
 	}
 
@@ -335,9 +335,9 @@ public class TargetProfile : SingletonInitializationBehaviour<TargetProfile>
 		return levels[levels.Count - 1];
 	}
 
-	public SerializedLevelPackage GetOrCreateSerializedLevelPackage(PackageInfo level)
+	public SerializedLevelPackage GetOrCreateSerializedLevelPackage(PackageInfo package)
 	{
-		return GetOrCreateSerializedLevelPackage(level.name);
+		return GetOrCreateSerializedLevelPackage(package.name);
 	}
 
 	public SerializedLevelPackage GetOrCreateSerializedLevelPackage(string packageName)

@@ -150,11 +150,10 @@ public class TreasureManager : SingletonInitializationBehaviour<TreasureManager>
 				if( isRenderPass ) 
 					GUI.Label(reactRect, treasure.treasureId.ToString( ), CheatGui.labelStyle);
 
-				// Despite the name this is half the row width; shifting both edges by it moves the
-				// status label into the right half.
-				float halfHeight = reactRect.width / 2f;
-				reactRect.xMin += halfHeight;
-				reactRect.xMax += halfHeight;
+				// Shifting both edges by half the row width moves the status label into the right half.
+				float halfWidth = reactRect.width / 2f;
+				reactRect.xMin += halfWidth;
+				reactRect.xMax += halfWidth;
 				reactRect.height = CheatGui.lineHeight;
 
 				if( isRenderPass ) 
@@ -177,11 +176,11 @@ public class TreasureManager : SingletonInitializationBehaviour<TreasureManager>
 
 				if( isRenderPass ) 
 				{
-					var reward = treasure.IsRewardCollected( );
-					var collectValue = GUI.Toggle(reactRect, reward, "Reward Collected", CheatGui.toggleStyle);
+					var rewardCollected = treasure.IsRewardCollected( );
+					var collectValue = GUI.Toggle(reactRect, rewardCollected, "Reward Collected", CheatGui.toggleStyle);
 					// Act only when the toggle actually flipped, so redrawing never collects or
 					// uncollects a reward by itself.
-					if( reward != collectValue ) 
+					if( rewardCollected != collectValue ) 
 					{
 						if( collectValue ) 
 						{
