@@ -78,10 +78,10 @@ public class AnimationTimer : ASerializeWithLevelBase {
 				// childs with own timer are not affected by any timer in the hierarchie
 				continue;
 			}
-			IExternalAnimationTimerController[] arr = child.GetComponents<IExternalAnimationTimerController>();
-			if (arr != null && arr.Length > 0)
+			IExternalAnimationTimerController[] controllers = child.GetComponents<IExternalAnimationTimerController>();
+			if (controllers != null && controllers.Length > 0)
 			{
-				arr.ToList().ForEach(x => x.RegisterAnimationTimer(this));
+				controllers.ToList().ForEach(x => x.RegisterAnimationTimer(this));
 			}
 			RegisterOnIExternalAnimationTimerControllers(child);
 		}

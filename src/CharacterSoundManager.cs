@@ -40,10 +40,10 @@ public class CharacterSoundManager : InitializationBehaviour {
 
 		// Touches the AudioController singleton so it exists before the first collision sound
 		// plays.
-		var temp = SingletonMonoBehaviour<AudioController>.Instance;
+		var audioController = SingletonMonoBehaviour<AudioController>.Instance;
 	}
 
-	void OnAction(AbstractCollisionHandler.SurfaceType surface, AbstractCollisionHandler.SurfaceAction action, CollisionInfo collisionPos, float par) {
+	void OnAction(AbstractCollisionHandler.SurfaceType surface, AbstractCollisionHandler.SurfaceAction action, CollisionInfo collisionInfo, float impactStrength) {
 		SoundSurfaceObject find = null;
 		// First match wins, so a duplicate surface and action entry later in the list is never
 		// played.
@@ -56,7 +56,7 @@ public class CharacterSoundManager : InitializationBehaviour {
 		}
 		// A collision with no matching entry plays nothing.
 		if ( find != null ) { 
-			find.ActionCall(collisionPos, transform.position, par);
+			find.ActionCall(collisionInfo, transform.position, impactStrength);
 		}
 	}
 }
@@ -70,7 +70,7 @@ public class SoundSurfaceObject {
 	[Range(0f, 1f)]
 	public float volume = 1f;
 
-	internal void ActionCall(CollisionInfo collInfo, Vector3 characterPos, float par) {
+	internal void ActionCall(CollisionInfo collInfo, Vector3 characterPos, float impactStrength) {
 		// An empty sound name means this entry is deliberately silent.
 		if ( !string.IsNullOrEmpty( soundName ) ) {
 			AudioController.Play( soundName , collInfo.position, null, volume);

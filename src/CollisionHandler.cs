@@ -88,10 +88,10 @@ public abstract class AbstractCollisionHandler : LevelStateListeningInitializati
     }
   }
 
-  private void CallActionMethod(SurfaceAction action, CollisionInfo collision, float x = 0f)
+  private void CallActionMethod(SurfaceAction action, CollisionInfo collision, float impactStrength = 0f)
   {
     if(OnAction != null) {
-      OnAction(Surface, action, collision, x);
+      OnAction(Surface, action, collision, impactStrength);
     }
   }
 

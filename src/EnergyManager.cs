@@ -120,21 +120,21 @@ public class EnergyManager : SingletonInitializationBehaviour<EnergyManager> {
         }
     }
 
-    public bool HasEnergy(int x)
+    public bool HasEnergy(int amount)
     {
-        return this.energy >= x;
+        return this.energy >= amount;
     }
 
-    public bool UseEnergy(int x, bool forceDecrease, GameTracker.ResourceLocation resourceLocation)
+    public bool UseEnergy(int amount, bool forceDecrease, GameTracker.ResourceLocation resourceLocation)
     {
         // Zero cost succeeds without touching the profile or raising a change notification.
-        if (x == 0)
+        if (amount == 0)
         {
             return true;
         }
         // Only a successful decrease notifies listeners; forceDecrease is passed through to the
         // profile.
-        if (this.energyProfile.DecreaseEnergy(x, forceDecrease, resourceLocation))
+        if (this.energyProfile.DecreaseEnergy(amount, forceDecrease, resourceLocation))
         {
             this.SetChanged();
             return true;
@@ -147,9 +147,9 @@ public class EnergyManager : SingletonInitializationBehaviour<EnergyManager> {
         return this.energyProfile.energy >= this.energyProfile.maximumEnergy;
     }
 
-    public void IncreaseCustomAmountEnergy(int x, GameTracker.ResourceLocation resourceLocation)
+    public void IncreaseCustomAmountEnergy(int amount, GameTracker.ResourceLocation resourceLocation)
     {
-        this.energyProfile.IncreaseEnergy(x, false, resourceLocation);
+        this.energyProfile.IncreaseEnergy(amount, false, resourceLocation);
         this.SetChanged();
     }
 

@@ -83,7 +83,7 @@ public class ExternalAnimationTimerController : LevelStateListeningInitializatio
 	/// </summary>
 	protected float GetLongestTimerCurveTime () {
 		List<ITimedAnimation> animations = timers.Select (x => x.GetComponent <ITimedAnimation> ()).Where (x => x != null).ToList ();
-		float value = 0;
+		float longestCurveTime = 0;
 		for (int i = 0; i < animations.Count; i++) {
 			AnimationCurve animCurve = animations [i].getAnimationCurve ();
 			if (animCurve == null) continue;
@@ -93,11 +93,11 @@ public class ExternalAnimationTimerController : LevelStateListeningInitializatio
 			}
 			// End time in timer seconds. Example: last key at 2, speed factor 2, start offset 0.5
 			// gives 0.5.
-			float _value = (animCurve.keys [animCurve.keys.Length - 1].time
+			float curveEndTime = (animCurve.keys [animCurve.keys.Length - 1].time
 				/ animations [i].getAnimationSpeedFactor()
 				- animations [i].getStartTimeOffset());
-			value = _value > value ? _value : value;
+			longestCurveTime = curveEndTime > longestCurveTime ? curveEndTime : longestCurveTime;
 		}
-		return value;
+		return longestCurveTime;
 	}
 }

@@ -568,13 +568,13 @@ public class GameTracker : InitializationBehaviour
 		Tracker.Tracker.TrackEvent(eventName, eventProperties);
 
 		if (totalTimesPremiumUsedForEnergy == 1) {
-			string eventName2 = "UsePremiumForEnergy1st";
+			string firstEventName = "UsePremiumForEnergy1st";
 			eventProperties = new Dictionary<string, string> {
 				{ GameTracker.energyShopEnteredFromWhereParameterName, this.energyShopEnteredFromWhereParameterValue },
 				{ highestSucceededLevelParameterName, this.highestSucceededLevelParameterValue }
 			};
 
-			Tracker.Tracker.TrackEvent(eventName2, eventProperties);
+			Tracker.Tracker.TrackEvent(firstEventName, eventProperties);
 		}
 
 		this.TrackUsePremium1st(PremiumSink.Energy);
@@ -592,13 +592,13 @@ public class GameTracker : InitializationBehaviour
 		Tracker.Tracker.TrackEvent(eventName, eventProperties);
 
 		if (totalTimesPremiumUsedForCheckpoints == 1) {
-			string eventName2 = "UsePremiumForCheckpoints1st";
+			string firstEventName = "UsePremiumForCheckpoints1st";
 			eventProperties = new Dictionary<string, string> {
 				{ highestSucceededLevelParameterName, this.highestSucceededLevelParameterValue },
 				{ currentLevelParameterName, this.currentLevelParameterValue }
 			};
 
-			Tracker.Tracker.TrackEvent(eventName2, eventProperties);
+			Tracker.Tracker.TrackEvent(firstEventName, eventProperties);
 		}
 
 		this.TrackUsePremium1st(PremiumSink.Checkpoints);
@@ -616,13 +616,13 @@ public class GameTracker : InitializationBehaviour
 		Tracker.Tracker.TrackEvent(eventName, eventProperties);
 
 		if (totalTimesPremiumUsedForPuzzleHints == 1) {
-			string eventName2 = "UsePremiumForPuzzleHints1st";
+			string firstEventName = "UsePremiumForPuzzleHints1st";
 			eventProperties = new Dictionary<string, string> {
 				{ "puzzleId", puzzleId.ToString() },
 				{ highestSucceededLevelParameterName, this.highestSucceededLevelParameterValue }
 			};
 
-			Tracker.Tracker.TrackEvent(eventName2, eventProperties);
+			Tracker.Tracker.TrackEvent(firstEventName, eventProperties);
 		}
 
 		this.TrackUsePremium1st(PremiumSink.PuzzleHints);
@@ -639,13 +639,13 @@ public class GameTracker : InitializationBehaviour
 		Tracker.Tracker.TrackEvent(eventName, eventProperties);
 
 		if (totalTimesPremiumUsedForInLevelHints == 1) {
-			string eventName2 = "UsePremiumForInLevelHints1st";
+			string firstEventName = "UsePremiumForInLevelHints1st";
 			eventProperties = new Dictionary<string, string> {
 				{ currentLevelParameterName, this.currentLevelParameterValue },
 				{ highestSucceededLevelParameterName, this.highestSucceededLevelParameterValue }
 			};
 
-			Tracker.Tracker.TrackEvent(eventName2, eventProperties);
+			Tracker.Tracker.TrackEvent(firstEventName, eventProperties);
 		}
 
 		this.TrackUsePremium1st(PremiumSink.InLevelHints);
@@ -663,12 +663,12 @@ public class GameTracker : InitializationBehaviour
 		Tracker.Tracker.TrackEvent(eventName, eventProperties);
 
 		if (totalTimesPremiumUsedForKeys == 1) {
-			string eventName2 = "UsePremiumForKeys1st";
+			string firstEventName = "UsePremiumForKeys1st";
 			eventProperties = new Dictionary<string, string> {
 				{ highestSucceededLevelParameterName, this.highestSucceededLevelParameterValue }
 			};
 
-			Tracker.Tracker.TrackEvent(eventName2, eventProperties);
+			Tracker.Tracker.TrackEvent(firstEventName, eventProperties);
 		}
 
 		this.TrackUsePremium1st(PremiumSink.Keys);
@@ -690,14 +690,14 @@ public class GameTracker : InitializationBehaviour
 		// Equals 1 only on the first purchase of this package, because TrackIapPackagePurchased
 		// raised the count just before.
 		if (this.statisticsProfile.GetTotalTimesPremiumPackageBought(iapPackageConfiguration) == 1) {
-			string eventName2 = "BuyPremium" + iapPackageConfiguration.index + "First";
+			string firstEventName = "BuyPremium" + iapPackageConfiguration.index + "First";
 			eventProperties = new Dictionary<string, string> {
 				{ premiumShopEnteredFromWhereParameterName, this.premiumShopEnteredFromWhereParameterValue },
 				{ highestSucceededLevelParameterName, this.highestSucceededLevelParameterValue },
 				{ totalNumberOfTrophyParameterName, totalNumberOfTrophyParameterValue }
 			};
 
-			Tracker.Tracker.TrackEvent(eventName2, eventProperties);
+			Tracker.Tracker.TrackEvent(firstEventName, eventProperties);
 		}
 	}
 
@@ -733,13 +733,13 @@ public class GameTracker : InitializationBehaviour
 		// Equals 1 only on the first shop entry, because OnLayerChanged raised the counter just
 		// before calling.
 		if (this.statisticsProfile.totalTimesPremiumShopEntered == 1) {
-			string eventName2 = "PremiumShopEntered1st";
+			string firstEventName = "PremiumShopEntered1st";
 			eventProperties = new Dictionary<string, string> {
 				{ premiumShopEnteredFromWhereParameterName, this.premiumShopEnteredFromWhereParameterValue },
 				{ highestSucceededLevelParameterName, this.highestSucceededLevelParameterValue }
 			};
 
-			Tracker.Tracker.TrackEvent(eventName2, eventProperties);
+			Tracker.Tracker.TrackEvent(firstEventName, eventProperties);
 		}
 	}
 

@@ -232,7 +232,7 @@ public class GundalfAchievementsManager : InitializationBehaviour
 		}
 	}
 
-	void SceneManager_activeSceneChanged (Scene arg0, Scene arg1)
+	void SceneManager_activeSceneChanged (Scene oldScene, Scene newScene)
 	{
 		SceneBasedReport ();
 	}

@@ -78,7 +78,7 @@ public class GundalfLeaderboardsManager : InitializationBehaviour
 		}
 	}
 	
-	void SceneManager_activeSceneChanged (Scene arg0, Scene arg1)
+	void SceneManager_activeSceneChanged (Scene oldScene, Scene newScene)
 	{
 		SceneBasedReport ();
 	}

@@ -36,8 +36,8 @@ public class InstantiateRewardContainer : InitializationBehaviour
 		base.OnServiceChanged();
 		// With no matching entry, FirstOrDefault yields a default struct whose prefab is null, so
 		// the existing instance stays in place.
-		GameObject gameObject = rewardPrefabContainers.FirstOrDefault((RewardPrefabContainerType x) => x.type == manager.SelectedReward.prefabContainerType).prefab;
-		if (gameObject != null)
+		GameObject prefab = rewardPrefabContainers.FirstOrDefault((RewardPrefabContainerType x) => x.type == manager.SelectedReward.prefabContainerType).prefab;
+		if (prefab != null)
 		{
 			// Only the previous instance is destroyed, so at most one container lives under this
 			// transform.
@@ -45,7 +45,7 @@ public class InstantiateRewardContainer : InitializationBehaviour
 			{
 				UnityEngine.Object.Destroy(instantiatedObject);
 			}
-			instantiatedObject = gameObject.Instantiate(base.transform);
+			instantiatedObject = prefab.Instantiate(base.transform);
 		}
 	}
 

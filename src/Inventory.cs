@@ -51,19 +51,19 @@ public class Inventory : LevelStateListeningInitializationBehaviour
 	{
 		// The joint is created before the duplicate check, so a duplicate needs it removed
 		// immediately.
-		var join = inventoryAnchor.AddComponent<HingeJoint2D>();
-        join.autoConfigureConnectedAnchor = false;
-		join.anchor = AnchorOffset;
+		var joint = inventoryAnchor.AddComponent<HingeJoint2D>();
+        joint.autoConfigureConnectedAnchor = false;
+		joint.anchor = AnchorOffset;
 
 		if (!items.Keys.Contains(item))
 		{
-			items.Add(item, join);
-			join.connectedBody = item.getGameObject().GetComponent<Rigidbody2D>();
+			items.Add(item, joint);
+			joint.connectedBody = item.getGameObject().GetComponent<Rigidbody2D>();
 		}
 		else
 		{
 			Debug.LogError("item already in dictionary!");
-			DestroyImmediate(join);
+			DestroyImmediate(joint);
 		}
 		reAdjustJoints();
 		SetChanged();

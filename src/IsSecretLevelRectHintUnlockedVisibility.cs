@@ -35,7 +35,7 @@ public class IsSecretLevelRectHintUnlockedVisibility : Visibility
 		levelStateManager.StateChanged -= LevelStateManager_StateChanged;
 	}
 
-	private void LevelStateManager_StateChanged(LevelStateManager.LevelState obj)
+	private void LevelStateManager_StateChanged(LevelStateManager.LevelState state)
 	{
 		// Refreshes from the services first, so the visibility chosen below is the last one
 		// applied.

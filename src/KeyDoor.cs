@@ -71,9 +71,9 @@ public class KeyDoor: LevelStateListeningInitializationBehaviour
 
 		// Child collider creators must finish first, otherwise their colliders would be absent
 		// from the list below.
-		var colliderCreatorsZero = GetComponentsInChildren<IColliderCreator> (true);
-		for (int i = 0; i < colliderCreatorsZero.Length; i++) {
-			yield return InitializationBehaviour.WaitForServiceSync((SyncInitializationBehaviour)colliderCreatorsZero[i]);
+		var colliderCreators = GetComponentsInChildren<IColliderCreator> (true);
+		for (int i = 0; i < colliderCreators.Length; i++) {
+			yield return InitializationBehaviour.WaitForServiceSync((SyncInitializationBehaviour)colliderCreators[i]);
 		}
 
 

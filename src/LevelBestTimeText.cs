@@ -43,14 +43,14 @@ public class LevelBestTimeText : InitializationBehaviour
 		text.text = ((bestTime != -1) ? stringFormatter.GetTimeStringForce0Values(bestTime, 3, true, true, true, false, false, true) : "---");
 		if (useReachedColorWhenNewHighscore)
 		{
-			TimeAnalytic data = LevelAnalytic.timeAnalyticBinding.Data;
-			LevelTargetInfo data2 = levelInfoBinding.Data;
+			TimeAnalytic timeAnalytic = LevelAnalytic.timeAnalyticBinding.Data;
+			LevelTargetInfo levelInfo = levelInfoBinding.Data;
 			switch (bestTimeType)
 			{
 			case LevelTargetInfo.BestTimeType.Normal:
 				// A level with no best time when the run started (-1) counts as a new record for
 				// the normal time, once it has a stored value now.
-				if (bestTime != -1L && (data.lastStartBestTime == -1 || data2.GetBestTime(LevelTargetInfo.BestTimeType.Normal) < data.lastStartBestTime))
+				if (bestTime != -1L && (timeAnalytic.lastStartBestTime == -1 || levelInfo.GetBestTime(LevelTargetInfo.BestTimeType.Normal) < timeAnalytic.lastStartBestTime))
 				{
 					text.color = newHighscoreReachedColor;
 				}
@@ -62,7 +62,7 @@ public class LevelBestTimeText : InitializationBehaviour
 			case LevelTargetInfo.BestTimeType.SpecialTrophy:
 				// The special time also needs a stored value now; otherwise a -1 time would be
 				// coloured as a record.
-				if (bestTime != -1L && (data.lastStartSpecialBestTime == -1 || data2.GetBestTime(LevelTargetInfo.BestTimeType.SpecialTrophy) < data.lastStartSpecialBestTime))
+				if (bestTime != -1L && (timeAnalytic.lastStartSpecialBestTime == -1 || levelInfo.GetBestTime(LevelTargetInfo.BestTimeType.SpecialTrophy) < timeAnalytic.lastStartSpecialBestTime))
 				{
 					text.color = newHighscoreReachedColor;
 				}

@@ -182,9 +182,9 @@ public partial class LevelDataSerialization : AGundalfLoadingManagerSyncIniBehav
     /// <summary>
     /// Instantiates serialized level data object and its children as components to the parent.
     /// </summary>
-    public void InstantiateLevelObject(GameObject tmp, InstantiatedPrefab pref, Transform parent, AssetBundleLoader loader)
+    public void InstantiateLevelObject(GameObject prefab, InstantiatedPrefab pref, Transform parent, AssetBundleLoader loader)
     {
-        GameObject go = tmp.Instantiate(parent,
+        GameObject go = prefab.Instantiate(parent,
             pref.slp.position,
              Quaternion.Euler(pref.slp.rotation),
             pref.slp.scale);

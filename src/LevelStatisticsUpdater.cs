@@ -35,33 +35,33 @@ public class LevelStatisticsUpdater : InitializationBehaviour
         levelStateManager.StateChanged += LevelStateManager_StateChanged;
     }
 
-    void OnAirTimeChanged(float obj)
+    void OnAirTimeChanged(float airTime)
     {
-        statisticsProfile.airTime += obj;
+        statisticsProfile.airTime += airTime;
     }
-    private void LevelStateManager_StateChanged(LevelStateManager.LevelState obj)
+    private void LevelStateManager_StateChanged(LevelStateManager.LevelState state)
     {
-        if (obj == LevelStateManager.LevelState.Dead)
+        if (state == LevelStateManager.LevelState.Dead)
         {
             statisticsProfile.characterDeaths++;
         }
     }
-    private void RewardManager_OnRewardGathered(Reward obj)
+    private void RewardManager_OnRewardGathered(Reward reward)
     {
         statisticsProfile.collectedSecrets++;
     }
     /// <summary>
     /// Trophies of any class other than Normal or Special are not counted.
     /// </summary>
-    private void Data_NewTrophiesUnlocked(List<ATrophy> obj)
+    private void Data_NewTrophiesUnlocked(List<ATrophy> trophies)
     {
-        for (int i = 0; i < obj.Count; i++)
+        for (int i = 0; i < trophies.Count; i++)
         {
-            if (obj[i].getTrophyClass() == ATrophy.TrophyClass.Normal)
+            if (trophies[i].getTrophyClass() == ATrophy.TrophyClass.Normal)
             {
                 statisticsProfile.trophies++;
             }
-            else if (obj[i].getTrophyClass() == ATrophy.TrophyClass.Special)
+            else if (trophies[i].getTrophyClass() == ATrophy.TrophyClass.Special)
             {
                 statisticsProfile.specialTrophies++;
             }

@@ -43,8 +43,8 @@ public class LevelUnlockedProTipRequirement : AProTipRequirement
 
 	private bool MinAndMaxLevel()
 	{
-		int num = getHighestSucceededLevel();
-		return num >= minLevel && num <= maxLevel;
+		int level = getHighestSucceededLevel();
+		return level >= minLevel && level <= maxLevel;
 	}
 
 	/// <summary>

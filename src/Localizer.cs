@@ -46,12 +46,12 @@ public abstract class Localizer : InitializationBehaviour
 
 	public virtual LanguageImplementation GetLanguageImplementation(string languageID)
 	{
-		LanguageImplementation l;
+		LanguageImplementation language;
 		// languageID must be non-null, since ToLowerInvariant on null throws.
-		if(_languages.TryGetValue(languageID.ToLowerInvariant(), out l) == false)
+		if(_languages.TryGetValue(languageID.ToLowerInvariant(), out language) == false)
 			return null;
 
-		return l;
+		return language;
 	}
 
 	public void AddLanguageImplementation(LanguageImplementation language)
@@ -75,19 +75,19 @@ public abstract class Localizer : InitializationBehaviour
 
 	protected virtual string _LocalizeText(string textID)
 	{
-		string s;
+		string text;
 		// Before any SetLanguage succeeds, text comes back as "ERR: No language set" instead of
 		// throwing.
 		if(_currentLanguage != null)
 		{
-			s = _currentLanguage.GetText(textID);
+			text = _currentLanguage.GetText(textID);
 		}
 		else
 		{
 			Debug.LogError("No localizer language set");
-			s = errorPrefix+": " + "No language set";
+			text = errorPrefix+": " + "No language set";
 		}
-		return s;
+		return text;
 	}
 
 	public bool IsIdentifier(string text)

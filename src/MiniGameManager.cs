@@ -76,8 +76,8 @@ public class MiniGameManager : SingletonInitializationBehaviour<MiniGameManager>
     /// Cheat-GUI text comparing configured probability with the observed share; the actual rate is
     /// 0 before any play to avoid dividing by zero.
     /// </summary>
-    private string GetProbString (string s) {
-        return "got: " + this.miniGameProfile.GetRewardCollectedCount(s) + "\t prob: " + this.roundTo2(this.configuration.miniGameRewardProbabilityList.Find(x => x.data.reward.Equals(s)).normalizedProbability) + "%\t actual: " + this.roundTo2(this.miniGameProfile.GetPlayCount() == 0 ? 0f : (float)this.miniGameProfile.GetRewardCollectedCount(s) / this.miniGameProfile.GetPlayCount()) + "%";
+    private string GetProbString (string rewardId) {
+        return "got: " + this.miniGameProfile.GetRewardCollectedCount(rewardId) + "\t prob: " + this.roundTo2(this.configuration.miniGameRewardProbabilityList.Find(x => x.data.reward.Equals(rewardId)).normalizedProbability) + "%\t actual: " + this.roundTo2(this.miniGameProfile.GetPlayCount() == 0 ? 0f : (float)this.miniGameProfile.GetRewardCollectedCount(rewardId) / this.miniGameProfile.GetPlayCount()) + "%";
     }
 
     /// <summary>

@@ -18,18 +18,18 @@ public class OneWayRectangleDeactivatorColliderCreator : InitializationBehaviour
 
     void CreatPolygonCollider()
     {
-        PolygonCollider2D tmp = GetComponent<PolygonCollider2D>();
-        if (tmp != null)
+        PolygonCollider2D polygonCollider = GetComponent<PolygonCollider2D>();
+        if (polygonCollider != null)
         {
-            Destroy(tmp);
+            Destroy(polygonCollider);
         }
         // Any existing polygon collider is destroyed first so the trigger always follows the path
         // nodes, with every point lowered by 0.2 units on y.
-        tmp = this.gameObject.AddComponent<PolygonCollider2D>();
-        tmp.points = path.nodes
+        polygonCollider = this.gameObject.AddComponent<PolygonCollider2D>();
+        polygonCollider.points = path.nodes
             .Select(x => new Vector2(x.localPosition.x, x.localPosition.y - 0.2f))
             .ToArray();
         // Trigger only, so bodies pass through and only get overlap events.
-        tmp.isTrigger = true;
+        polygonCollider.isTrigger = true;
     }
 }

@@ -72,37 +72,37 @@ public class Reward : DependencyObject
   {
     // Ids are underscore-separated: a type prefix, then numeric fields, e.g. "PREMIUM_50" or
     // "PT_2_3".
-    string[] strArray = this.rewardId.Split('_');
+    string[] idParts = this.rewardId.Split('_');
     // A missing or non-numeric field after a known prefix makes indexing or int.Parse throw rather
     // than reach the error log.
-    switch (strArray[0])
+    switch (idParts[0])
     {
       case "EGG":
-        this.config = (RewardConfigEntry) new CharacterEggRewardConfigEntry(int.Parse(strArray[1]));
+        this.config = (RewardConfigEntry) new CharacterEggRewardConfigEntry(int.Parse(idParts[1]));
         return;
       case "CHAR":
-        this.config = (RewardConfigEntry) new CharacterRewardConfigEntry(int.Parse(strArray[1]));
+        this.config = (RewardConfigEntry) new CharacterRewardConfigEntry(int.Parse(idParts[1]));
         return;
       case "PREMIUM":
-        this.config = (RewardConfigEntry) new PremiumRewardConfigEntry(int.Parse(strArray[1]));
+        this.config = (RewardConfigEntry) new PremiumRewardConfigEntry(int.Parse(idParts[1]));
         return;
       case "JELLIES":
-        this.config = (RewardConfigEntry) new JelliesRewardConfigEntry(int.Parse(strArray[1]));
+        this.config = (RewardConfigEntry) new JelliesRewardConfigEntry(int.Parse(idParts[1]));
         return;
       case "PT":
         // The second puzzle-tile number is converted from 1-based to 0-based, so "PT_2_3" gives
         // tile index 2.
-        this.config = (RewardConfigEntry) new PuzzleTileRewardConfigEntry(int.Parse(strArray[1]), int.Parse(strArray[2]) - 1);
+        this.config = (RewardConfigEntry) new PuzzleTileRewardConfigEntry(int.Parse(idParts[1]), int.Parse(idParts[2]) - 1);
         return;
       case "ENERGY":
-        this.config = (RewardConfigEntry) new EnergyRewardConfigEntry(int.Parse(strArray[1]));
+        this.config = (RewardConfigEntry) new EnergyRewardConfigEntry(int.Parse(idParts[1]));
         return;
       case "MENERGY":
         // MENERGY needs no numeric field.
         this.config = (RewardConfigEntry) new MaxEnergyPlus1RewardConfigEntry();
         return;
       case "KEY":
-        this.config = (RewardConfigEntry) new KeyRewardConfigEntry(int.Parse(strArray[1]));
+        this.config = (RewardConfigEntry) new KeyRewardConfigEntry(int.Parse(idParts[1]));
         return;
     }
     // An unknown prefix only logs, leaving config null, so GetRewardType would then throw.

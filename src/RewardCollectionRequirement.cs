@@ -28,7 +28,7 @@ public abstract class RewardCollectionRequirement : InitializationBehaviour {
         }
     }
 
-    private void SceneManager_activeSceneChanged(Scene arg0, Scene arg1)
+    private void SceneManager_activeSceneChanged(Scene oldScene, Scene newScene)
     {
         UpdateLayerManager();
     }

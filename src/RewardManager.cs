@@ -162,11 +162,11 @@ public class RewardManager : SingletonInitializationBehaviour<RewardManager> {
     /// Polls once per frame until no window is set, so the tutorial does not show over the reward
     /// window.
     /// </summary>
-    private IEnumerable ShowTutorialWhenRewardCollected(string v)
+    private IEnumerable ShowTutorialWhenRewardCollected(string tutorialID)
     {
         while (!LayerManager.instance.IsSet("Windows", String.Empty)) { yield return null; }
 
-        TutorialManager.instance.ShowTutorial(v, "LC_PuzzleKeyGameText");
+        TutorialManager.instance.ShowTutorial(tutorialID, "LC_PuzzleKeyGameText");
     }
 
     /// <summary>

@@ -27,9 +27,9 @@ public class RewardProfile : SingletonInitializationBehaviour<RewardProfile> {
         SceneManager.activeSceneChanged -= SceneManager_activeSceneChanged;
     }
 
-    void SceneManager_activeSceneChanged(Scene arg0, Scene arg1) {
+    void SceneManager_activeSceneChanged(Scene oldScene, Scene newScene) {
         // Saved rewards are restored only once, on the first activation of the MainMenu scene.
-        if (savedRewardsLoaded || !arg1.name.Equals("MainMenu"))
+        if (savedRewardsLoaded || !newScene.name.Equals("MainMenu"))
             return;
 
         for(int i = 0; i < profile.serializedProfile.ungatheredRewards.Count; i++)

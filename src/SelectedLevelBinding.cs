@@ -78,7 +78,7 @@ public class SelectedLevelBinding : BindingToBinding<TargetInfo, LevelTargetInfo
     /// <summary>
     /// Removes itself, so it fires only once per Trigger.
     /// </summary>
-    void SceneManager_sceneLoaded (Scene arg0, LoadSceneMode arg1)
+    void SceneManager_sceneLoaded (Scene scene, LoadSceneMode mode)
 
     {
 

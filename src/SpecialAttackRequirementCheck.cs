@@ -26,8 +26,8 @@ public class SpecialAttackRequirementCheck : LevelStateListeningInitializationBe
 				// The component is added under the initializer lock so its own setup runs in
 				// order.
 				using (Initializer.Lock()) {
-					var visbility = c.gameObject.AddComponent<SpecialAttackRequirementMetVisibility>();
-					visbility.invert = true;
+					var visibility = c.gameObject.AddComponent<SpecialAttackRequirementMetVisibility>();
+					visibility.invert = true;
 				}
 			}
 

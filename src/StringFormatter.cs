@@ -118,7 +118,7 @@ public class StringFormatter
             return "00.00s";
         }
 
-        BitVector32 bitVector32 = new BitVector32(0);
+        BitVector32 shownUnits = new BitVector32(0);
 
         int daysMask = BitVector32.CreateMask();
         int hoursMask = BitVector32.CreateMask(daysMask);
@@ -126,11 +126,11 @@ public class StringFormatter
         int secondsMask = BitVector32.CreateMask(minutesMask);
         int millisecondsMask = BitVector32.CreateMask(secondsMask);
 
-        bitVector32[daysMask] = days;
-        bitVector32[hoursMask] = hours;
-        bitVector32[minutesMask] = minutes;
-        bitVector32[secondsMask] = seconds;
-        bitVector32[millisecondsMask] = milliseconds;
+        shownUnits[daysMask] = days;
+        shownUnits[hoursMask] = hours;
+        shownUnits[minutesMask] = minutes;
+        shownUnits[secondsMask] = seconds;
+        shownUnits[millisecondsMask] = milliseconds;
 
         // A shown smaller unit forces the units between it and a larger shown unit on, so no gap
         // appears, e.g. hours with seconds also shows minutes.
@@ -138,7 +138,7 @@ public class StringFormatter
         {
             if (minutes || hours || days)
             {
-                bitVector32[secondsMask] = true;
+                shownUnits[secondsMask] = true;
             }
         }
 
@@ -146,7 +146,7 @@ public class StringFormatter
         {
             if (seconds || milliseconds)
             {
-                bitVector32[minutesMask] = true;
+                shownUnits[minutesMask] = true;
             }
         }
 
@@ -154,7 +154,7 @@ public class StringFormatter
         {
             if (minutes || seconds || milliseconds)
             {
-                bitVector32[hoursMask] = true;
+                shownUnits[hoursMask] = true;
             }
         }
 
@@ -162,31 +162,31 @@ public class StringFormatter
 
         // Each unit stays only if it is non-zero or a larger unit is already shown, and a sector
         // is still left. This makes the display start at the first non-zero unit.
-        bitVector32[daysMask] &= (int)(timeSpan.TotalDays) > 0 && sectorsToShow > 0;
-        if (bitVector32[daysMask])
+        shownUnits[daysMask] &= (int)(timeSpan.TotalDays) > 0 && sectorsToShow > 0;
+        if (shownUnits[daysMask])
         {
             sectorsToShow--;
         }
 
-        bitVector32[hoursMask] &= (timeSpan.Hours > 0 || bitVector32[daysMask]) && sectorsToShow > 0;
-        if (bitVector32[hoursMask])
+        shownUnits[hoursMask] &= (timeSpan.Hours > 0 || shownUnits[daysMask]) && sectorsToShow > 0;
+        if (shownUnits[hoursMask])
         {
             sectorsToShow--;
         }
 
-        bitVector32[minutesMask] &= (timeSpan.Minutes > 0 || bitVector32[hoursMask]) && sectorsToShow > 0;
-        if (bitVector32[minutesMask])
+        shownUnits[minutesMask] &= (timeSpan.Minutes > 0 || shownUnits[hoursMask]) && sectorsToShow > 0;
+        if (shownUnits[minutesMask])
         {
             sectorsToShow--;
         }
 
-        bitVector32[secondsMask] &= (timeSpan.Seconds > 0 || bitVector32[minutesMask]) && sectorsToShow > 0;
-        if (bitVector32[secondsMask])
+        shownUnits[secondsMask] &= (timeSpan.Seconds > 0 || shownUnits[minutesMask]) && sectorsToShow > 0;
+        if (shownUnits[secondsMask])
         {
             sectorsToShow--;
         }
-        bitVector32[millisecondsMask] &= (timeSpan.Milliseconds > 0 || bitVector32[secondsMask]) && sectorsToShow > 0;
-        if (bitVector32[millisecondsMask])
+        shownUnits[millisecondsMask] &= (timeSpan.Milliseconds > 0 || shownUnits[secondsMask]) && sectorsToShow > 0;
+        if (shownUnits[millisecondsMask])
         {
             sectorsToShow--;
         }
@@ -195,7 +195,7 @@ public class StringFormatter
         // first shown one, hours through milliseconds. Days are never filled in.
         if (sectorsToShow > 0 && !removeEmptySectors)
         {
-            bool flag = false;
+            bool shownUnitFound = false;
 
             for (int i = 4; i > 0; i--)
             {
@@ -217,13 +217,13 @@ public class StringFormatter
                         break;
                 }
 
-                if (!flag)
+                if (!shownUnitFound)
                 {
-                    flag = bitVector32[mask];
+                    shownUnitFound = shownUnits[mask];
                 }
-                else if (!bitVector32[mask])
+                else if (!shownUnits[mask])
                 {
-                    bitVector32[mask] = true;
+                    shownUnits[mask] = true;
                     sectorsToShow--;
                     if (sectorsToShow == 0)
                         break;
@@ -231,7 +231,7 @@ public class StringFormatter
             }
         }
 
-        if (bitVector32[daysMask])
+        if (shownUnits[daysMask])
         {
             // prefix number with zero
             garbageFreeStringBuilder.Append(timeSpan.Days < 10 ? "0" : string.Empty);
@@ -240,11 +240,11 @@ public class StringFormatter
             garbageFreeStringBuilder.Append("d");
         }
 
-        if (bitVector32[hoursMask])
+        if (shownUnits[hoursMask])
         {
             // With no larger unit shown, this unit takes the whole total, e.g. 90 minutes without
             // hours gives "90m".
-            int val = bitVector32[daysMask] ? timeSpan.Hours : (int)(timeSpan.TotalHours);
+            int val = shownUnits[daysMask] ? timeSpan.Hours : (int)(timeSpan.TotalHours);
 
             // prefix number with zero
             garbageFreeStringBuilder.Append(val < 10 ? "0" : string.Empty);
@@ -253,9 +253,9 @@ public class StringFormatter
             garbageFreeStringBuilder.Append("h");
         }
 
-        if (bitVector32[minutesMask])
+        if (shownUnits[minutesMask])
         {
-            int val = bitVector32[hoursMask] ? timeSpan.Minutes : (int)(timeSpan.TotalMinutes);
+            int val = shownUnits[hoursMask] ? timeSpan.Minutes : (int)(timeSpan.TotalMinutes);
 
             // prefix number with zero
             garbageFreeStringBuilder.Append(val < 10 ? "0" : string.Empty);
@@ -264,24 +264,24 @@ public class StringFormatter
             garbageFreeStringBuilder.Append("m");
         }
 
-        if (bitVector32[secondsMask])
+        if (shownUnits[secondsMask])
         {
-            int val = bitVector32[minutesMask] ? timeSpan.Seconds : (int)(timeSpan.TotalSeconds);
+            int val = shownUnits[minutesMask] ? timeSpan.Seconds : (int)(timeSpan.TotalSeconds);
 
             // prefix number with zero
             garbageFreeStringBuilder.Append(val < 10 ? "0" : string.Empty);
 
             garbageFreeStringBuilder.Append(val);
             // When hundredths follow, seconds end with "." instead of "s", giving e.g. "05.42s".
-            garbageFreeStringBuilder.Append(bitVector32[millisecondsMask] ? "." : "s");
+            garbageFreeStringBuilder.Append(shownUnits[millisecondsMask] ? "." : "s");
         }
 
-        if (bitVector32[millisecondsMask])
+        if (shownUnits[millisecondsMask])
         {
-            int val = bitVector32[secondsMask] ? timeSpan.Milliseconds : (int)(timeSpan.TotalMilliseconds);
+            int val = shownUnits[secondsMask] ? timeSpan.Milliseconds : (int)(timeSpan.TotalMilliseconds);
             val /= 10;
 
-            if (!bitVector32[secondsMask])
+            if (!shownUnits[secondsMask])
             {
                 // Without seconds, a "00." prefix still gives the hundredths the seconds-style
                 // form.

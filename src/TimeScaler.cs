@@ -11,9 +11,9 @@ public class TimeScaler : LevelStateListeningInitializationBehaviour
         levelStateManager.StateChanged += LevelStateManager_StateChanged;
     }
 
-    private void LevelStateManager_StateChanged(LevelStateManager.LevelState obj)
+    private void LevelStateManager_StateChanged(LevelStateManager.LevelState state)
     {
-        if (obj == LevelStateManager.LevelState.SpecialAttack)
+        if (state == LevelStateManager.LevelState.SpecialAttack)
         {
             // Entering SpecialAttack sets the factor to 0; the Update call that follows leaves it
             // at 0 because Update only writes while the state is Playing.

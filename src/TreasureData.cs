@@ -214,18 +214,18 @@ public class PuzzleTreasure : Treasure
 
 	public void UnlockRandomHint() 
 	{
-		var l = new List<int>();
+		var lockedHintTiles = new List<int>();
 		for( int i = 0; i < tiles.Length; i++ ) 
 		{
 			if( tiles[i].hasHint && !IsTileHintUnlocked(i) ) 
 			{
-				l.Add(i);
+				lockedHintTiles.Add(i);
 			}
 		}
 		// Random.Range with int arguments excludes the maximum, so every candidate index is
 		// reachable; with no locked hints the list is empty and indexing throws, so check
 		// LockedHintsAvailable first.
-		UnlockTileHint(l[UnityEngine.Random.Range(0, l.Count)]);
+		UnlockTileHint(lockedHintTiles[UnityEngine.Random.Range(0, lockedHintTiles.Count)]);
 		SetChanged();
 	}
 

@@ -21,11 +21,11 @@ public class VanishVisibilityAnimatorDeactivateAllColliders : VanishVisibilityAn
 		levelStateManager.StateChanged -= LevelStateManager_StateChanged;
 	}
 
-	private void LevelStateManager_StateChanged(LevelStateManager.LevelState obj)
+	private void LevelStateManager_StateChanged(LevelStateManager.LevelState state)
 	{
 		// A reset can interrupt the animation before OnAnimationFinished runs, so colliders are
 		// restored here too.
-		if (obj == LevelStateManager.LevelState.Reset || obj == LevelStateManager.LevelState.ResetFromCheckpoint)
+		if (state == LevelStateManager.LevelState.Reset || state == LevelStateManager.LevelState.ResetFromCheckpoint)
 			setColliders(true);
 	}
 

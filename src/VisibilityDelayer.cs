@@ -12,11 +12,11 @@ public class VisibilityDelayer : SyncInitializationBehaviour {
 	protected override IEnumerable Sync(CustomCoroutines.SyncMode mode) {
 		// Choosing Time.realtimeSinceStartup keeps the delay running while Time.timeScale is zero
 		// or slowed.
-		float t = 0f;
+		float startTime = 0f;
 		if(useRealtime) {
-			t = Time.realtimeSinceStartup;
+			startTime = Time.realtimeSinceStartup;
 		} else {
-			t = Time.time;
+			startTime = Time.time;
 		}
 		while(true) {
 			float curTime;
@@ -26,7 +26,7 @@ public class VisibilityDelayer : SyncInitializationBehaviour {
 				curTime = Time.time;
 			}
 			// Strictly greater, so a zero or negative delay still yields one frame before ending.
-			if(curTime > t + delay) break;
+			if(curTime > startTime + delay) break;
 
 			yield return null;
 		}

@@ -40,8 +40,8 @@ public class WallCollisionHandler : AbstractCollisionHandler {
                     this.charPhysics.RigidBody2D.AddForce(-collision.normal * this.wallPressForce);
                     // How far the speed is above the cap. At speed 5 with maxWallSpeed 3 this is
                     // 2, and only a positive value brakes.
-                    float num = this.charPhysics.RigidBody2D.velocity.magnitude - this.maxWallSpeed;
-                    if (num > 0f)
+                    float excessSpeed = this.charPhysics.RigidBody2D.velocity.magnitude - this.maxWallSpeed;
+                    if (excessSpeed > 0f)
                     {
                         // Braking applies only while moving down, so upward motion along the wall
                         // is not damped.
@@ -50,7 +50,7 @@ public class WallCollisionHandler : AbstractCollisionHandler {
                             // The force acts against the velocity. Subtracting gravity.y
                             // (negative) adds the gravity magnitude, so with a gravity of -9.81
                             // and an excess of 2 the force is 11.81 per unit direction.
-                            this.charPhysics.RigidBody2D.AddForce(this.charPhysics.RigidBody2D.velocity.normalized * -(num * breakForceMult - UnityEngine.Physics2D.gravity.y));
+                            this.charPhysics.RigidBody2D.AddForce(this.charPhysics.RigidBody2D.velocity.normalized * -(excessSpeed * breakForceMult - UnityEngine.Physics2D.gravity.y));
                         }
                     }
                 }
