@@ -18,7 +18,7 @@ public class CheckpointCostsText : InitializationBehaviour
         );
 
       // First throws if no cost entry has the id "Checkpoint".
-      checkpointCosts = configuration.otherCostConfigurations.First(c => c.id == "Checkpoint");
+      checkpointCosts = configuration.otherCostConfigurations.First(c => c.id == Configuration.checkpointCostName);
       GetComponent<TextMeshProUGUI>().text = checkpointCosts.cost.ToString();
    }
 }

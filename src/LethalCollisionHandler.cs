@@ -30,9 +30,9 @@ public class LethalCollisionHandler : AbstractCollisionHandler
 
   public override void CollisionEnterOrStay(CollisionInfo collision)
   {
-    // Colliders without IDeath report death type 0.
+    // Colliders without IDeath report the Default death type.
     var death = collision.incomingCollider.GetComponent<IDeath>();
-    levelStateManager.CharacterDied(new CharacterDeathInformation(death == null ? 0 : death.getTypeOfDeath(), collision.position, collision.normal));
+    levelStateManager.CharacterDied(new CharacterDeathInformation(death == null ? CharacterDeathInformation.TypeOfDeath.Default : death.getTypeOfDeath(), collision.position, collision.normal));
   }
 
   /// <summary>

@@ -359,19 +359,19 @@ public class LevelTargetInfo : TargetInfo {
 
 		if (this.trophies != null) {
 			
-			// Only trophies of the class being played count: class 1 when all three regulars were
-			// already held at level start, otherwise class 0. Trophies already collected or whose
+			// Only trophies of the class being played count: Special when all three regulars were
+			// already held at level start, otherwise Normal. Trophies already collected or whose
 			// goal is not reached are skipped.
 			List<ATrophy> newTrophies = this.trophies.ToList().FindAll (x => 
-				x != null && (int)x.getTrophyClass() == (this.WasSpecialTrophyUnlockedOnLevelstart() ? 1 : 0) && 
+				x != null && x.getTrophyClass() == (this.WasSpecialTrophyUnlockedOnLevelstart() ? ATrophy.TrophyClass.Special : ATrophy.TrophyClass.Normal) && 
 				!TargetProfile.instance.IsTrophyCollected (this, x) && 
 				x.GetTrophyGoalReached (-1)
 			);
 			
 			for (int i = 0; i < newTrophies.Count; i++) {
 				TargetProfile.instance.SetTrophyCollected(this, newTrophies[i]);
-				// A trophy of a nonzero class grants the "KEY_3" reward; class 0 grants "KEY_1".
-				Reward reward = new Reward((int)newTrophies [i].getTrophyClass () != 0 ? "KEY_3" : "KEY_1");
+				// A trophy of any class but Normal grants the "KEY_3" reward; a Normal one grants "KEY_1".
+				Reward reward = new Reward(newTrophies [i].getTrophyClass () != ATrophy.TrophyClass.Normal ? "KEY_3" : "KEY_1");
 				reward.Collect (RewardManager.RewardContainerType.MapTreasure, GameTracker.ResourceLocation.FirstTimeLevelTrophy);
 			}
 

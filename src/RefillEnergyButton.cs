@@ -17,7 +17,7 @@ public class RefillEnergyButton : CSButton {
         yield return WaitAll(base.AwakeEx(), GetService(ref this.energyManager), GetService(ref this.coinProfile), GetService(ref this.gameTracker), GetService(ref configuration), GetService(ref layerManager), GetService(ref statisticsProfile));
         // First throws if no cost entry has the id "EnergyRefill", so the configuration must
         // define one.
-        this.energyRefillCost = configuration.otherCostConfigurations.First(c => c.id == "EnergyRefill");
+        this.energyRefillCost = configuration.otherCostConfigurations.First(c => c.id == Configuration.energyRefillCostName);
     }
 
     protected override void OnServiceChanged() {

@@ -9,7 +9,7 @@ public class RefillEnergyCostText : UIText<Configuration> {
         yield return base.AwakeEx();
         // Looked up once after base initialization. This throws if the configuration has no
         // "EnergyRefill" entry.
-        this.energyRefillCost = this.service.otherCostConfigurations.First(c => c.id == "EnergyRefill");
+        this.energyRefillCost = this.service.otherCostConfigurations.First(c => c.id == Configuration.energyRefillCostName);
     }
 
     protected override string GetText(Configuration configuration) {

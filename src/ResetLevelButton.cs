@@ -32,7 +32,7 @@ public class ResetLevelButton : CSButton
             GetService(ref profile));
 
         // First throws if no cost configuration has the id "Checkpoint", so that entry must exist.
-        checkpointCosts = configuration.otherCostConfigurations.First(c => c.id == "Checkpoint");
+        checkpointCosts = configuration.otherCostConfigurations.First(c => c.id == Configuration.checkpointCostName);
     }
     protected override void OnClicked()
     {

@@ -27,7 +27,7 @@ public class UnlockRandomPuzzleTileHint : CSButton
 
         // First throws if no cost entry has id "Hint", so that entry must exist in the
         // configuration.
-        hintCost = configuration.otherCostConfigurations.First(c => c.id == "Hint");
+        hintCost = configuration.otherCostConfigurations.First(c => c.id == Configuration.hintCostName);
     }
 
     protected override void OnClicked()

@@ -33,9 +33,9 @@ public class WallCollisionHandler : AbstractCollisionHandler {
                 if (this.charPhysics.ConnectedTo.Value.incomingCollider == collision.incomingCollider)
                 {
                     CharacterIngameAnimationStateMachine.State = CharacterIngameAnimationStateMachine.CharacterVisibilityState.Wall;
-                    // 0.017453292 converts degrees to radians. The jump points away from the wall:
-                    // with minJumpAngle 60 and a normal facing +x, the vector is (0.5, 0.866).
-                    CharacterPhysics.jumpVector = new Vector2(Mathf.Cos(this.minJumpAngle * 0.017453292f) * ((collision.normal.x <= 0f) ? -1 : 1), Mathf.Sin(this.minJumpAngle * 0.017453292f));
+                    // The jump points away from the wall: with minJumpAngle 60 and a normal facing
+                    // +x, the vector is (0.5, 0.866).
+                    CharacterPhysics.jumpVector = new Vector2(Mathf.Cos(this.minJumpAngle * Mathf.Deg2Rad) * ((collision.normal.x <= 0f) ? -1 : 1), Mathf.Sin(this.minJumpAngle * Mathf.Deg2Rad));
                     // Pushes slightly into the wall so contact keeps being reported while sliding.
                     this.charPhysics.RigidBody2D.AddForce(-collision.normal * this.wallPressForce);
                     // How far the speed is above the cap. At speed 5 with maxWallSpeed 3 this is
