@@ -7,8 +7,8 @@ public class AllLevelRewardsGatheredVisibility : Visibility
 
     protected override IEnumerable AwakeEx()
     {
-        yield return (object) base.AwakeEx();
-        yield return (object) this.GetService<IBinding<LevelTargetInfo>>(ref this.selectedLevelBinding, (string) null, false, true);
+        yield return base.AwakeEx();
+        yield return this.GetService<IBinding<LevelTargetInfo>>(ref this.selectedLevelBinding, null, false, true);
     }
 
     protected override void OnServiceChanged()
@@ -16,9 +16,9 @@ public class AllLevelRewardsGatheredVisibility : Visibility
         base.OnServiceChanged();
         // Acts only when the selected level binding itself changed and holds a level, so
         // visibility stays as it was otherwise.
-        if (!this.HasChanged((IDependencyObject) this.selectedLevelBinding) || this.selectedLevelBinding.Data == null)
+        if (!this.HasChanged(this.selectedLevelBinding) || this.selectedLevelBinding.Data == null)
             return;
         // Visible only once the level has no ungathered rewards left.
-        this.SetVisible(new bool?(this.selectedLevelBinding.Data.GetUngatheredRewardCount() == 0));
+        this.SetVisible(this.selectedLevelBinding.Data.GetUngatheredRewardCount() == 0);
     }
 }

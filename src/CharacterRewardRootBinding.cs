@@ -8,9 +8,9 @@ public class CharacterRewardRootBinding : RootBinding<Character>
 
     protected override IEnumerable AwakeEx()
     {
-        yield return (object) base.AwakeEx();
-        yield return (object) this.GetService<CharacterManager>(ref this.characterManager, (string) null, false, true);
-        yield return (object) this.GetService<IBinding<Reward>>(ref this.selectedRewardBinding, (string) null, false, true);
+        yield return base.AwakeEx();
+        yield return this.GetService<CharacterManager>(ref this.characterManager, null, false, true);
+        yield return this.GetService<IBinding<Reward>>(ref this.selectedRewardBinding, null, false, true);
     }
 
     protected override void OnServiceChanged()

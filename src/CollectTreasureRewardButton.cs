@@ -7,8 +7,8 @@ public class CollectTreasureRewardButton : CSButton
 
     protected override IEnumerable AwakeEx()
     {
-        yield return (object) base.AwakeEx();
-        yield return (object) this.GetService<IBinding<Treasure>>(ref this.treasureBinding, (string) null, false, true);
+        yield return base.AwakeEx();
+        yield return this.GetService<IBinding<Treasure>>(ref this.treasureBinding, null, false, true);
     }
 
     protected override void OnClicked()

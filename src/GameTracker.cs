@@ -486,8 +486,8 @@ public class GameTracker : InitializationBehaviour
 		// Counts both Normal and Special trophies, unlike TrackBuyPremium, which counts Special
 		// only.
 		int totalNumberOfTrophies = TrophyManager.instance.getTotalCollectedTrophiesCount(GameTracker.trophyClasses);
-		Bucket deathsBucket = this.FindBucket(GameTracker.numberOfDeathsBuckets, (int)levelInfo.numberOfDeaths);
-		Bucket startsBucket = this.FindBucket(GameTracker.numberOfLevelStartsBuckets, (int)levelInfo.numberOfLevelStarts);
+		Bucket deathsBucket = this.FindBucket(GameTracker.numberOfDeathsBuckets, levelInfo.numberOfDeaths);
+		Bucket startsBucket = this.FindBucket(GameTracker.numberOfLevelStartsBuckets, levelInfo.numberOfLevelStarts);
 		bool checkpointUsed = LevelCheckpointHandler.checkpointUsed;
         string playerLevel = SingletonInitializationBehaviour<PlayerLevelManager>.instance.GetPlayerLevel().ToString();
 		Dictionary<string, string> eventProperties = new Dictionary<string, string>() {

@@ -19,7 +19,7 @@ public class LevelFinisher : InitializationBehaviour
     {
         // Assumes the selected target is a LevelTargetInfo with at least four trophies; unchecked
         // trophies keep their current state.
-        LevelTargetInfo target = (LevelTargetInfo)(object)targetManager.SelectedTarget;
+        LevelTargetInfo target = (LevelTargetInfo)targetManager.SelectedTarget;
         if (trophy1)
         {
             target.trophies[0].forceCollected = true;

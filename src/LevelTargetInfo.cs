@@ -292,7 +292,7 @@ public class LevelTargetInfo : TargetInfo {
 			return;
 		}
 
-		int id = rewards.FirstOrDefault(x => ((System.Object) x.Value) == reward).Key;
+		int id = rewards.FirstOrDefault(x => x.Value == reward).Key;
 
 		TargetProfile.instance.SetRewardCollected(this, id);
 
@@ -306,7 +306,7 @@ public class LevelTargetInfo : TargetInfo {
 			return false;
 		}
 
-		int id = rewards.FirstOrDefault(x => ((System.Object) x.Value) == reward).Key;
+		int id = rewards.FirstOrDefault(x => x.Value == reward).Key;
 
 		return TargetProfile.instance.IsLevelRewardCollected(this, id);
 	}

@@ -14,8 +14,8 @@ public class RetriesGreaterThanOrEqualToInteractability : InitializationBehaviou
     protected override IEnumerable AwakeEx()
     {
         this.button = this.GetComponent<Button>();
-        yield return (object) base.AwakeEx();
-        yield return (object) this.GetService<LevelRetries>(ref this.retries, (string) null, false, true);
+        yield return base.AwakeEx();
+        yield return this.GetService<LevelRetries>(ref this.retries, null, false, true);
     }
 
     protected override void OnServiceChanged()

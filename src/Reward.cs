@@ -78,35 +78,35 @@ public class Reward : DependencyObject
     switch (idParts[0])
     {
       case "EGG":
-        this.config = (RewardConfigEntry) new CharacterEggRewardConfigEntry(int.Parse(idParts[1]));
+        this.config = new CharacterEggRewardConfigEntry(int.Parse(idParts[1]));
         return;
       case "CHAR":
-        this.config = (RewardConfigEntry) new CharacterRewardConfigEntry(int.Parse(idParts[1]));
+        this.config = new CharacterRewardConfigEntry(int.Parse(idParts[1]));
         return;
       case "PREMIUM":
-        this.config = (RewardConfigEntry) new PremiumRewardConfigEntry(int.Parse(idParts[1]));
+        this.config = new PremiumRewardConfigEntry(int.Parse(idParts[1]));
         return;
       case "JELLIES":
-        this.config = (RewardConfigEntry) new JelliesRewardConfigEntry(int.Parse(idParts[1]));
+        this.config = new JelliesRewardConfigEntry(int.Parse(idParts[1]));
         return;
       case "PT":
         // The second puzzle-tile number is converted from 1-based to 0-based, so "PT_2_3" gives
         // tile index 2.
-        this.config = (RewardConfigEntry) new PuzzleTileRewardConfigEntry(int.Parse(idParts[1]), int.Parse(idParts[2]) - 1);
+        this.config = new PuzzleTileRewardConfigEntry(int.Parse(idParts[1]), int.Parse(idParts[2]) - 1);
         return;
       case "ENERGY":
-        this.config = (RewardConfigEntry) new EnergyRewardConfigEntry(int.Parse(idParts[1]));
+        this.config = new EnergyRewardConfigEntry(int.Parse(idParts[1]));
         return;
       case "MENERGY":
         // MENERGY needs no numeric field.
-        this.config = (RewardConfigEntry) new MaxEnergyPlus1RewardConfigEntry();
+        this.config = new MaxEnergyPlus1RewardConfigEntry();
         return;
       case "KEY":
-        this.config = (RewardConfigEntry) new KeyRewardConfigEntry(int.Parse(idParts[1]));
+        this.config = new KeyRewardConfigEntry(int.Parse(idParts[1]));
         return;
     }
     // An unknown prefix only logs, leaving config null, so GetRewardType would then throw.
-    UnityEngine.Debug.LogError((object) ("Unable to parse Reward " + this.rewardId));
+    UnityEngine.Debug.LogError("Unable to parse Reward " + this.rewardId);
   }
 
   public Reward.RewardType GetRewardType()

@@ -12,8 +12,8 @@ public class RewardRootBinding : RootBinding<Reward>
 
     protected override IEnumerable AwakeEx()
     {
-        yield return (object) base.AwakeEx();
-        yield return (object) this.GetService<IBinding<LevelTargetInfo>>(ref this.selectedLevelInfoBinding, (string) null, false, true);
+        yield return base.AwakeEx();
+        yield return this.GetService<IBinding<LevelTargetInfo>>(ref this.selectedLevelInfoBinding, null, false, true);
     }
 
     protected override void OnServiceChanged()

@@ -7,8 +7,8 @@ public class SelectedRewardBinding : Binding<Reward>
 
     protected override IEnumerable AwakeEx()
     {
-        yield return (object) base.AwakeEx();
-        yield return (object) this.GetService<RewardManager>(ref this.manager, (string) null, false, true);
+        yield return base.AwakeEx();
+        yield return this.GetService<RewardManager>(ref this.manager, null, false, true);
     }
 
     protected override Reward GetData()
@@ -21,7 +21,7 @@ public class SelectedRewardBinding : Binding<Reward>
     {
         base.OnServiceChanged();
         // Notifies listeners only when the manager changed, not for other services.
-        if (!this.HasChanged((IDependencyObject) this.manager))
+        if (!this.HasChanged(this.manager))
             return;
         this.SetChanged();
     }

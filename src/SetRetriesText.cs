@@ -10,8 +10,8 @@ public class SetRetriesText : InitializationBehaviour
 
     protected override IEnumerable AwakeEx()
     {
-        yield return (object) base.AwakeEx();
-        yield return (object) this.GetService<LevelRetries>(ref this.levelRetries, (string) null, false, true);
+        yield return base.AwakeEx();
+        yield return this.GetService<LevelRetries>(ref this.levelRetries, null, false, true);
         this.text = this.GetComponent<TextMeshProUGUI>();
     }
 
