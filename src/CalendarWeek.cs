@@ -21,8 +21,7 @@ public class CalendarWeek
         CalendarWeek calendarWeek = GetGermanCalendarWeek(dateTime);
 
         //String for Year_Week
-        string  weekstring = calendarWeek.Year + (calendarWeek.Week > 9 ? "_" : "_0") + calendarWeek.Week + "";
-        return weekstring;
+        return calendarWeek.Year + (calendarWeek.Week > 9 ? "_" : "_0") + calendarWeek.Week + "";
     }
 
     /// <summary>

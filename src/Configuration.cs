@@ -208,8 +208,7 @@ public class Configuration : SingletonInitializationBehaviour<Configuration> {
             return null;
         }
 
-        TargetConfigEntry newEntry = entryCreator.Invoke(csvReader);
-        return newEntry;
+        return entryCreator.Invoke(csvReader);
     }
 
     static void ReadLines(TextAsset textAsset, Action<CsvReader> readLine) {

@@ -27,7 +27,6 @@ public class CurAndMaxEnergyText : UIText<EnergyManager> {
 
   private string ColorToHex(Color32 color) {
     // Alpha is dropped; only red, green and blue become six hex digits.
-    string hex = color.r.ToString("X2") + color.g.ToString("X2") + color.b.ToString("X2");
-    return hex;
+    return color.r.ToString("X2") + color.g.ToString("X2") + color.b.ToString("X2");
   }
 }

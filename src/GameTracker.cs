@@ -505,8 +505,7 @@ public class GameTracker : InitializationBehaviour
 			this.stringBuilder.Length = 0;
             Character character = characters[i];
 			this.stringBuilder.Append("Char");
-			string id = this.FormattedCharacterId(character);
-			this.stringBuilder.Append(id);
+			this.stringBuilder.Append(this.FormattedCharacterId(character));
 			this.stringBuilder.Append("Lvl");
 			eventProperties.Add(this.stringBuilder.ToString(), character.CharacterState.ToString());
 		}

@@ -120,7 +120,7 @@ public partial class LevelDataSerialization : AGundalfLoadingManagerSyncIniBehav
 
         // The initializer lock is held only while loads are being started; the prefabs themselves
         // arrive later through coroutines.
-        using (var l = TordeRel.Initializer.Lock())
+        using (TordeRel.Initializer.Lock())
         {
             LoadLevelPrefabsRec(levelData.levelObjects, levelObjectsRoot.transform, loader);
         }

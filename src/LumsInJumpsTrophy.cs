@@ -29,8 +29,7 @@ public class LumsInJumpsTrophy : ATrophy
         {
             case 0:
                 {
-                    int jells = LevelAnalytic.jellyAnalyticBinding.Data.GetJelliesCount();
-                    return jells.ToString();
+                    return LevelAnalytic.jellyAnalyticBinding.Data.GetJelliesCount().ToString();
                 }
             case 1:
                 return LevelAnalytic.jumpAnalyticBinding.Data.JumpCount.ToString();

@@ -29,8 +29,7 @@ public class LumsInTimeTrophy : ATrophy
         {
             case 0:
                 {
-                    int jells = LevelAnalytic.jellyAnalyticBinding.Data.GetJelliesCount();
-                    return jells.ToString();
+                    return LevelAnalytic.jellyAnalyticBinding.Data.GetJelliesCount().ToString();
                 }
             case 1:
                 // Index 1 shows the elapsed round time in the same format as the target.

@@ -159,9 +159,7 @@ public class ParticleSystemAnimationCurveFeeder : InitializationBehaviour, ILeve
 
         dir.Normalize();
 
-        Vector2 velocity = dir * magnitudeVelocity;
-
-        return velocity;
+        return dir * magnitudeVelocity;
     }
 
     // normalizes the animationcurve so that the keyframe with max absolute value is 100% (1.0f)

@@ -229,8 +229,7 @@ public class RewardManager : SingletonInitializationBehaviour<RewardManager> {
         }
         // This returns the first entry matching the type, or null when no prefab is configured for
         // it.
-        var returnvalue = rewardPrefabs.FirstOrDefault(r => r.rewardType == reward.GetRewardType());
-        return returnvalue;
+        return rewardPrefabs.FirstOrDefault(r => r.rewardType == reward.GetRewardType());
     }
 
     /// <summary>

@@ -27,9 +27,7 @@ public class SetUpVectorWhenInAir : InitializationBehaviour
         // the sprite does not flicker.
         if (curLeft)
         {
-            Vector2 v = 
-                charPhysics.RigidBody2D.velocity;
-            if (v.x > 0.001f)
+            if (charPhysics.RigidBody2D.velocity.x > 0.001f)
             {
                 curLeft = false;
             }

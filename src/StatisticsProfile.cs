@@ -385,8 +385,7 @@ public class StatisticsProfile : SingletonInitializationBehaviour<StatisticsProf
 	[CheatGuiCustomContent]
 	private Cursor Menu(Cursor cursor)
 	{
-		cursor = IncrementalButtons(cursor);
-		return cursor;
+		return IncrementalButtons(cursor);
 	}
 
 	/// <summary>
