@@ -23,8 +23,8 @@ public class CharacterStateChangedAnimation : Visibility
         base.OnServiceChanged();
         if (HasChanged(characterAnimState) && triggerOn.Contains(CharacterIngameAnimationStateMachine.State))
         {
-            // The bool stays true until ResetTrigger runs. The shown code never calls
-            // ResetTrigger, so the animator is expected to call it.
+            // The bool stays true until ResetTrigger runs; nothing in the code calls it, so the
+            // animator is expected to.
             animator.SetBool("trigger", true);
         }
     }

@@ -154,7 +154,7 @@ public class LanguageSelector : InitializationBehaviour
 			return "French";
 		case "zh":
 			// Android marks traditional Chinese by the region "tw", the iOS branch by the script
-			// "hant". The only call shown passes false.
+			// "hant". Its only caller passes false.
 			if(iOS == false)
 			{
 				if(dialect == "tw")

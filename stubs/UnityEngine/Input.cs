@@ -31,7 +31,7 @@ namespace UnityEngine
 
     public static class Input
     {
-        // The state of the current frame; Engine.EndInputFrame moves it on at the end of each frame.
+        // The state of the current frame; EndFrame moves it on at the end of each frame.
         internal static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
         internal static readonly HashSet<KeyCode> keysHeld = new HashSet<KeyCode>();
         internal static readonly HashSet<int> buttonsDown = new HashSet<int>();

@@ -263,7 +263,6 @@ namespace UnityEngine
         public byte[] bytes { get; private set; }
     }
 
-    /// <summary>Holds no assets yet: LoadAsset finds nothing.</summary>
     /// <summary>The bundles that the host registers, by name, each with its assets by name.</summary>
     public class AssetBundle : Object
     {
