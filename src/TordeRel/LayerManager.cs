@@ -206,9 +206,9 @@ namespace TordeRel
 				/// </summary>
 				public string Pop ()
 				{
-						var tmp = stack [stack.Count - 1];
+						var top = stack [stack.Count - 1];
 						stack.RemoveAt (stack.Count - 1);
-						return tmp;
+						return top;
 				}
 
 

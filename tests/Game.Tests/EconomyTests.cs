@@ -21,13 +21,13 @@ namespace Tests
         public void EnergyRegeneratesWhileAwayUpToTheMaximum()
         {
             var partly = Host.RunIn(Profile(10, 5, 650), "click EnergyButton", "wait 1", "show");
-            var long_ = Host.RunIn(Profile(10, 5, 100000), "show");
+            var longAway = Host.RunIn(Profile(10, 5, 100000), "show");
             var full = Host.Run("wait 5", "show");
 
             Assert.Contains("EnergyText: 7\n", partly);
             // 650 s at 300 s an energy leaves 50 s of the next period done, less the seconds that the run takes.
             Assert.Matches("NextEnergyText: Next energy in 04m(0\\d|10)s", partly);
-            Assert.Contains("EnergyText: 20\n", long_);
+            Assert.Contains("EnergyText: 20\n", longAway);
             Assert.Contains("EnergyText: 30\n", full);
             Assert.DoesNotContain("TimedEnergyRefill", full);
         }
